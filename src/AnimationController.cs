@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class AnimationController : MonoBehaviour 
+{	
+	public AnimationController()
+	{
+	}
+	
+	void Start ()
+	{
+	}
+	
+	
+	void Update () {
+	}
+	
+}

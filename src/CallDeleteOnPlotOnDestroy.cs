@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CallDeleteOnPlotOnDestroy : MonoBehaviour {
+
+	void OnDestroy()
+	{
+		Plot.Delete();
+	}
+}

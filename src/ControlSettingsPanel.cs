@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+public class ControlSettingsPanel : ParentSettingsPanel {
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

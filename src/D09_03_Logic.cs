@@ -1,0 +1,113 @@
+using UnityEngine;
+using System.Resources;
+
+
+public class D09_03_Logic : MonoBehaviour {
+
+    public GameObject SheetOwn;
+    public GameObject SheetTwo;
+    public GameObject BallOwn;
+    public GameObject BallTwo;
+    public GameObject WeightOwn;
+    public GameObject WeightTwo;
+
+    public bool activateGravity;
+    public bool activateNullPosition;
+    public bool activateStageTwoParameters;
+
+    private Vector3 SheetOwnTransform;
+    private Vector3 SheetTwoTransform;
+    private Vector3 BallOwnTransform;
+    private Vector3 BallTwoTransform;
+    private Vector3 WeightOwnTransform;
+    private Vector3 WeightTwoTransform;
+
+    private Rigidbody SheetOwnRigidbody;
+    private Rigidbody SheetTwoRigidbody;
+    private Rigidbody BallOwnRigidbody;
+    private Rigidbody BallTwoRigidbody;
+    private Rigidbody WeightOwnRigidbody;
+    private Rigidbody WeightTwoRigidbody;
+
+    // Use this for initialization
+	void Start ()
+	{
+
+	    SheetOwnTransform = SheetOwn.transform.localPosition;
+	    SheetTwoTransform = SheetTwo.transform.localPosition;
+	    BallOwnTransform = BallOwn.transform.localPosition;
+	    BallTwoTransform = BallTwo.transform.localPosition;
+	    WeightOwnTransform = WeightOwn.transform.localPosition;
+	    WeightTwoTransform = WeightTwo.transform.localPosition;
+	}
+
+    // Update is called once per frame
+	void Update () {
+	    if (activateGravity)
+	    {
+	        ActivateGravityMethod();
+	    }
+	    if (activateNullPosition)
+	    {
+	        ActivateNullPositionMethod();
+	    }
+	    if (activateStageTwoParameters)
+	    {
+	        StageTwoParameters();
+	    }
+
+	}
+
+    #region activatePhisicMethod
+    void ActivateGravityMethod()
+    {
+        SheetOwnRigidbody = SheetOwn.GetComponent<Rigidbody>();
+        SheetTwoRigidbody = SheetTwo.GetComponent<Rigidbody>();
+        BallOwnRigidbody = BallOwn.GetComponent<Rigidbody>();
+        BallTwoRigidbody = BallTwo.GetComponent<Rigidbody>();
+        WeightOwnRigidbody = WeightOwn.GetComponent<Rigidbody>();
+        WeightTwoRigidbody = WeightTwo.GetComponent<Rigidbody>();
+
+        SheetOwnRigidbody.isKinematic = false;
+        SheetTwoRigidbody.isKinematic = false;
+        BallOwnRigidbody.isKinematic = false;
+        BallTwoRigidbody.isKinematic = false;
+        WeightOwnRigidbody.isKinematic = false;
+        WeightTwoRigidbody.isKinematic = false;
+        
+        activateGravity = false;
+    }
+
+    void ActivateNullPositionMethod()
+    {
+        SheetOwn.transform.localPosition = SheetOwnTransform;
+        SheetTwo.transform.localPosition = SheetTwoTransform;
+        BallOwn.transform.localPosition = BallOwnTransform;
+        BallTwo.transform.localPosition = BallTwoTransform;
+        WeightOwn.transform.localPosition = WeightOwnTransform;
+        WeightTwo.transform.localPosition = WeightTwoTransform;
+
+        SheetOwnRigidbody.isKinematic = true;
+        SheetTwoRigidbody.isKinematic = true;
+        BallOwnRigidbody.isKinematic = true;
+        BallTwoRigidbody.isKinematic = true;
+        WeightOwnRigidbody.isKinematic = true;
+        WeightTwoRigidbody.isKinematic = true;
+
+        activateNullPosition = false;
+
+    }
+
+    void StageTwoParameters()
+    {
+        SheetOwnRigidbody.drag      = SheetOwnRigidbody.drag*3;
+        SheetTwoRigidbody.drag      = SheetTwoRigidbody.drag*80;
+        BallOwnRigidbody.drag       = BallOwnRigidbody.drag*3;
+        BallTwoRigidbody.drag       = BallTwoRigidbody.drag*100;
+        WeightOwnRigidbody.drag     = WeightOwnRigidbody.drag*80;
+        WeightTwoRigidbody.drag     = WeightTwoRigidbody.drag*80;
+
+        activateStageTwoParameters = false;
+    }
+    #endregion
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Demo_08_07_Controller: Demo 
+{
+	
+	public Demo_08_07_Controller()
+	{
+	}
+}

@@ -1,0 +1,92 @@
+using UnityEngine;
+
+public class Demo_08_07_logic : Demo {
+
+	
+	public string iceTag;
+	
+	GameObject[] ice;
+	
+	public ParticleSystem[] ice_partic;
+	public ParticleSystem[] fire_partic;
+	public Material FireMtl, IceMtl;
+	
+	
+	
+	/// <summary>
+	/// Start this instance.
+	/// </summary>
+	void Start () 
+	{
+		ice = GameObject.FindGameObjectsWithTag ( iceTag);
+		DisableFire ();
+		DisableIce ();
+	}
+	
+	/// <summary>
+	/// Enables the ice.
+	/// </summary>
+	void EnableIce()
+	{
+		foreach (GameObject k  in ice)
+		{
+			k.renderer.material = IceMtl;
+		}
+		
+		SwitchParticle( true , ice_partic);
+	}
+	
+	/// <summary>
+	/// Disables the ice.
+	/// </summary>
+	void DisableIce()
+	{
+		SwitchParticle( false , ice_partic);
+		
+		foreach (GameObject k in ice)
+		{
+			k.renderer.enabled = false;
+		}
+	}
+	
+	/// <summary>
+	/// Enables the fire.
+	/// </summary>
+	void EnableFire()
+	{
+		DisableIce ();
+		foreach (GameObject k  in ice)
+		{
+			k.renderer.material = FireMtl;
+		}
+		
+		SwitchParticle( true , fire_partic);
+	}
+	
+	/// <summary>
+	/// Disables the fire.
+	/// </summary>
+	void DisableFire()
+	{
+		SwitchParticle( false , fire_partic);
+	}
+	
+	/// <summary>
+	/// Switchs the particle.
+	/// </summary>
+	/// <param name="state">If set to <c>true</c> state.</param>
+	/// <param name="k">K.</param>
+	void SwitchParticle(bool state, ParticleSystem[] k)
+	{
+		foreach (ParticleSystem p in k )
+		{
+			p.enableEmission = state;
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () 
+    {
+		
+	}
+}

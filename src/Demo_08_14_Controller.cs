@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Demo_08_14_Controller : Demo {
+	
+
+}

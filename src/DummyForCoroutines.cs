@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DummyForCoroutines : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class InitGUIPrefab: MonoBehaviour
+{
+	void Awake()
+	{
+	}
+
+	// Use this for initialization
+	void Start()
+	{
+		GUIManager gUIManager = GUIManager.Instance;
+	}
+	
+	// Update is called once per frame
+	void Update()
+	{
+	}
+}

@@ -1,0 +1,142 @@
+/*
+ * Keeps up to three timed results per measurable object. Init pairs each object listed by the
+ * ObjectSwitcher with its controller and an empty result list at the same index, and every command
+ * then acts on the switcher's current index. StartMeasure begins a timed run, CreateMeasure
+ * records elapsed time until three results exist, and TimeIsUp stops the run and tops the list up
+ * to three.
+ */
+using UnityEngine;
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+
+[RequireComponent(typeof(ObjectSwitcher))]
+public class L0703_Main : MonoSingleton<L0703_Main>
+{
+	public GameObject ApplyMarker;
+	
+	private ObjectSwitcher swtchr;
+	
+	public class Measure
+	{
+		public string Name;
+		
+		public float Time;
+		
+		public float Speed;
+	}
+	
+	private float time;
+	
+	/// <summary>
+	/// Start time mesurement - for knowing time;
+	/// </summary>
+	private float startTime;
+	
+	private readonly List<L0703_ObjController> objectsOfMeasure = new List<L0703_ObjController>();
+	
+	/// <summary>
+	/// Indexed in step with objectsOfMeasure and the switcher's object list.
+	/// </summary>
+	private readonly List<List<Measure>> measurements = new List<List<Measure>>();
+	
+	/// <summary>
+	/// Indices of objects that have had a result recorded or timed out; each index is added only
+	/// once.
+	/// </summary>
+	private List<int> queueToTable = new List<int>();
+	
+	protected override void Init()
+	{
+		swtchr = gameObject.GetComponent<ObjectSwitcher>();
+
+		foreach(GameObject obj in swtchr.ListOfGameObjects)
+		{
+			objectsOfMeasure.Add(obj.GetComponent<L0703_ObjController>());
+			measurements.Add(new List<Measure>());
+		}
+	}
+	
+	public void StartMeasure()
+	{
+		objectsOfMeasure[swtchr.CurrentActive].Activate(true);
+		measurements[swtchr.CurrentActive].Clear();
+		// CreateMeasure measures its results from this moment.
+		startTime = Time.time;
+		UpdateTable();
+	}
+	
+	public void StopMeasure()
+	{
+		objectsOfMeasure[swtchr.CurrentActive].Activate(false);
+	}
+	
+	public void ClearCurrentMeasure()
+	{
+		objectsOfMeasure[swtchr.CurrentActive].Completed = false;
+		measurements[swtchr.CurrentActive].Clear();
+		UpdateTable();
+	}
+	
+	public void CreateMeasure()
+	{
+		if(!queueToTable.Contains(swtchr.CurrentActive))	queueToTable.Add(swtchr.CurrentActive);
+		
+		// Example: a run started at time 12 and recorded at 15.5 stores 3.5; once the third result
+		// is added the object is stopped and marked Completed.
+		if(measurements[swtchr.CurrentActive].Count < 3)
+		{
+			AddResults(Time.time - startTime);
+		}
+		
+		if(measurements[swtchr.CurrentActive].Count == 3)
+		{
+			objectsOfMeasure[swtchr.CurrentActive].Activate(false);
+			objectsOfMeasure[swtchr.CurrentActive].Completed = true;
+		}
+	}
+	
+	void UpdateTable()
+	{
+		Debug.Log("updateTable");
+	}
+	
+	public void TimeIsUp()
+	{
+		StopMeasure();
+		if(!queueToTable.Contains(swtchr.CurrentActive))	queueToTable.Add(swtchr.CurrentActive);
+		
+		// Tops the list up to three results: an empty list gets 10, 20 and 50; one or two recorded
+		// results are joined by random times between 5 and 50. Each check sees the count left by
+		// the one before, so an empty list gets exactly three.
+		if(measurements[swtchr.CurrentActive].Count == 0)
+		{
+			AddResults(10);
+			AddResults(20);
+			AddResults(50);
+		}
+		
+		if(measurements[swtchr.CurrentActive].Count == 1)
+		{
+			AddResults(Random.Range(5f,50f));
+			AddResults(Random.Range(5f,50f));
+		}
+		
+		if(measurements[swtchr.CurrentActive].Count == 2)
+		{
+			AddResults(Random.Range(5f,50f));
+		}
+		
+		objectsOfMeasure[swtchr.CurrentActive].Completed = true;
+		Debug.Log("TimeIsUp");
+		UpdateTable();
+	}
+	
+	public void AddResults(float resultTime)
+	{
+		// Each result stores the object's name and its speed at the moment of recording.
+		measurements[swtchr.CurrentActive].Add(new Measure(){ Name = objectsOfMeasure[swtchr.CurrentActive].gameObject.name,
+			Time = resultTime,
+			Speed = objectsOfMeasure[swtchr.CurrentActive].speed});
+		UpdateTable();
+	}
+}

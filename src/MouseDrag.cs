@@ -1,0 +1,36 @@
+/*
+ * While the left mouse button is held, moves this object along x to the pointer's raycast hit,
+ * measured in the object's own local space, and logs the hit collider's name every frame.
+ */
+using UnityEngine;
+
+public class MouseDrag : MonoBehaviour
+{
+
+
+    private Vector3 tmp;
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+        if (Input.GetMouseButton(0))
+        {
+            RaycastHit hit = new RaycastHit();
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            if (Physics.Raycast(ray, out hit))
+            {
+                tmp = new Vector3(transform.InverseTransformPoint(hit.point).x, this.transform.localPosition.y, this.transform.localPosition.z);
+                this.transform.localPosition = tmp;
+                Debug.Log(hit.collider.name);
+            }
+        }
+    }
+
+    void OnDrawGizmos()
+    {
+        Gizmos.DrawLine(transform.position, tmp);
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class PaperLogic : MonoBehaviour 
+{
+    private float stoppingPower; // потеря мощности излучения в бумаге
+    private float time;
+    private float _Time;
+
+    void Update () 
+    {
+        _Time += Time.deltaTime; // ф-ция времени
+        if (_Time > 0.5f) 
+        {
+            _Time = 0;
+            stoppingPower = Random.Range (5.0f, 20.0f); // рандомайзер для значения потери мощности с бумагой
+
+        }
+    }
+
+    public float CalculatingPowerRays(float powerRay)
+    {
+        float res = powerRay - stoppingPower; // расчет поглощ мощности с учетом потери, и выход из функции
+        return res; 
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PremiumObjectFactoryStarterBehaviour : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

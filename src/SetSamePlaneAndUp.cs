@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+using ARManager;
+
+[RequireComponent(typeof(MarkerObject))]
+public class SetSamePlaneAndUp : MonoBehaviour
+{
+  public MarkerObject Origin;
+  public bool SamePlane = true;
+  public bool SameUp = true;
+
+  void Start ()
+  {
+    var markerPosition = GetComponent<MarkerObject> ().MPosistion;
+
+    Func<Vector3> getSamePlanePos = () => {
+      var originUp = Origin.transform.up;
+      var originPos = Origin.transform.position;
+      var thisPos = markerPosition.Position;
+
+      var vec = thisPos - originPos;
+      var d = Vector3.Dot (originUp, vec);
+
+      return thisPos - originUp * d;
+    };
+
+    Func<Vector3> getSamePlaneRot = () => {
+      return markerPosition.Position;
+    };
+
+    Func<Quaternion> getSameUp = () => {
+      var originUp = Origin.transform.up;
+      var thisUp = markerPosition.Rotation * Vector3.up;
+      var originRot = Quaternion.FromToRotation (thisUp, originUp);
+      return originRot * markerPosition.Rotation;
+    };
+
+    Func<Quaternion> getSameUpRot = () => {
+      return markerPosition.Rotation;
+    };
+
+		gameObject.GetComponent<MarkerObject> ().SetSourceOfPositions (new MarkerPosition (
+      SamePlane ? getSamePlanePos : getSamePlaneRot,
+      SameUp ? getSameUp : getSameUpRot,
+      () => {return markerPosition.IsDetected;}
+      ));
+  }
+}

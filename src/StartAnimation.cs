@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class StartAnimation : MonoBehaviour {
+
+
+	void Start () 
+	{
+        animation.wrapMode = WrapMode.Loop;
+		animation.Play();
+	}
+	
+
+	void Update () {
+	
+	}
+}
