@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using ModestTree;
 using UnityEngine;
 
 ///<type>Action</type> 

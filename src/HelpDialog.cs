@@ -60,7 +60,7 @@ public class HelpDialog : MonoBehaviour, GUIManager.IGUIComponent
             if (help is KeyHelpHint)
             {
                 var hint = (KeyHelpHint)help;
-                widgetHolder.AddHelpPrefab(hint);
+                widgetHolder.AddHelpPrefab<KeyHelpHint>(hint);
                 widgetHolder.RecalculateContentPosition();
             }
         }
@@ -95,7 +95,7 @@ public class HelpDialog : MonoBehaviour, GUIManager.IGUIComponent
                     if (help is KeyHelpHint)
                     {
                         var hint = (KeyHelpHint)help;
-                        widgetHolder.AddHelpPrefab(hint);
+                        widgetHolder.AddHelpPrefab<KeyHelpHint>(hint);
                         widgetHolder.RecalculateContentPosition();
                     }
                 }

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Tutorials.UnityChan;
 using HutongGames.PlayMaker;
 using UnityEngine;
 

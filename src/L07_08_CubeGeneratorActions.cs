@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Tutorials.UnityChan;
 using HutongGames.PlayMaker;
 using Newtonsoft.Json;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ARManager;
+using static ARManager;
 
 public class LightSource : MonoBehaviour {
   public Material LightMaterial;

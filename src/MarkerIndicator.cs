@@ -83,7 +83,7 @@ public class MarkerIndicator : MonoBehaviour, GUIManager.IGUIComponent
 
     private void SetCurrentNames()
     {
-        if (ARManager.ARSystem == ARManager.ARSystemType.EVTracker)
+        if (ARManager.ARSystem == ARManager.ARSystemType.Torravo)
         {
             if (EVAugmentReality.MarkerDetector ==
                 EVAugmentReality.MarkerDetectorType.Aruco)
@@ -116,7 +116,7 @@ public class MarkerIndicator : MonoBehaviour, GUIManager.IGUIComponent
     public void ChangeMarkerType()
     {
         //если наткруал меняем на арко
-        if (ARManager.ARSystem == ARManager.ARSystemType.EVTracker)
+        if (ARManager.ARSystem == ARManager.ARSystemType.Torravo)
         {
             if (EVAugmentReality.MarkerDetector ==
                 EVAugmentReality.MarkerDetectorType.Aruco)

@@ -1,4 +1,3 @@
-using Assets._2.ARVersionMobile.Keyboard;
 using UnityEngine;
 
 public class ModeOptionList : MonoBehaviour,FocusController.IFocusable,GUIManager.IGUIComponent

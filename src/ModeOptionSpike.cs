@@ -1,7 +1,7 @@
 using Leap;
 using UnityEngine;
 
-using Stereo3D;
+using static Stereo3D;
 
 public class ModeOptionSpike: MonoBehaviour
 {

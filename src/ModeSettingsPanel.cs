@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using Helpers;
 using UnityEngine;
 
 using Object = UnityEngine.Object;

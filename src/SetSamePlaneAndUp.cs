@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using ARManager;
+using static ARManager;
 
 [RequireComponent(typeof(MarkerObject))]
 public class SetSamePlaneAndUp : MonoBehaviour
