@@ -105,7 +105,10 @@ public class ARManager : MonoBehaviour
                         markers = new List<MarkerPosition>(maxCount);
                         for (int i = 0; i < maxCount; i++)
                         {
-                            markers.Add(new MarkerPosition());
+                            int n = i;
+                            markers.Add(new MarkerPosition(() => VuforiaTarget(n) != null ? VuforiaTarget(n).transform.position * DepthScale : Vector3.zero,
+                                () => VuforiaTarget(n) != null ? VuforiaTarget(n).transform.rotation : Quaternion.identity,
+                                () => VuforiaTarget(n) != null && VuforiaTarget(n).CurrentStatus == TrackableBehaviour.Status.TRACKED));
                         }
 
                         break;
@@ -116,6 +119,12 @@ public class ARManager : MonoBehaviour
             }
             return markers;
         }
+    }
+
+    // The tracked target of number n: the Vuforia target of that ID.
+    private static TrackableBehaviour VuforiaTarget(int n)
+    {
+        return TrackerManager.Instance.GetStateManager().GetTrackableBehaviours().FirstOrDefault(t => t.Trackable.ID == n);
     }
 
     #region inner classes
