@@ -2,8 +2,8 @@
  * Base of the lab levers. A weight clicked onto a lever glides to NearestOrienteer and is handed to
  * AddWeight, which hangs it on a LeverChain under that point; released weights rest under dumbbels.
  * The dynamometer may turn the arm only between MIN_ARM_ROTATE_ANGLE and MAX_ARM_ROTATE_ANGLE
- * (the loaded arm falls to -40 degrees, the lower stop). One weight weighs FORCE_OF_ONE_WEIGHT newtons (100 g), and the
- * arm's points are LENGH_OF_ONE_SEGMENT metres apart.
+ * (the loaded arm falls to -40 degrees, the lower stop). One weight weighs FORCE_OF_ONE_WEIGHT
+ * newtons (100 g), and the arm's points are LENGH_OF_ONE_SEGMENT metres apart.
  */
 using UnityEngine;
 
