@@ -47,9 +47,10 @@ public class ParentActions : FsmStateAction
             subInfos = new SubOptionsInfo[0];
         }
 
-        public OptionInfo(string option, SubOptionsInfo[] subInfos) : this(option)
+        public OptionInfo(string option, SubOptionsInfo[] subInfos, bool everyFrame = false) : this(option)
         {
             this.subInfos = subInfos;
+            this.everyFrame = everyFrame;
         }
     }
 
