@@ -25,6 +25,7 @@ namespace UnityEngine
             Time.Advance(deltaTime);
             RunStarts();
             Broadcast("FixedUpdate");
+            MouseEvents();
             Broadcast("Update");
             RunInvokes();
             StepCoroutines(Coroutine.Wait.Frame);
@@ -56,6 +57,7 @@ namespace UnityEngine
             invokes.Clear();
             destroyQueue.Clear();
             pendingLevelLoad = null;
+            hovered = pressed = null;
             AsyncOperation.running.Clear();
             Input.Clear();
         }
@@ -116,6 +118,42 @@ namespace UnityEngine
         {
             foreach (var b in LiveBehaviours())
                 if (!b.destroyed) Messages.Call(b, "OnLevelWasLoaded", level);
+        }
+
+        static Collider hovered, pressed;
+
+        // OnMouseEnter/Over/Exit/Down/Drag/Up/UpAsButton to the collider under the pointer, as seen
+        // from the main camera.
+        static void MouseEvents()
+        {
+            var camera = Camera.main;
+            RaycastHit hit;
+            var under = camera != null && Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, camera.cullingMask & Physics.DefaultRaycastLayers)
+                ? hit.collider : null;
+            if (hovered != under)
+            {
+                if (hovered != null) SendMouse(hovered, "OnMouseExit");
+                if (under != null) SendMouse(under, "OnMouseEnter");
+                hovered = under;
+            }
+            if (under != null) SendMouse(under, "OnMouseOver");
+            if (Input.GetMouseButtonDown(0) && under != null)
+            {
+                pressed = under;
+                SendMouse(under, "OnMouseDown");
+            }
+            else if (pressed != null && Input.GetMouseButton(0)) SendMouse(pressed, "OnMouseDrag");
+            if (Input.GetMouseButtonUp(0) && pressed != null)
+            {
+                SendMouse(pressed, "OnMouseUp");
+                if (pressed == under) SendMouse(pressed, "OnMouseUpAsButton");
+                pressed = null;
+            }
+        }
+
+        static void SendMouse(Collider collider, string message)
+        {
+            if (collider != null && collider.gameObject.activeInHierarchy) collider.gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
