@@ -99,7 +99,7 @@ public class AnimationActions : ParentActions
 		if (animName.IsNone) return;
         
 		/// finds animation by name and checks it out
-		GameObject animSource = this.gameObject.GameObject.Value;
+		GameObject animSource = Fsm.GetOwnerDefaultTarget(this.gameObject);
         string _animName = this.animName.Value;
 		// An unknown clip name raises animationErrorEvent and stops before any component is added
 		// or any speed is changed.
@@ -161,7 +161,7 @@ public class AnimationActions : ParentActions
     	if (animName.IsNone) return;
         
         /// finds animation by name and checks it out
-        GameObject animSource = this.gameObject.GameObject.Value;
+        GameObject animSource = Fsm.GetOwnerDefaultTarget(this.gameObject);
         string _animName = this.animName.Value;        
         if (animSource.animation[_animName] == null) { 
 			this.Fsm.Event(animationErrorEvent); 

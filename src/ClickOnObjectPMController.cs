@@ -73,7 +73,7 @@ public class ClickOnObjectPMController : FsmStateAction
             Fsm.Event(evt);
             clickComponent.action -= del;
         };
-        clickComponent.action = del;
+        clickComponent.action += del;
 
     }
 

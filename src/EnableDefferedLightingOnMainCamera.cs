@@ -1,5 +1,6 @@
 /*
- * PlayMaker action in the Camera category that declares no members of its own.
+ * PlayMaker action in the Camera category: the main camera's rendering path becomes deferred
+ * lighting, then the action finishes.
  */
 using UnityEngine;
 using HutongGames.PlayMaker;
@@ -7,4 +8,9 @@ using HutongGames.PlayMaker;
 [ActionCategory("Camera")]
 public class EnableDefferedLightingOnMainCamera : FsmStateAction
 {
+	public override void OnEnter()
+	{
+		Camera.main.renderingPath = RenderingPath.DeferredLighting;
+		Finish();
+	}
 }

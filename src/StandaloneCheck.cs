@@ -11,7 +11,10 @@ public class StandaloneCheck : FsmStateAction
 
     public override void OnEnter()
     {
-        Fsm.Event(OnNonStandalone);
+        if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.LinuxPlayer)
+            Fsm.Event(OnStandalone);
+        else
+            Fsm.Event(OnNonStandalone);
         Finish();
     }
 

@@ -109,6 +109,7 @@ public class FrameAnimator : MonoBehaviour
         if (!playing)
         {
           ANIM[ANIMATION_NAME].time = FrameToTime(START_FRAME);
+          ANIM[ANIMATION_NAME].speed = 1;
           ANIM.Play(ANIMATION_NAME);
           playing = true;
         }
@@ -131,6 +132,7 @@ public class FrameAnimator : MonoBehaviour
             {
               Debug.Log("HERE");
               AnimationStop(ANIM);
+              break;
             }
           }
         }
