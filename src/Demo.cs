@@ -61,7 +61,7 @@ public class Demo : MonoBehaviour {
             return currentStage;
         } else {
             if (currentStageIndex == 0) {
-                currentStageIndex = stages.Count - 1;
+                currentStageIndex = stages.Count;
             } 
 
             currentStageIndex--;

@@ -68,7 +68,7 @@ public class DemoController : FsmStateAction {
 				Demo.Stage temp = demo.CurrentStage;
 				headerTopText.Value = temp.headerName;
 				headerBottomText.Value = temp.stageName;
-				measureButtonText =  (FsmString)demo.GetMeasureText();
+				measureButtonText.Value = demo.GetMeasureText();
 				break;
 			default: break;
 		}
