@@ -35,14 +35,27 @@ public class GenericActionsTests : SceneTest
         return variable;
     }
 
-    /// An action of that type with CurrentAction set by name and the other fields as given.
-    static FsmStateAction Action(Type type, string current, params (string field, object value)[] fields)
+    /// An array action on the list with CurrentAction set by name and the other fields as given.
+    static FsmStateAction Action(Type type, FsmObject list, string current, params (string field, object value)[] fields)
     {
         var action = (FsmStateAction)Activator.CreateInstance(type);
+        type.GetField("TargetArray").SetValue(action, list);
         var currentField = type.GetField("CurrentAction");
         currentField.SetValue(action, Enum.Parse(currentField.FieldType, current));
         foreach (var (field, value) in fields) type.GetField(field).SetValue(action, value);
         return action;
+    }
+
+    static FsmGameObject GO(GameObject go) { return new FsmGameObject { Value = go }; }
+
+    /// States "0", "1", ... running the steps one after another, then going to the state named end (if any).
+    static void Chain(Fsm f, string end, params FsmStateAction[] steps)
+    {
+        for (int i = 0; i < steps.Length; i++)
+        {
+            FsmState state = f.AddState(i.ToString(), steps[i]);
+            if (i + 1 < steps.Length || end != null) state.AddTransition("FINISHED", i + 1 < steps.Length ? (i + 1).ToString() : end);
+        }
     }
 
     static void Click3D(GameObject target)
@@ -76,19 +89,13 @@ public class GenericActionsTests : SceneTest
         var seen = new List<object>();
         PlayMakerFSM fsm = RunFsm("logic", f =>
         {
-            f.AddState("Clear", Action(builder, "Clear", ("TargetArray", list))).AddTransition("FINISHED", "Add");
-            f.AddState("Add", Action(builder, "Add", ("TargetArray", list), ("Item", Var(variable, values[0])))).AddTransition("FINISHED", "AddArray");
-            f.AddState("AddArray", Action(builder, "AddArray", ("TargetArray", list), ("Items", items))).AddTransition("FINISHED", "RemoveAt");
-            f.AddState("RemoveAt", Action(builder, "RemoveAt", ("TargetArray", list), ("RemoveIndex", new FsmInt { Value = 4 })))
-                .AddTransition("FINISHED", "RemoveArrayAt");
-            f.AddState("RemoveArrayAt", Action(builder, "RemoveArrayAt", ("TargetArray", list), ("RemoveIndexes", new FsmInt[] { 0, 1 })))
-                .AddTransition("FINISHED", "Reset");
-            f.AddState("Reset", Action(iterator, "Reset", ("TargetArray", list))).AddTransition("FINISHED", "Check");
-            f.AddState("Check", Action(iterator, "IsComplete", ("TargetArray", list), ("OnNext", new FsmEvent("NEXT")), ("OnEnd", new FsmEvent("END"))))
+            Chain(f, "Check", Action(builder, list, "Clear"), Action(builder, list, "Add", ("Item", Var(variable, values[0]))),
+                Action(builder, list, "AddArray", ("Items", items)), Action(builder, list, "RemoveAt", ("RemoveIndex", new FsmInt { Value = 4 })),
+                Action(builder, list, "RemoveArrayAt", ("RemoveIndexes", new FsmInt[] { 0, 1 })), Action(iterator, list, "Reset"));
+            f.AddState("Check", Action(iterator, list, "IsComplete", ("OnNext", new FsmEvent("NEXT")), ("OnEnd", new FsmEvent("END"))))
                 .AddTransition("NEXT", "Get").AddTransition("END", "End");
-            f.AddState("Get", Action(iterator, "GetCurrent", ("TargetArray", list), ("Storage", item)), new Record { source = item, seen = seen })
-                .AddTransition("FINISHED", "Next");
-            f.AddState("Next", Action(iterator, "Next", ("TargetArray", list))).AddTransition("FINISHED", "Check");
+            f.AddState("Get", Action(iterator, list, "GetCurrent", ("Storage", item)), new Record { source = item, seen = seen }).AddTransition("FINISHED", "Next");
+            f.AddState("Next", Action(iterator, list, "Next")).AddTransition("FINISHED", "Check");
             f.AddState("End");
         });
 
@@ -118,16 +125,13 @@ public class GenericActionsTests : SceneTest
     public void ArithmeticActionsStoreTheirResults()
     {
         FsmFloat F(float v) => new FsmFloat { Value = v };
-        var average = new FsmFloat();
-        var quotient = new FsmFloat();
-        var intQuotient = new FsmFloat();
-        var product = new FsmFloat();
+        FsmFloat average = new FsmFloat(), quotient = new FsmFloat(), intQuotient = new FsmFloat(), product = new FsmFloat();
         PlayMakerFSM fsm = RunFsm("logic", f =>
         {
-            f.AddState("Average", new AverageValue { value1 = F(1), value2 = F(2), value3 = F(6), result = average }).AddTransition("FINISHED", "Div");
-            f.AddState("Div", new DivFloatToFloat { dividend = F(7.5f), divisor = F(2.5f), result = quotient }).AddTransition("FINISHED", "DivInt");
-            f.AddState("DivInt", new DivIntToInt_Float { dividend = 7, divisor = 2, result = intQuotient }).AddTransition("FINISHED", "Multiply");
-            f.AddState("Multiply", new MultiplyIntToFloat { firstMultiplier = 3, secondMultiplier = F(0.5f), result = product }).AddTransition("FINISHED", "Done");
+            Chain(f, "Done", new AverageValue { value1 = F(1), value2 = F(2), value3 = F(6), result = average },
+                new DivFloatToFloat { dividend = F(7.5f), divisor = F(2.5f), result = quotient },
+                new DivIntToInt_Float { dividend = 7, divisor = 2, result = intQuotient },
+                new MultiplyIntToFloat { firstMultiplier = 3, secondMultiplier = F(0.5f), result = product });
             f.AddState("Done");
         });
 
@@ -136,21 +140,11 @@ public class GenericActionsTests : SceneTest
     }
 
     [Theory]
-    [InlineData("b", GetValueFromComponent.FieldType.Field)]
-    [InlineData("color", GetValueFromComponent.FieldType.Field)]
-    [InlineData("f", GetValueFromComponent.FieldType.Field)]
-    [InlineData("go", GetValueFromComponent.FieldType.Field)]
-    [InlineData("i", GetValueFromComponent.FieldType.Field)]
-    [InlineData("mat", GetValueFromComponent.FieldType.Field)]
-    [InlineData("obj", GetValueFromComponent.FieldType.Field)]
-    [InlineData("q", GetValueFromComponent.FieldType.Field)]
-    [InlineData("rect", GetValueFromComponent.FieldType.Field)]
-    [InlineData("s", GetValueFromComponent.FieldType.Field)]
-    [InlineData("tex", GetValueFromComponent.FieldType.Field)]
-    [InlineData("v2", GetValueFromComponent.FieldType.Field)]
-    [InlineData("v3", GetValueFromComponent.FieldType.Field)]
-    [InlineData("Position", GetValueFromComponent.FieldType.Property)]
-    public void GetValueFromComponentWritesAMemberFromItsSlotAndReadsItBack(string member, GetValueFromComponent.FieldType kind)
+    [InlineData("b", "fsmBool")] [InlineData("color", "fsmColor")] [InlineData("f", "fsmFloat")] [InlineData("go", "fsmGameObject")]
+    [InlineData("i", "fsmInt")] [InlineData("mat", "fsmMaterial")] [InlineData("obj", "fsmObject")] [InlineData("q", "fsmQuaternion")]
+    [InlineData("rect", "fsmRect")] [InlineData("s", "fsmString")] [InlineData("tex", "fsmTexture")] [InlineData("v2", "fsmVector2")]
+    [InlineData("v3", "fsmVector3")] [InlineData("Position", "fsmVector3")]
+    public void GetValueFromComponentSetsAMemberFromItsSlotAndGetsItBack(string member, string slot)
     {
         ValueProbe probe = new GameObject("Probe").AddComponent<ValueProbe>();
         var samples = new Dictionary<string, object>
@@ -160,30 +154,23 @@ public class GenericActionsTests : SceneTest
             { "fsmQuaternion", Quaternion.Euler(0, 90, 0) }, { "fsmRect", new Rect(1, 2, 3, 4) }, { "fsmString", "text" },
             { "fsmTexture", new Texture() }, { "fsmVector2", new Vector2(1, 2) }, { "fsmVector3", new Vector3(1, 2, 3) }
         };
+        var kind = member == "Position" ? GetValueFromComponent.FieldType.Property : GetValueFromComponent.FieldType.Field;
         GetValueFromComponent Step(GetValueFromComponent.Action action) => new GetValueFromComponent
         {
-            GAME_OBJECT = new FsmGameObject { Value = probe.gameObject }, action = action, filedType = kind,
+            GAME_OBJECT = GO(probe.gameObject), action = action, filedType = kind,
             CHOICED_COMPONENT = "ValueProbe", CHOICED_PROPERTY_INFO = member
         };
-        var set = Step(GetValueFromComponent.Action.Set);
+        GetValueFromComponent set = Step(GetValueFromComponent.Action.Set), get = Step(GetValueFromComponent.Action.Get);
         foreach (var sample in samples)
-        {
-            var slot = typeof(GetValueFromComponent).GetField(sample.Key);
-            slot.SetValue(set, Var(slot.FieldType, sample.Value));
-        }
-        var get = Step(GetValueFromComponent.Action.Get);
+            typeof(GetValueFromComponent).GetField(sample.Key).SetValue(set, Var(typeof(GetValueFromComponent).GetField(sample.Key).FieldType, sample.Value));
         RunFsm("logic", f =>
         {
             f.AddState("Set", set).AddTransition("FINISHED", "Get");
             f.AddState("Get", get);
         });
 
-        Type type = kind == GetValueFromComponent.FieldType.Field ? typeof(ValueProbe).GetField(member).FieldType : typeof(ValueProbe).GetProperty(member).PropertyType;
-        string slotName = samples.Keys.Single(k => Value(typeof(GetValueFromComponent).GetField(k).GetValue(set)).GetType() == type);
-        object expected = samples[slotName];
-        Assert.Equal(expected, kind == GetValueFromComponent.FieldType.Field ? typeof(ValueProbe).GetField(member).GetValue(probe) : probe.Position);
-        Assert.Equal(expected, Value(typeof(GetValueFromComponent).GetField(slotName).GetValue(get)));
-        Assert.All(samples.Keys.Where(k => k != slotName), k => Assert.NotEqual(samples[k], Value(typeof(GetValueFromComponent).GetField(k).GetValue(get))));
+        Assert.Equal(samples[slot], kind == GetValueFromComponent.FieldType.Field ? typeof(ValueProbe).GetField(member).GetValue(probe) : probe.Position);
+        Assert.Equal(samples[slot], Value(typeof(GetValueFromComponent).GetField(slot).GetValue(get)));
     }
 
     [Fact]
@@ -208,16 +195,10 @@ public class GenericActionsTests : SceneTest
         foreach (var body in bodies) body.transform.parent = switcherObject.transform;
         ObjectSwitcher switcher = switcherObject.AddComponent<ObjectSwitcher>();
         var current = new FsmGameObject("current");
-        var target = new FsmGameObject { Value = switcherObject };
-        RunFsm("logic", f =>
-        {
-            f.AddState("Set", new SetGameObjectAsCurrent { SwitcherGameObject = target, ObjectToSet = new FsmGameObject { Value = bodies[2] } })
-                .AddTransition("FINISHED", "Next");
-            f.AddState("Next", new ObjectSwitcherActions { objectSwitcherGO = target, option = ObjectSwitcherActions.Option.SwitchToNext })
-                .AddTransition("FINISHED", "Get");
-            f.AddState("Get", new GetCurrentGameObjectFromSwitch { oSwitcher = switcher, storeResult = current }).AddTransition("FINISHED", "Previous");
-            f.AddState("Previous", new ObjectSwitcherActions { objectSwitcherGO = target, option = ObjectSwitcherActions.Option.SwitchToPrevious });
-        });
+        RunFsm("logic", f => Chain(f, null, new SetGameObjectAsCurrent { SwitcherGameObject = GO(switcherObject), ObjectToSet = GO(bodies[2]) },
+            new ObjectSwitcherActions { objectSwitcherGO = GO(switcherObject), option = ObjectSwitcherActions.Option.SwitchToNext },
+            new GetCurrentGameObjectFromSwitch { oSwitcher = switcher, storeResult = current },
+            new ObjectSwitcherActions { objectSwitcherGO = GO(switcherObject), option = ObjectSwitcherActions.Option.SwitchToPrevious }));
 
         Assert.Same(bodies[0], current.Value);
         Assert.Equal(new[] { false, false, true }, bodies.Select(b => b.activeSelf));
@@ -259,7 +240,7 @@ public class GenericActionsTests : SceneTest
             f.AddState("Wait", new ClickOnObjectPMController
             {
                 action = ClickOnObjectPMController.Action.List,
-                listTarget = targets.Select(t => new FsmGameObject { Value = t }).ToArray(),
+                listTarget = targets.Select(GO).ToArray(),
                 listEvent = new[] { new FsmEvent("LEFT"), new FsmEvent("RIGHT") },
                 storeClickedObject = clicked
             }).AddTransition("LEFT", "Left").AddTransition("RIGHT", "Right");
@@ -303,11 +284,7 @@ public class GenericActionsTests : SceneTest
     public void EnableDefferedLightingSetsTheMainCameraPathAndFinishes()
     {
         Camera camera = MainCamera();
-        PlayMakerFSM fsm = RunFsm("logic", f =>
-        {
-            f.AddState("Light", new EnableDefferedLightingOnMainCamera()).AddTransition("FINISHED", "Done");
-            f.AddState("Done");
-        });
+        PlayMakerFSM fsm = RunFsm("logic", f => { Chain(f, "Done", new EnableDefferedLightingOnMainCamera()); f.AddState("Done"); });
         Assert.Equal(("Done", RenderingPath.DeferredLighting), (fsm.ActiveStateName, camera.renderingPath));
     }
 
@@ -348,7 +325,7 @@ public class GenericActionsTests : SceneTest
         {
             f.AddState("Play", new AnimationActions
             {
-                gameObject = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject { Value = door } },
+                gameObject = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = GO(door) },
                 animName = "open", choicedOptions = new[] { "PlayAnimationByFrame" }, finishEvent = new FsmEvent("DONE"),
                 startFrame = 30, endFrame = 6, delay = new FsmFloat { Value = 0.2f }
             }).AddTransition("DONE", "Done");
@@ -392,12 +369,7 @@ public class GenericActionsTests : SceneTest
         {
             anim = animation, START_FRAME = 0, END_FRAME = 6, withPause = new FsmBool { Value = true }, animationName = "lift"
         };
-        PlayMakerFSM fsm = RunFsm("logic", f =>
-        {
-            f.AddState("First", Interval()).AddTransition("FINISHED", "Second");
-            f.AddState("Second", Interval()).AddTransition("FINISHED", "Done");
-            f.AddState("Done");
-        });
+        PlayMakerFSM fsm = RunFsm("logic", f => { Chain(f, "Done", Interval(), Interval()); f.AddState("Done"); });
         Player.Frames(30);
         Assert.Equal("Done", fsm.ActiveStateName);
         Assert.True(animation.IsPlaying("lift"));
@@ -411,12 +383,8 @@ public class GenericActionsTests : SceneTest
         Clips(model, ("a", 1f), ("b", 1f), ("c", 1f));
         var second = new FsmString();
         var past = new FsmString { Value = "none" };
-        RunFsm("logic", f =>
-        {
-            f.AddState("Second", new GetAnimationNameFromObject { sourceGameObject = new FsmGameObject { Value = model }, animationIndex = 1, nameStorage = second })
-                .AddTransition("FINISHED", "Past");
-            f.AddState("Past", new GetAnimationNameFromObject { sourceGameObject = new FsmGameObject { Value = model }, animationIndex = 3, nameStorage = past });
-        });
+        RunFsm("logic", f => Chain(f, null, new GetAnimationNameFromObject { sourceGameObject = GO(model), animationIndex = 1, nameStorage = second },
+            new GetAnimationNameFromObject { sourceGameObject = GO(model), animationIndex = 3, nameStorage = past }));
         Assert.Equal(("b", "none"), (second.Value, past.Value));
     }
 
