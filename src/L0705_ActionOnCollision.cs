@@ -10,8 +10,8 @@ public class L0705_ActionOnCollision : MonoBehaviour {
 	public delegate void Action(GameObject targetObj);
 	
 	/// <summary>
-	/// Assigned from code; while it is null, every call throws and is caught, so matches have no
-	/// effect.
+	/// Assigned from code (by L0705_SpaunObject on the same object); while it is null, every call
+	/// throws and is caught, so matches have no effect.
 	/// </summary>
 	public Action action;
 	

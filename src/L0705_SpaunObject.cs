@@ -1,6 +1,7 @@
 /*
- * Tracks copies it makes of a source object at its own position, so their total mass can be read
- * and all of them removed at once.
+ * Tracks copies it makes of a source object at its own position (each target object that touches
+ * it, as L0705_ActionOnCollision on the same object reports), so their total mass can be read and
+ * all of them removed at once.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -11,7 +12,7 @@ public class L0705_SpaunObject : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		
+		GetComponent<L0705_ActionOnCollision>().action = SpaunGameObject;
 	}
 	
 	// Update is called once per frame
