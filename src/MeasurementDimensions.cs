@@ -122,14 +122,14 @@ public class MeasurementDimensions : MonoBehaviour
     /// </summary>
     public void NextStage(System.Action OnAnimationComplete)
     {
-        FreezeTranslationRotation();
-        OnAnimationComplete = OnAnimationComplete + UnFreezeTranslationRotation;
-
         float time = 0;
         if(currentStage >= this.time.Length)
         {
             return;
         }
+
+        FreezeTranslationRotation();
+        OnAnimationComplete = OnAnimationComplete + UnFreezeTranslationRotation;
 
         if (currentStage == 0)
         {

@@ -44,11 +44,12 @@ public class MeasurementVolume : MonoBehaviour
 
     void LocateUnder()
     {
+        Vector3 oldPos = ObjectOfMeasure.transform.localPosition;
         ObjectOfMeasure.transform.localRotation = startRotation;
         Vector3 dir = Up.position - ObjectOfMeasure.Down.position;
         ObjectOfMeasure.transform.position += dir;
 
-        iTween.MoveFrom(ObjectOfMeasure.gameObject, iTween.Hash("position", startPosition, "islocal", true
+        iTween.MoveFrom(ObjectOfMeasure.gameObject, iTween.Hash("position", oldPos, "islocal", true
             , "time", 0.5f, "oncomplete", "ImmersionInWater", "oncompletetarget", gameObject));
     }
 
