@@ -53,7 +53,7 @@ public class LIOLens : LightInteractObject
 
             if (!IsInside(lightSource))
             {
-                sinNCB = sinNAB / N1 * N2Coeff;
+                sinNCB = sinNAB * N1 / N2Coeff;
                 var betta = System.Math.Asin(sinNAB) * 180 / System.Math.PI; // угол падения
                 var positiveAlfa = System.Math.Asin(sinNCB) * 180 / System.Math.PI; // угол преломления
                 var alfa = (float) System.Math.Abs(positiveAlfa - betta); // угол поворота луча
@@ -61,7 +61,7 @@ public class LIOLens : LightInteractObject
             }
             else
             {
-                sinNCB = sinNAB * N1 / N2Coeff;
+                sinNCB = sinNAB / N1 * N2Coeff;
                 var betta = System.Math.Asin(sinNAB) * 180 / System.Math.PI; // угол падения
                 var positiveAlfa = System.Math.Asin(sinNCB) * 180 / System.Math.PI; // угол преломления
                 var alfa = (float) System.Math.Abs(positiveAlfa - betta); // угол поворота луча

@@ -95,12 +95,12 @@ public class LIOPrism : LightInteractObject
             Quaternion rot;
 
             var N2 = _source.WaveLenghts != null && (_source.WaveLenghts.Length == 1)
-                ? N2Coeff - (760f - _source.WaveLenghts[0]) / 380 * WaveN2Correction // поправка коэффициента по длине волны
+                ? N2Coeff + (760f - _source.WaveLenghts[0]) / 380 * WaveN2Correction // поправка коэффициента по длине волны
 			: N2Coeff;
             
             if (!IsInside(lightSource))
             {
-                sinNCB = sinNAB / N1 * N2; // синус угла преломления
+                sinNCB = sinNAB * N1 / N2; // синус угла преломления
                 var betta = System.Math.Asin(sinNAB) * 180 / System.Math.PI; // угол падения
                 var alfa = System.Math.Asin(sinNCB) * 180 / System.Math.PI; // угол преломления
                 var dz = (float) System.Math.Abs(alfa - betta); // разница между двух углов
@@ -108,7 +108,7 @@ public class LIOPrism : LightInteractObject
             }
             else
             {
-                sinNCB = sinNAB * N1 / N2;
+                sinNCB = sinNAB / N1 * N2;
                 var alfa = System.Math.Asin(sinNAB) * 180 / System.Math.PI;
                 var betta = System.Math.Asin(sinNCB) * 180 / System.Math.PI;
                 var dz = (float) System.Math.Abs(betta - alfa);
