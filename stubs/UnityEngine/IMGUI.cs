@@ -1,6 +1,6 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout and their styles), GUITexture and
-// Gizmos. Nothing is drawn and nothing is clicked: a button returns false, a text field returns
-// the text it was given.
+// Gizmos. Nothing is drawn; a button returns false unless the host clicked it (GUI.hostClick), a
+// text field returns the text it was given.
 namespace UnityEngine
 {
     public class GUIStyleState
@@ -71,13 +71,22 @@ namespace UnityEngine
         public static int depth;
         public static GUISkin skin = new GUISkin();
 
+        /// The host's click: the next button drawn with this text returns true, once.
+        public static string hostClick;
+        internal static bool Clicked(string text)
+        {
+            if (text == null || text != hostClick) return false;
+            hostClick = null;
+            return true;
+        }
+
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static void Label(Rect position, GUIContent content) { }
         public static void Box(Rect position, string text) { }
         public static void Box(Rect position, string text, GUIStyle style) { }
-        public static bool Button(Rect position, string text) { return false; }
-        public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+        public static bool Button(Rect position, string text) { return Clicked(text); }
+        public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(text); }
         public static bool Button(Rect position, GUIContent content) { return false; }
         public static string TextField(Rect position, string text) { return text; }
         public static string TextField(Rect position, string text, int maxLength) { return text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text; }
@@ -88,8 +97,8 @@ namespace UnityEngine
     {
         public static void Label(string text, params GUILayoutOption[] options) { }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
+        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(text); }
         public static void Space(float pixels) { }
         public static void BeginArea(Rect screenRect) { }
         public static void EndArea() { }
