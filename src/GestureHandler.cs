@@ -42,9 +42,9 @@ public class GestureHandler : MonoBehaviour
                 if (oldZoomDistance > newDistance)
                 {
                     newZoom -= Math.Abs(oldZoomDistance - newDistance) / ScreenDiagonal;
-                    if (newZoom < 0)
+                    if (newZoom < 0.2f)
                     {
-                        newZoom = 0;
+                        newZoom = 0.2f;
                     }
                     OnZoomIn(currentZoom, newZoom);
                 }

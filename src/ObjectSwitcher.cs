@@ -48,8 +48,6 @@ public class ObjectSwitcher : MonoBehaviour
 
         CustomAwake();
 
-        OnAfterGameObjectActive = (o) => {  };
-
         needToInit = false;
     }
 

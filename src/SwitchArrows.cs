@@ -47,7 +47,7 @@ public class SwitchArrows : MonoBehaviour {
 	
   void LeftClick() {
     switcher.ActivatePrev();
-    // Turns the left collision hook off after a switch; ResetLeftArrow turns it back on.
+    // Turns the left collision hook off after a switch; ResetLeftArrow turns both hooks back on.
     ArrowLeft.GetComponent<EVOnCollision>().enabled = false;
   }
   void RightClick() {
@@ -56,9 +56,11 @@ public class SwitchArrows : MonoBehaviour {
   }
   void ResetLeftArrow() {
     ArrowLeft.GetComponent<EVOnCollision>().enabled = true;
+    ArrowLeft.GetComponent<EVOnMouseDown>().enabled = true;
   }
   void ResetRightArrow() {
     ArrowRight.GetComponent<EVOnCollision>().enabled = true;
+    ArrowRight.GetComponent<EVOnMouseDown>().enabled = true;
   }
 
 	void Update () {
