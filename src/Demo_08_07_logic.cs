@@ -31,6 +31,7 @@ public class Demo_08_07_logic : Demo {
 		foreach (GameObject k  in ice)
 		{
 			k.renderer.material = IceMtl;
+			k.renderer.enabled = true;
 		}
 		
 		SwitchParticle( true , ice_partic);
@@ -58,6 +59,7 @@ public class Demo_08_07_logic : Demo {
 		foreach (GameObject k  in ice)
 		{
 			k.renderer.material = FireMtl;
+			k.renderer.enabled = true;
 		}
 		
 		SwitchParticle( true , fire_partic);

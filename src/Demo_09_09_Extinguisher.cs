@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Demo_09_09_Extinguisher : MonoBehaviour
+public class Demo_09_09_Extinguisher : MonoBehaviour, ExecutableObjectSwitcher.IExecutableObject
 {
     public GameObject fameParticle;
     public float speed = 1f;

@@ -40,7 +40,9 @@ public class Demo_09_18_Core : MonoBehaviour
         for (int index = 0; index < 2; index++)
         {
             randomDirection = new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), UnityEngine.Random.Range(-1.0f, 1.0f), UnityEngine.Random.Range(-1.0f, 1.0f)).normalized;
-            GameObject child = Instantiate(GameObject.CreatePrimitive(PrimitiveType.Sphere), transform.position + randomDirection * childRadius, transform.rotation) as GameObject;
+            GameObject child = GameObject.CreatePrimitive(PrimitiveType.Sphere);
+            child.transform.position = transform.position + randomDirection * childRadius;
+            child.transform.rotation = transform.rotation;
             child.AddComponent<Rigidbody>();
             child.rigidbody.useGravity = false;
             child.transform.localScale = new Vector3(childRadius, childRadius, childRadius);
@@ -54,7 +56,9 @@ public class Demo_09_18_Core : MonoBehaviour
         for (int index = 0; index < 2; index++)
         {
             randomDirection = new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), UnityEngine.Random.Range(-1.0f, 1.0f), UnityEngine.Random.Range(-1.0f, 1.0f));
-            GameObject child = Instantiate(GameObject.CreatePrimitive(PrimitiveType.Sphere), transform.position + randomDirection * childRadius, transform.rotation) as GameObject;
+            GameObject child = GameObject.CreatePrimitive(PrimitiveType.Sphere);
+            child.transform.position = transform.position + randomDirection * childRadius;
+            child.transform.rotation = transform.rotation;
             child.AddComponent<Rigidbody>();
             child.rigidbody.useGravity = false;
             child.renderer.material = neutron;

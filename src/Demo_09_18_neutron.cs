@@ -39,6 +39,7 @@ public class Demo_09_18_neutron : MonoBehaviour
 
             if (nearedCollider == null)
             {
+                nearedCollider = collList[i + 1];
                 continue;
             }
 
