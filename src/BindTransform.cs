@@ -12,8 +12,7 @@ public class BindTransform : MonoBehaviour {
 	void Start () {
         if (calculateOffsetOnStart)
         {
-            offset = target.position;
-            withBind.position = target.position;
+            offset = target.position - withBind.position;
         }
 	}
 	
