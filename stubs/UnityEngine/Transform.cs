@@ -156,7 +156,7 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void RotateAroundLocal(Vector3 axis, float angle) { localRotation = localRot * Quaternion.AngleAxis(angle, axis); }
+        public void RotateAroundLocal(Vector3 axis, float angle) { localRotation = localRot * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis); }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
         public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
