@@ -279,7 +279,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
+        /// Whether the player is a development build; a shipped (release) player reports false. The host may set it.
+        public static bool isDebugBuild { get; set; }
 
         static void Write(LogType type, object message)
         {
