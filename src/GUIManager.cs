@@ -99,12 +99,14 @@ public class GUIManager : MonoBehaviour
             return;
         }
 
+        instance = this;
         DontDestroyOnLoad(gameObject);
     }
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     void OnLevelWasLoaded(int level)

@@ -41,9 +41,9 @@ public class HelpDialog : MonoBehaviour, GUIManager.IGUIComponent
 
         GUIManager.Instance.onLevelWasLoaded += OnLevelWasLoad;
 
-        OnLevelWasLoad(Application.loadedLevelName);
-
         isInit = true;
+
+        OnLevelWasLoad(Application.loadedLevelName);
     }
 
     // Use this for initialization
