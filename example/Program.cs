@@ -4,6 +4,8 @@
 //   click <path>           click the visible object at that path (e.g. click GUI/RootPanel/Menu), or
 //                          the button that shows that text (e.g. click 7 класс)
 //   type <text>            type the text into the selected input
+// A key, a click or the typing takes two frames: the one it comes in and the one after it, in which
+// what it made (the buttons of a new list) becomes clickable.
 //   frames <n>             run n frames
 //   quit
 // After each line it prints what the screen shows: the visible labels and text meshes, in order.
@@ -53,11 +55,11 @@ static class Start
                 case "click":
                     GameObject target = Clickable(argument);
                     if (target == null || !UICamera.Click(target)) Console.WriteLine("! nothing to click at " + argument);
-                    Player.Frame();
+                    Player.Frames(2);
                     break;
                 case "type":
                     Input.inputString = argument;
-                    Player.Frame();
+                    Player.Frames(2);
                     break;
                 case "frames":
                     Player.Frames(int.Parse(argument));
