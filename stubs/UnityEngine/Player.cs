@@ -58,6 +58,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             pendingLevelLoad = null;
             hovered = pressed = null;
+            Application.isQuitting = false;
             AsyncOperation.running.Clear();
             Input.Clear();
         }

@@ -184,7 +184,7 @@ namespace UnityEngine
         public static bool runInBackground;
         public static int targetFrameRate = -1;
         public static string unityVersion { get { return "4.6.0f3"; } }
-        public static bool isQuitting { get; private set; }
+        public static bool isQuitting { get; internal set; }
         public static string openedURL { get; private set; }
 
         /// The scenes of the build in order; the host may set them.

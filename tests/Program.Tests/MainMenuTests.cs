@@ -13,43 +13,15 @@ using Xunit;
 
 public class MainMenuTests : SceneTest, IDisposable
 {
-    readonly string dataFolder = Path.Combine(Path.GetTempPath(), "MainMenuTests-" + Guid.NewGuid());
-
     public MainMenuTests()
     {
-        Application.persistentDataPath = dataFolder;
         Debug.isDebugBuild = true;
-        Application.LevelLoaded += MakeScene;
     }
 
     public new void Dispose()
     {
-        Application.LevelLoaded -= MakeScene;
         Debug.isDebugBuild = false;
-        typeof(Application).GetProperty("isQuitting").SetValue(null, false);
         base.Dispose();
-        Application.persistentDataPath = null;
-        if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
-    }
-
-    // The objects MainScene holds; the other scenes load empty.
-    static void MakeScene(string name)
-    {
-        if (name != "MainScene") return;
-        new GameObject("InitGUIPrefab").AddComponent<InitGUIPrefab>();
-        PlayMakerFSM logic = new GameObject("MainSceneLogic").AddComponent<PlayMakerFSM>();
-        logic.Fsm.AddState("ShowMainMenu", new MainMenuActions { choicedOptions = new[] { "Visible" }, visible = new FsmBool { Value = true } });
-    }
-
-    // A new start of the program: its statics as a new process has them, the build's scenes, MainScene loaded.
-    static GUIManager StartProgram()
-    {
-        typeof(GUIManager).GetField("isInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        Application.scenesInBuild = Resources.Load<GameObject>("ReadSceneNames").GetComponent<ReadSceneNames>().debugInfo
-            .OrderBy(scene => scene.Num).Select(scene => scene.Name).ToList();
-        Application.LoadLevel("MainScene");
-        Player.Frames(3);
-        return GUIManager.Instance;
     }
 
     static IEnumerable<UILabel> Labels(string under = "GUI")
@@ -63,27 +35,6 @@ public class MainMenuTests : SceneTest, IDisposable
     static string[] Works() { return Shown("GUI/RootPanel/MainMenu/Works").Select(text => text.Split(' ')[0]).ToArray(); }
 
     static UILabel Work(string scene) { return Labels("GUI/RootPanel/MainMenu/Works").Single(l => l.text.StartsWith(scene + " ")); }
-
-    // A click on the object at that path, or on the button that shows that text (the nearest object
-    // with a collider at or above the label), then a frame.
-    static void Click(string pathOrText)
-    {
-        GameObject target = GameObject.Find(pathOrText);
-        if (target == null)
-        {
-            Transform t = Labels().First(l => l.text == pathOrText).transform;
-            while (t.GetComponent<Collider>() == null) t = t.parent;
-            target = t.gameObject;
-        }
-        Assert.True(UICamera.Click(target), "can't click " + pathOrText);
-        Player.Frame();
-    }
-
-    static void Type(string text)
-    {
-        Input.inputString = text;
-        Player.Frame();
-    }
 
     static void WaitForLevel(string name)
     {
