@@ -45,7 +45,7 @@ namespace CircuitLib
 			
 			if(output.Count > 0)
 			{
-				if(output.Count == 1)
+				if(output.Count == 1 || GetInput(output[0]).Count > 1)
 				{
 					CLine outLine = output[0];
 					List<CLine> inLine = GetInput(outLine);
