@@ -97,6 +97,7 @@ public class ElementInitializer : MonoBehaviour {
             
             }
 
+            var placed = new Dictionary<int, ElecticComponent>();
             foreach (var elem in info.ElementsInfo)
             {
                 ElecticComponent newElem = null;
@@ -112,13 +113,35 @@ public class ElementInitializer : MonoBehaviour {
                 }
                 if (newElem!=null)
                 {
+                    newElem.name = elem.name;
+                    newElem.amperage = elem.amperage;
+                    newElem.voltage = elem.voltage;
+                    newElem.resistance = elem.resistance;
                     var freePos=playground.NearestFreePositionToMatrixCoordinate(elem.positionI,elem.positionJ);
                     newElem.transform.position = freePos;
+                    newElem.transform.Rotate(0, elem.rotation, 0, Space.World);
                     playground.AddToPlane(newElem);
+                    newElem.AddComponentToMatrix();
+                    placed[elem.id] = newElem;
                 }
             }
+            StartCoroutine(Connect(info.ConnectionsInfo, placed));
         }
         else { }
+    }
+
+    // The preset's pads are clicked once the placed elements have started (their circuit elements exist)
+    private IEnumerator Connect(List<ConnectionInfo> connections, Dictionary<int, ElecticComponent> placed) {
+        yield return null;
+        foreach (var conn in connections)
+        {
+            ClickPad(placed[conn.elementAId], conn.elementApadName);
+            ClickPad(placed[conn.elementBId], conn.elementBpadName);
+        }
+    }
+
+    private void ClickPad(ElecticComponent eComponent, string padName) {
+        eComponent.GetComponent<ComponentMover>().ClickOnContactPad(eComponent.contactPads.First(x => x.name == padName));
     }
 
     private void FirstInitPalleteElement<T>(ElementInfo info, PlayGround playground) {

@@ -24,6 +24,106 @@ public class CircuitTests : SceneTest, IDisposable
         Dispose();
     }
 
+    // The lab's scene: a top-down main camera, a table under the board and the palette, and the
+    // board with the preset and the component prefabs.
+    static PlayGround Board()
+    {
+        Camera camera = new GameObject("Camera").AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        camera.orthographic = true;
+        camera.orthographicSize = 30;
+        camera.transform.position = new Vector3(0, 20, -15);
+        camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+        BoxCollider table = new GameObject("Table").AddComponent<BoxCollider>();
+        table.center = new Vector3(0, -0.5f, 0);
+        table.size = new Vector3(200, 1, 200);
+
+        GameObject board = new GameObject("Board");
+        ConnectionPaintner paintner = board.AddComponent<ConnectionPaintner>();
+        ParameterCalculator calculator = board.AddComponent<ParameterCalculator>();
+        ElementInitializer initializer = board.AddComponent<ElementInitializer>();
+        initializer.source = Resources.Load<TextAsset>("Circuits/Preset");
+        initializer.prefabs = new[] { "Battery", "Resistor", "Switcher", "Lamp", "Ammeter", "Voltmeter" }
+            .Select(name => Resources.Load<GameObject>("Circuits/" + name)).ToArray();
+        GameObject plane = new GameObject("Plane");
+        plane.transform.parent = board.transform;
+        GameObject wires = new GameObject("Wires");
+        wires.transform.parent = plane.transform;
+        PlayGround playground = board.AddComponent<PlayGround>();
+        playground.Plane = plane.transform;
+        playground.ConnectionsPlace = wires;
+        playground.ConnectionPaintner = paintner;
+        playground.ParameterCalculator = calculator;
+        playground.ElementInitializer = initializer;
+        Player.Frames(2);
+        return playground;
+    }
+
+    static T Placed<T>(string name) where T : ElecticComponent
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().Single(c => c.name == name);
+    }
+
+    static List<T> OnPalette<T>() where T : ElecticComponent
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => !c.IsOnPlaygroud && c.transform.parent.name == "palette").ToList();
+    }
+
+    static ContactPad Pad(ElecticComponent component, string name)
+    {
+        return component.contactPads.Single(p => p.name == name);
+    }
+
+    static void PointAt(Vector3 world)
+    {
+        Input.mousePosition = Camera.main.WorldToScreenPoint(world);
+    }
+
+    static void Click(Component target)
+    {
+        PointAt(target.transform.position);
+        Input.PressKey(KeyCode.Mouse0);
+        Player.Frame();
+        Input.ReleaseKey(KeyCode.Mouse0);
+        Player.Frame();
+    }
+
+    static void Drag(Component target, Vector3 to)
+    {
+        PointAt(target.transform.position);
+        Input.PressKey(KeyCode.Mouse0);
+        Player.Frame();
+        PointAt(to);
+        Player.Frame();
+        Input.ReleaseKey(KeyCode.Mouse0);
+        Player.Frames(60);
+    }
+
+    // The world position of the board's grid point [i][j] (one unit apart, the board 10 wide).
+    static Vector3 GridPoint(int i, int j)
+    {
+        return new Vector3(-4.5f + i, 0, -4.5f + j);
+    }
+
+    static void AssertNear(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < 0.001f, "expected " + expected + ", got " + actual);
+    }
+
+    // A wire runs from one pad's grid point to the other's, step by step, past no component's point.
+    static void AssertWire(PlayGround playground, PlayGround.Path path, ContactPad from, ContactPad to)
+    {
+        AssertNear(from.transform.position, playground.PlanePositionToGlobalPosition(path.Segments.First().A.Position));
+        AssertNear(to.transform.position, playground.PlanePositionToGlobalPosition(path.Segments.Last().B.Position));
+        for (int i = 0; i < path.Segments.Count; i++)
+        {
+            PlayGround.PathSegment segment = path.Segments[i];
+            Assert.True(Math.Abs(segment.A.I - segment.B.I) <= 1 && Math.Abs(segment.A.J - segment.B.J) <= 1);
+            Assert.False(segment.B.IsBusyByComponent());
+            if (i > 0) Assert.Same(path.Segments[i - 1].B, segment.A);
+        }
+    }
+
     [Fact]
     public void LibTestReducesItsNetworkToOneSerialLineOfParallels()
     {
@@ -41,5 +141,30 @@ public class CircuitTests : SceneTest, IDisposable
             + ", " + line(7, 0) + ")";
         Assert.Equal(expected, result);
         Assert.Equal(10, log.TakeWhile(l => !l.Value.StartsWith("---")).Count());
+    }
+
+    [Fact]
+    public void TwoPadsOfTwoComponentsOnTheBoardMakeAConnection()
+    {
+        PlayGround playground = Board();
+        ECBattery battery = Placed<ECBattery>("Battery");
+        ECLamp lamp = Placed<ECLamp>("Lamp");
+
+        Click(Pad(battery, "MinusPad"));
+        Assert.Equal(Color.green, Pad(battery, "MinusPad").renderer.material.color);
+        Click(Pad(battery, "MinusPad"));
+        Assert.Equal(Color.blue, Pad(battery, "MinusPad").renderer.material.color);
+
+        Click(Pad(battery, "MinusPad"));
+        Click(Pad(battery, "PlusPad"));
+        Click(Pad(OnPalette<ECResistor>()[0], "PlusPad"));
+        Assert.Equal(2, playground.AllConnections.Count);
+
+        Click(Pad(lamp, "PlusPad"));
+        Assert.Equal(3, playground.AllConnections.Count);
+        PlayGround.Connection connection = playground.AllConnections[2];
+        Assert.Equal(new object[] { battery, Pad(battery, "MinusPad"), lamp, Pad(lamp, "PlusPad") },
+            new object[] { connection.AComponent, connection.APad, connection.BComponent, connection.BPad });
+        AssertWire(playground, playground.AllPath[2], Pad(battery, "MinusPad"), Pad(lamp, "PlusPad"));
     }
 }
