@@ -407,7 +407,7 @@ public class PlayGround : MonoBehaviour
                 end.I,
                 end.J));
 
-        if (start != end || path.Segments.Count > 10)
+        if (start != end && path.Segments.Count <= 10)
         {
             var around = GetAroundPointsForPoint(start);
             around.RemoveAll(x => x.IsBusyByComponent());
@@ -426,8 +426,11 @@ public class PlayGround : MonoBehaviour
                     else
                     {
                         around.Remove(nearestPoint);
-                        nearestPoint = GetNearestPointToPointFromSet(end, around);
                         allPointsCount = around.Count;
+                        if (allPointsCount > 0)
+                        {
+                            nearestPoint = GetNearestPointToPointFromSet(end, around);
+                        }
                     }
                 } while (allPointsCount > 0 && nearestPoints.Count < 3);
 

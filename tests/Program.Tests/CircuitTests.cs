@@ -167,4 +167,28 @@ public class CircuitTests : SceneTest, IDisposable
             new object[] { connection.AComponent, connection.APad, connection.BComponent, connection.BPad });
         AssertWire(playground, playground.AllPath[2], Pad(battery, "MinusPad"), Pad(lamp, "PlusPad"));
     }
+
+    // Wires between the same pads take other ways round until none is left, each no longer than its cap.
+    [Fact]
+    public void ManyWiresBetweenTheSamePadsShareNoSegmentAndStopAtTheCap()
+    {
+        PlayGround playground = Board();
+        ECBattery battery = Placed<ECBattery>("Battery");
+        ECSwitcher switcher = Placed<ECSwitcher>("Switcher");
+
+        for (int i = 0; i < 7; i++)
+        {
+            Click(Pad(battery, "PlusPad"));
+            Click(Pad(switcher, "MinusPad"));
+        }
+
+        Assert.DoesNotContain(log, l => l.Key == LogType.Exception);
+        Assert.Equal(9, playground.AllPath.Count);
+        Assert.All(playground.AllPath, p => Assert.InRange(p.Segments.Count, 0, 11));
+        Assert.Contains(playground.AllPath, p => p.Segments.Count == 0);
+        List<PlayGround.Path> paths = playground.AllPath;
+        for (int k = 1; k < paths.Count; k++)
+            Assert.DoesNotContain(paths[k].Segments, s => paths.Take(k).Any(p => p.IsSuperimposeWith(s)));
+        AssertWire(playground, playground.AllPath[3], Pad(battery, "PlusPad"), Pad(switcher, "MinusPad"));
+    }
 }
