@@ -53,6 +53,18 @@ public class ElecticComponent : MonoBehaviour {
         {
             clone = playground.ElementInitializer.CloneFromPrefab<ECResistor>(playground, true);
         }
+        else if (this is ECLamp)
+        {
+            clone = playground.ElementInitializer.CloneFromPrefab<ECLamp>(playground, true);
+        }
+        else if (this is ECAmmeter)
+        {
+            clone = playground.ElementInitializer.CloneFromPrefab<ECAmmeter>(playground, true);
+        }
+        else if (this is ECVoltmeter)
+        {
+            clone = playground.ElementInitializer.CloneFromPrefab<ECVoltmeter>(playground, true);
+        }
         if (clone != null)
         {
             CloneMan.CountUpBy(clone);

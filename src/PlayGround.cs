@@ -79,7 +79,7 @@ public class PlayGround : MonoBehaviour
         }
 
         eComponent.transform.parent = palette.transform;
-        eComponent.transform.localPosition = new Vector3(-5, 1, -10);
+        eComponent.transform.localPosition = samplePositions[type];
         eComponent.transform.localRotation = Quaternion.Euler(-90, 0, 0);
         eComponent.SetCurrentPositionAsStart();
     }
@@ -340,7 +340,7 @@ public class PlayGround : MonoBehaviour
         foreach (var key in keys)
         {
             samplePositions[key] = 
-                new Vector3(widthBlock / 2 + widthBlock * counter % 3, 1, -10 - counter / 3f * 20);
+                new Vector3(widthBlock / 2 + widthBlock * (counter % 3), 1, -10 - counter / 3f * 20);
             counter++;
         }
         ReplaceSamples();

@@ -143,6 +143,38 @@ public class CircuitTests : SceneTest, IDisposable
         Assert.Equal(10, log.TakeWhile(l => !l.Value.StartsWith("---")).Count());
     }
 
+    // Each type goes its own way through Clone: a drag from the palette leaves a copy in its place.
+    [Theory]
+    [InlineData(typeof(ECResistor))]
+    [InlineData(typeof(ECLamp))]
+    [InlineData(typeof(ECAmmeter))]
+    [InlineData(typeof(ECVoltmeter))]
+    public void APaletteCopySnapsToTheNearestFreePointAndGoesBackOffTheBoard(Type type)
+    {
+        PlayGround playground = Board();
+        Func<List<ElecticComponent>> onPalette = () => UnityEngine.Object.FindObjectsOfType<ElecticComponent>()
+            .Where(c => c.GetType() == type && !c.IsOnPlaygroud).ToList();
+        ElecticComponent copy = onPalette()[0];
+        Vector3 start = copy.transform.position;
+
+        // Next to the battery every point is taken: the nearest free one is [5][2].
+        Drag(copy, GridPoint(3, 2));
+        AssertNear(GridPoint(5, 2), copy.transform.position);
+        Assert.Contains(copy, playground.ComponentsOnMatrix);
+        Assert.Equal(2, onPalette().Count);
+        Assert.All(onPalette(), c => AssertNear(start, c.transform.position));
+
+        Drag(copy, new Vector3(12, 0, 0));
+        AssertNear(start, copy.transform.position);
+        Assert.DoesNotContain(copy, playground.ComponentsOnMatrix);
+        Assert.False(playground.Points[5][2].IsBusy);
+
+        ElecticComponent other = onPalette().First(c => c != copy);
+        Drag(other, new Vector3(-12, 0, 0));
+        AssertNear(start, other.transform.position);
+        Assert.False(other.IsOnPlaygroud);
+    }
+
     [Fact]
     public void TwoPadsOfTwoComponentsOnTheBoardMakeAConnection()
     {
