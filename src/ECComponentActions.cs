@@ -26,12 +26,19 @@ public class ECComponentActions : FsmStateAction
 		{
 			case Action.GetParams:
 			{
+				resistance.Value = eComponent.resistance;
+				amperage.Value = eComponent.amperage;
+				voltage.Value = eComponent.voltage;
 				break;
 			}
 			case Action.SetParams:
 			{
+				eComponent.resistance = resistance.Value;
+				eComponent.amperage = amperage.Value;
+				eComponent.voltage = voltage.Value;
 				break;
 			}
 		}
+		Finish();
 	}
 }

@@ -15,7 +15,7 @@ public class ElecticComponent : MonoBehaviour {
 
     public PlayGround Playground {
         get { return playground; }
-        set { playground = value; Register(); }
+        set { playground = value; }
     }
 
     public bool IsOnPlaygroud { get; set; }

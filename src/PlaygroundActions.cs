@@ -34,9 +34,11 @@ public class PlaygroundActions : FsmStateAction
 			}
 			case Action.SetWorkMode:
 			{
+				playgroundBridge.playground.SetAllComponentsWorkMode(workMode);
 				break;
 			}
 		}
+		Finish();
 	}
 	
 	

@@ -143,6 +143,120 @@ public class CircuitTests : SceneTest, IDisposable
         Assert.Equal(10, log.TakeWhile(l => !l.Value.StartsWith("---")).Count());
     }
 
+    [Fact]
+    public void ThePupilBuildsOnThePresetAndWorksTheCircuit()
+    {
+        PlayGround playground = Board();
+
+        ECBattery battery = Placed<ECBattery>("Battery");
+        ECSwitcher switcher = Placed<ECSwitcher>("Switcher");
+        ECLamp lamp = Placed<ECLamp>("Lamp");
+        AssertNear(GridPoint(2, 2), battery.transform.position);
+        AssertNear(GridPoint(6, 6), lamp.transform.position);
+        Assert.Equal(4f, battery.voltage);
+        Assert.Equal(20f, lamp.resistance);
+        AssertNear(GridPoint(6, 7), Pad(lamp, "MinusPad").transform.position);
+        Assert.Equal(new ElecticComponent[] { battery, switcher, lamp }, playground.ComponentsOnMatrix);
+        Assert.Equal(2, playground.AllPath.Count);
+        AssertWire(playground, playground.AllPath[0], Pad(battery, "PlusPad"), Pad(switcher, "MinusPad"));
+        AssertWire(playground, playground.AllPath[1], Pad(switcher, "PlusPad"), Pad(lamp, "MinusPad"));
+        Assert.Equal(playground.AllPath.Sum(p => p.Segments.Count), playground.ConnectionsPlace.transform.childCount);
+
+        // The palette: copies of each type in three columns, in the order the preset lists them.
+        Type[] types = { typeof(ECBattery), typeof(ECResistor), typeof(ECSwitcher), typeof(ECLamp), typeof(ECAmmeter), typeof(ECVoltmeter) };
+        List<ElecticComponent> palette = UnityEngine.Object.FindObjectsOfType<ElecticComponent>().Where(c => !c.IsOnPlaygroud).ToList();
+        Assert.Equal(new[] { 1, 2, 1, 2, 2, 2 }, types.Select(t => palette.Count(c => c.GetType() == t)));
+        float width = 14f / types.Length;
+        foreach (ElecticComponent copy in palette)
+        {
+            int k = Array.IndexOf(types, copy.GetType());
+            AssertNear(new Vector3(width / 2 + width * (k % 3), 1, -10 - k / 3f * 20), copy.transform.localPosition);
+        }
+
+        ECResistor resistor = OnPalette<ECResistor>()[0];
+        Drag(resistor, GridPoint(6, 2) + new Vector3(0.3f, 0, 0.2f));
+        AssertNear(GridPoint(6, 2), resistor.transform.position);
+        Assert.Contains(resistor, playground.ComponentsOnMatrix);
+        Assert.Equal(2, OnPalette<ECResistor>().Count);
+
+        Click(Pad(resistor, "PlusPad"));
+        Click(Pad(battery, "MinusPad"));
+        Assert.Equal(3, playground.AllPath.Count);
+        AssertWire(playground, playground.AllPath[2], Pad(resistor, "PlusPad"), Pad(battery, "MinusPad"));
+        Assert.Equal(Color.yellow, Pad(battery, "MinusPad").renderer.material.color);
+
+        GameObject board = playground.gameObject;
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Work", new PlaygroundActions
+            {
+                playgroundBridgeObject = new FsmGameObject { Value = board },
+                action = PlaygroundActions.Action.SetWorkMode,
+                workMode = PlayGround.WorkMode.Work
+            }).AddTransition("FINISHED", "Working").AddTransition("SETUP", "Setup");
+            f.AddState("Working").AddTransition("SETUP", "Setup");
+            f.AddState("Setup", new PlaygroundActions
+            {
+                playgroundBridgeObject = new FsmGameObject { Value = board },
+                action = PlaygroundActions.Action.SetWorkMode,
+                workMode = PlayGround.WorkMode.Setup
+            }).AddTransition("FINISHED", "Set up");
+            f.AddState("Set up");
+        });
+        Player.Frame();
+        Assert.Equal("Working", fsm.ActiveStateName);
+        int components = UnityEngine.Object.FindObjectsOfType<ElecticComponent>().Length;
+        Assert.Equal(components, log.Count(l => l.Value == "OnWork"));
+
+        Click(switcher);
+        Assert.True(switcher.Switched);
+        Assert.Equal(new Vector3(0, 90, 90), switcher.keyHandle.localEulerAngles);
+        Drag(lamp, GridPoint(6, 2));
+        AssertNear(GridPoint(6, 6), lamp.transform.position);
+
+        fsm.SendEvent("SETUP");
+        Player.Frame();
+        Assert.Equal("Set up", fsm.ActiveStateName);
+        Assert.False(switcher.Switched);
+        Assert.Equal(components, log.Count(l => l.Value == "OnSetup"));
+    }
+
+    [Fact]
+    public void ComponentActionsGetAndSetTheParametersThroughFsmFloats()
+    {
+        Board();
+        ECLamp lamp = Placed<ECLamp>("Lamp");
+        FsmFloat resistance = new FsmFloat("resistance"), amperage = new FsmFloat("amperage"), voltage = new FsmFloat("voltage");
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Get", new ECComponentActions
+            {
+                ECComponentGameObject = new FsmGameObject { Value = lamp.gameObject },
+                action = ECComponentActions.Action.GetParams,
+                resistance = resistance, amperage = amperage, voltage = voltage
+            }).AddTransition("FINISHED", "Got").AddTransition("SET", "Set");
+            f.AddState("Got").AddTransition("SET", "Set");
+            f.AddState("Set", new ECComponentActions
+            {
+                ECComponentGameObject = new FsmGameObject { Value = lamp.gameObject },
+                action = ECComponentActions.Action.SetParams,
+                resistance = resistance, amperage = amperage, voltage = voltage
+            }).AddTransition("FINISHED", "Done");
+            f.AddState("Done");
+        });
+        Player.Frame();
+        Assert.Equal("Got", fsm.ActiveStateName);
+        Assert.Equal(new[] { 20f, 0f, 0f }, new[] { resistance.Value, amperage.Value, voltage.Value });
+
+        resistance.Value = 5;
+        amperage.Value = 0.5f;
+        voltage.Value = 2.5f;
+        fsm.SendEvent("SET");
+        Player.Frame();
+        Assert.Equal("Done", fsm.ActiveStateName);
+        Assert.Equal(new[] { 5f, 0.5f, 2.5f }, new[] { lamp.resistance, lamp.amperage, lamp.voltage });
+    }
+
     // Each type goes its own way through Clone: a drag from the palette leaves a copy in its place.
     [Theory]
     [InlineData(typeof(ECResistor))]
