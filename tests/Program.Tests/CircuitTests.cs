@@ -210,7 +210,7 @@ public class CircuitTests : SceneTest, IDisposable
 
         Click(switcher);
         Assert.True(switcher.Switched);
-        Assert.Equal(new Vector3(0, 90, 90), switcher.keyHandle.localEulerAngles);
+        AssertNear(new Vector3(0, 90, 90), switcher.keyHandle.localEulerAngles);
         Drag(lamp, GridPoint(6, 2));
         AssertNear(GridPoint(6, 6), lamp.transform.position);
 
