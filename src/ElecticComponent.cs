@@ -15,7 +15,7 @@ public class ElecticComponent : MonoBehaviour {
 
     public PlayGround Playground {
         get { return playground; }
-        set { playground = value; Register(); }
+        set { playground = value; }
     }
 
     public bool IsOnPlaygroud { get; set; }
@@ -52,6 +52,18 @@ public class ElecticComponent : MonoBehaviour {
         else if (this is ECResistor)
         {
             clone = playground.ElementInitializer.CloneFromPrefab<ECResistor>(playground, true);
+        }
+        else if (this is ECLamp)
+        {
+            clone = playground.ElementInitializer.CloneFromPrefab<ECLamp>(playground, true);
+        }
+        else if (this is ECAmmeter)
+        {
+            clone = playground.ElementInitializer.CloneFromPrefab<ECAmmeter>(playground, true);
+        }
+        else if (this is ECVoltmeter)
+        {
+            clone = playground.ElementInitializer.CloneFromPrefab<ECVoltmeter>(playground, true);
         }
         if (clone != null)
         {
