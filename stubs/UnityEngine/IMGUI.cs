@@ -1,6 +1,8 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout and their styles), GUITexture and
-// Gizmos. Nothing is drawn; a button returns false unless the host clicked it (GUI.hostClick), a
-// text field returns the text it was given.
+// Gizmos. Nothing is drawn; a button returns false unless the host clicked it (GUI.hostClick). A
+// text field returns the text it was given, unless it has the keyboard: a release of the left mouse
+// button over its rect (Input.mousePosition, y up from the bottom, as in Unity) gives it the
+// keyboard, and then it takes Input.inputString ('\b' deletes).
 namespace UnityEngine
 {
     public class GUIStyleState
@@ -88,9 +90,24 @@ namespace UnityEngine
         public static bool Button(Rect position, string text) { return Clicked(text); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(text); }
         public static bool Button(Rect position, GUIContent content) { return false; }
-        public static string TextField(Rect position, string text) { return text; }
-        public static string TextField(Rect position, string text, int maxLength) { return text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text; }
-        public static string TextField(Rect position, string text, GUIStyle style) { return text; }
+        public static string TextField(Rect position, string text) { return Typed(position, text); }
+        public static string TextField(Rect position, string text, int maxLength) { text = Typed(position, text); return text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text; }
+        public static string TextField(Rect position, string text, GUIStyle style) { return Typed(position, text); }
+
+        static Rect? keyboardFocus;
+        static string Typed(Rect position, string text)
+        {
+            if (Input.GetMouseButtonUp(0))
+            {
+                var over = position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+                if (over) keyboardFocus = position;
+                else if (keyboardFocus == position) keyboardFocus = null;
+            }
+            if (keyboardFocus != position) return text;
+            foreach (char c in Input.inputString)
+                text = c == '\b' ? (text.Length > 0 ? text.Substring(0, text.Length - 1) : text) : text + c;
+            return text;
+        }
     }
 
     public static class GUILayout
