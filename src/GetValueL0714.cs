@@ -55,12 +55,9 @@ public class GetValueL0714 : FsmStateAction
 			FRezult.Value = Stage3.RezultText.text.Remove(Stage3.RezultText.text.Length - 2);
 		}
 	}
-	/// <summary>
-	/// Finishing here stops the action before any OnUpdate, so values are copied only when
-	/// everyFrame is set.
-	/// </summary>
 	public override void OnEnter()
 	{
+		OnUpdate();
 		if(!everyFrame)
 		{
 			Finish ();
