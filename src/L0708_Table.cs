@@ -79,10 +79,8 @@ public class L0708_Table : MonoBehaviour {
     float Eps = 0.01f;
     public void AddResults(float weight, float gravity, float archim)
     {
-        countOfResults++;
         int i = 1;//пропустить заголовки
-        // Finds the first row whose mass cell is a bare "^". If all five rows are full, i ends at
-        // output.Length and the writes below throw IndexOutOfRangeException.
+        // Finds the first row whose mass cell is a bare "^"; a full table takes no more results.
         for (; i<output.Length; i++)
         {
             if (output[i][1] == "^")
@@ -91,6 +89,8 @@ public class L0708_Table : MonoBehaviour {
             }
            
         }
+        if (i == output.Length) return;
+        countOfResults++;
         // Values keep the '^' prefix so they render as labels; for example, 9.81 is stored as
         // "^9.81". The comparison cell is emptied for fresh input.
         output[i][1] = "^" + weight;
