@@ -79,7 +79,7 @@ public class PlayGround : MonoBehaviour
         }
 
         eComponent.transform.parent = palette.transform;
-        eComponent.transform.localPosition = new Vector3(-5, 1, -10);
+        eComponent.transform.localPosition = samplePositions[type];
         eComponent.transform.localRotation = Quaternion.Euler(-90, 0, 0);
         eComponent.SetCurrentPositionAsStart();
     }
@@ -340,7 +340,7 @@ public class PlayGround : MonoBehaviour
         foreach (var key in keys)
         {
             samplePositions[key] = 
-                new Vector3(widthBlock / 2 + widthBlock * counter % 3, 1, -10 - counter / 3f * 20);
+                new Vector3(widthBlock / 2 + widthBlock * (counter % 3), 1, -10 - counter / 3f * 20);
             counter++;
         }
         ReplaceSamples();
@@ -407,7 +407,7 @@ public class PlayGround : MonoBehaviour
                 end.I,
                 end.J));
 
-        if (start != end || path.Segments.Count > 10)
+        if (start != end && path.Segments.Count <= 10)
         {
             var around = GetAroundPointsForPoint(start);
             around.RemoveAll(x => x.IsBusyByComponent());
@@ -426,8 +426,11 @@ public class PlayGround : MonoBehaviour
                     else
                     {
                         around.Remove(nearestPoint);
-                        nearestPoint = GetNearestPointToPointFromSet(end, around);
                         allPointsCount = around.Count;
+                        if (allPointsCount > 0)
+                        {
+                            nearestPoint = GetNearestPointToPointFromSet(end, around);
+                        }
                     }
                 } while (allPointsCount > 0 && nearestPoints.Count < 3);
 
