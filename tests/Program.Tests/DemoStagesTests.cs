@@ -5,15 +5,13 @@ using Xunit;
 
 public class DemoStagesTests : SceneTest
 {
-    /// The demonstration's scene as loaded from the menu: the GUI's menu XML (as the GUI prefab
-    /// holds it), a DemoXML with its stages XML, and the "logic" object whose FSM runs the stages.
+    /// The demonstration's scene, loaded after the program's start (whose GUI holds the menu XML):
+    /// a DemoXML with its stages XML, and the "logic" object whose FSM runs the stages.
     static (DemoXML demo, PlayMakerFSM logic) DemoScene(TextAsset stages)
     {
+        StartProgram();
         Application.LoadLevel("D0717");
         Player.Frame();
-        new GameObject("GUI").AddComponent<GUIXMLStorage>().itemListXML = new TextAsset(
-            "<MainMenu><Section id=\"1\" name=\"Механика\" /><Work id=\"18\" section_id=\"1\" kind=\"dem\" level=\"7\" scene=\"D0717\" " +
-            "description=\"Виды механического движения\" available=\"true\" /></MainMenu>");
         DemoXML demo = new GameObject("Demo").AddComponent<DemoXML>();
         demo.xml = stages;
         PlayMakerFSM logic = new GameObject("logic").AddComponent<PlayMakerFSM>();

@@ -35,7 +35,7 @@ public class StringTableTests : SceneTest
     {
         Material[] mats = Enumerable.Range(0, 4).Select(i => new Material(Shader.Find("Diffuse"))).ToArray();
         Demo_09_17_logic demo = new GameObject("D0917").AddComponent<Demo_09_17_logic>();
-        demo.materialInBoxID = Enumerable.Range(0, 4).Select(i => "D0917_MATERIAL_" + i).ToArray();
+        demo.materialInBoxID = Enumerable.Range(0, 4).Select(i => "DEMO_09_17_MATERIAL_" + i).ToArray();
         demo.output = new GameObject("Output").AddComponent<TextMesh>();
         demo.inDemoTexture = Enumerable.Range(0, 4).Select(i => new Texture2D(1, 1)).ToArray();
         (demo.lighting, demo.deskLight, demo.lightMaterial, demo.lightInMtl) = (mats[0], mats[1], mats[2], mats[3]);
