@@ -59,6 +59,8 @@ namespace UnityEngine
             pendingLevelLoad = null;
             hovered = pressed = null;
             Application.isQuitting = false;
+            Application.loadedLevel = 0;
+            Application.loadedLevelName = "";
             AsyncOperation.running.Clear();
             Input.Clear();
         }
