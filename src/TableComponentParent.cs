@@ -189,9 +189,19 @@ public class TableComponentParent : MonoBehaviour {
 		string convertedFormula;
 		if (FormulaConvert(out convertedFormula, false))
 		{
-			decimal result = parser.Calculate(convertedFormula);
+			decimal result;
+			try
+			{
+				result = parser.Calculate(convertedFormula);
+			}
+			catch (Exception)
+			{
+				// An empty cell or a zero divisor: the formula has no value yet.
+				SetValue(string.Empty);
+				return string.Empty;
+			}
 			Debug.Log("ConvertedFormula = " + convertedFormula + " ; result = " + result.ToString());
-			SetValue(result.ToString("0.#####"));
+			SetValue(result.ToString("0.#####", System.Globalization.CultureInfo.InvariantCulture));
 		}
 		return string.Empty;
 	}

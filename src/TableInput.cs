@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using NewModelData;
 
 public class TableInput : TableInputParentAddingState, TableComponentParent.Checkable, TableComponentParent.TableCell
@@ -40,10 +41,10 @@ public class TableInput : TableInputParentAddingState, TableComponentParent.Chec
 			{
 				input.validation = UIInput.Validation.Float;
 				Input<float> floatInput = (Input<float>)inputModel;
-				input.value = floatInput.InitValue.mValue.ToString();
+				input.value = floatInput.InitValue.mValue.ToString(CultureInfo.InvariantCulture);
 				autoCheck = floatInput.AutoCheck;
 				autoChangeColor = floatInput.AutoCheckBackgroundChange;
-				rightValue = floatInput.StandartValue.mValue.ToString();
+				rightValue = floatInput.StandartValue.mValue.ToString(CultureInfo.InvariantCulture);
 			}
 			if (InputType == InputType.Integer)
 			{
@@ -56,7 +57,7 @@ public class TableInput : TableInputParentAddingState, TableComponentParent.Chec
 			}
 			if (InputType == InputType.String)
 			{
-				input.validation = UIInput.Validation.Name;
+				input.validation = UIInput.Validation.None;
 				Input<string> stringInput = (Input<string>)inputModel;
 				input.value = stringInput.InitValue.mValue.ToString();
 				autoCheck = stringInput.AutoCheck;
@@ -101,7 +102,7 @@ public class TableInput : TableInputParentAddingState, TableComponentParent.Chec
 				{
 					Input<float> floatInput = (Input<float>)inputModel;
 					float value;
-					if (!float.TryParse(input.value, out value))
+					if (!float.TryParse(input.value, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
 					{
 						return;
 					}
@@ -113,7 +114,7 @@ public class TableInput : TableInputParentAddingState, TableComponentParent.Chec
 					{
 						value -= floatInput.DeltaChangeValue.mValue;
 					}
-					input.value = value.ToString();
+					input.value = value.ToString(CultureInfo.InvariantCulture);
 				}
 			}
 		}
@@ -253,7 +254,7 @@ public class TableInput : TableInputParentAddingState, TableComponentParent.Chec
 				{
 					Input<float> floatInput = (Input<float>)inputModel;
 					float value;
-					if (!float.TryParse(input.value, out value))
+					if (!float.TryParse(input.value, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
 					{
 						return false;
 					}
@@ -322,10 +323,10 @@ public class TableInput : TableInputParentAddingState, TableComponentParent.Chec
 			{
 				Input<float> floatInput = (Input<float>)inputModel;
 				float value;
-				if (float.TryParse(mValue, out value))
+				if (float.TryParse(mValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
 				{
 					floatInput.StandartValue.mValue = value;
-					rightValue = value.ToString();
+					rightValue = value.ToString(CultureInfo.InvariantCulture);
 					return true;
 				}
 				return false;
