@@ -10,7 +10,7 @@ public class GraphicLine : UnityEngine.Object, IEnumerable, IEnumerable<Vector3>
     private Color color = Color.red;
     private bool needToRecalculate = true;
     private bool normalized;
-    private float lineWidth = 2f;
+    private float lineWidth = 0.01f;
 
     public GraphicLine(List<Vector2> coordinates) : this(coordinates, new Color(0f, 0f, 0f, 1f))
     {
@@ -127,16 +127,16 @@ public class GraphicLine : UnityEngine.Object, IEnumerable, IEnumerable<Vector3>
         calculatedArray.Clear();
         
         
-            float xScale = 1 / (MaxX - MinX);
+            float xScale = MaxX > MinX ? 1 / (MaxX - MinX) : 1f;
             float xOffset = MinX * xScale;
-            float yScale = 1 / (MaxY - MinY);
+            float yScale = MaxY > MinY ? 1 / (MaxY - MinY) : 1f;
             float yOffset = MinY * yScale;
 
             Func<Vector2, Vector2> scaleFunction = (vec => new Vector2(vec.x * xScale - xOffset, vec.y * yScale - yOffset));
           
             for (int i = 1; i < Coordinates.Count; i++)
             {
-                Plot.AddLineWithScale(calculatedArray, scaleFunction(Coordinates[i - 1]), scaleFunction(Coordinates[i]), 0.01f);
+                Plot.AddLineWithScale(calculatedArray, scaleFunction(Coordinates[i - 1]), scaleFunction(Coordinates[i]), lineWidth);
             }
         
         

@@ -171,4 +171,79 @@ public class TableGraphTests : SceneTest
         Player.Frame();
         Assert.Equal(2.9f, float.Parse(time.GetValue(), CultureInfo.InvariantCulture), 4);
     }
+
+    static Vector3[] PlotVertices { get { return Plot.Instance.GetComponent<MeshFilter>().mesh.vertices; } }
+
+    [Fact]
+    public void StatesMakeALineOnThePlotSetItsWidthAndColourAndDeleteIt()
+    {
+        FsmObject storage = new FsmObject("Line"), fetched = new FsmObject("Fetched");
+        FsmFloat x = new FsmFloat { Value = 2 }, y = new FsmFloat { Value = 10 };
+        PlayMakerFSM fsm = RunFsm("Graph", f =>
+        {
+            f.AddState("Create", new GraphicLineController { CurrentAction = GraphicLineController.GraphicLineActions.Create,
+                GraphicLineStorage = storage, GraphColor = Color.blue }).AddTransition("ADD", "Add");
+            f.AddState("Add", new GraphicLineController { CurrentAction = GraphicLineController.GraphicLineActions.AddPoint,
+                GraphicLineStorage = storage, X = x, Y = y, EveryFrame = true }).AddTransition("WIDTH", "Width");
+            f.AddState("Width", new GraphicLineController { CurrentAction = GraphicLineController.GraphicLineActions.SetWidth,
+                GraphicLineStorage = storage, Width = new FsmFloat { Value = 0.1f } }).AddTransition("FETCH", "Fetch");
+            f.AddState("Fetch", new GraphicLineController { CurrentAction = GraphicLineController.GraphicLineActions.GetLineFromPlotByIndex,
+                GraphicLineStorage = fetched, Index = new FsmInt { Value = 0 } }).AddTransition("FINISHED", "Colour");
+            f.AddState("Colour", new GraphicLineController { CurrentAction = GraphicLineController.GraphicLineActions.SetColor,
+                GraphicLineStorage = fetched, GraphColor = Color.red }).AddTransition("DELETE", "Delete");
+            f.AddState("Delete", new GraphicLineController { CurrentAction = GraphicLineController.GraphicLineActions.Delete,
+                GraphicLineStorage = storage });
+        });
+        GraphicLine line = (GraphicLine)storage.Value;
+        Assert.Same(line, Plot.Instance.Lines.Single());
+
+        fsm.SendEvent("ADD");
+        x.Value = 4; y.Value = 30;
+        Player.Frame();
+        fsm.SendEvent("WIDTH");
+        Player.Frame();
+        Assert.Equal(new[] { new Vector2(2, 10), new Vector2(4, 30) }, line.Coordinates);
+        Vector3[] vertices = PlotVertices;
+        Assert.Equal(4, vertices.Length);
+        Assert.Equal(0.1f, (vertices[1] - vertices[0]).magnitude, 4);
+        Parts.Near(new Vector3(1, 1, 0), (vertices[2] + vertices[3]) / 2);
+        Assert.All(Plot.Instance.GetComponent<MeshFilter>().mesh.colors, c => Assert.Equal(Color.blue, c));
+        fsm.SendEvent("FETCH");
+        Player.Frame();
+        Assert.Same(line, fetched.Value);
+        Assert.All(Plot.Instance.GetComponent<MeshFilter>().mesh.colors, c => Assert.Equal(Color.red, c));
+
+        fsm.SendEvent("DELETE");
+        Player.Frame();
+        Assert.Empty(Plot.Instance.Lines);
+        Assert.Empty(PlotVertices);
+        Assert.Null(storage.Value);
+    }
+
+    // All lines share one scale that fits their points into 0..1; an axis on which all points
+    // agree is drawn at 0.
+    [Fact]
+    public void ThePlotScalesAllLinesTogether()
+    {
+        GraphicLine flat = new GraphicLine(new List<Vector2> { new Vector2(1, 5), new Vector2(3, 5) });
+        Plot.Instance.Lines.Add(flat);
+        Plot.Instance.InvalidateLines();
+        Vector3[] vertices = PlotVertices;
+        Assert.All(vertices, v => Assert.True(float.IsFinite(v.x) && float.IsFinite(v.y), "vertex " + v));
+        Parts.Near(new Vector3(1, 0, 0), (vertices[2] + vertices[3]) / 2);
+
+        Plot.Instance.Lines.Add(new GraphicLine(new List<Vector2> { new Vector2(1, 0), new Vector2(5, 10) }));
+        Plot.Instance.InvalidateLines();
+        vertices = PlotVertices;
+        Parts.Near(new Vector3(0, 0.5f, 0), (vertices[0] + vertices[1]) / 2);
+        Parts.Near(new Vector3(0.5f, 0.5f, 0), (vertices[2] + vertices[3]) / 2);
+        Parts.Near(new Vector3(1, 1, 0), (vertices[6] + vertices[7]) / 2);
+
+        GameObject board = new GameObject("Board");
+        board.AddComponent<CallDeleteOnPlotOnDestroy>();
+        UnityEngine.Object.Destroy(board);
+        Player.Frame();
+        Assert.Empty(Plot.Instance.Lines);
+        Assert.Empty(PlotVertices);
+    }
 }
