@@ -117,7 +117,7 @@ public class L0703_ObjController : MonoBehaviour {
 			float speedMultip = (Time.time - startTime);
 			// For example, 2 seconds after activation with speed 10 the end point is (2, 20).
 			graphPointsArray[1] = new Vector2(speedMultip, speedMultip * speed);
-			animation.CrossFadeQueued("fly");
+			if(!animation.isPlaying) animation.CrossFade("fly");
 			
 			if(Time.time - lastChangedTime > PeriodOfColorChange)
 			{

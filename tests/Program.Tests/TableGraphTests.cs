@@ -246,4 +246,109 @@ public class TableGraphTests : SceneTest
         Assert.Empty(Plot.Instance.Lines);
         Assert.Empty(PlotVertices);
     }
+
+    // The L0703 bodies under their switcher with L0703_Main, as the lab's scene holds them.
+    static L0703_ObjController[] Bodies()
+    {
+        GameObject root = new GameObject("Bodies");
+        root.SetActive(false);
+        L0703_ObjController[] bodies = new[] { "1_Plane", "2_Car" }.Select(name =>
+        {
+            GameObject go = Parts.Child(name, root.transform);
+            L0703_ObjController body = go.AddComponent<L0703_ObjController>();
+            body.speed = name == "1_Plane" ? 300f : 20f;
+            body.IsReady = Parts.Child("IsReady", go.transform);
+            body.MovingBackground = Parts.Child("Background", go.transform);
+            body.HightLightPlane = Parts.Child("HighLight", go.transform);
+            body.Left = new[] { Parts.Child("L", go.transform).AddComponent<ParticleSystem>() };
+            body.Right = new[] { Parts.Child("R", go.transform).AddComponent<ParticleSystem>() };
+            body.fire = new[] { Parts.Child("Fire", go.transform).AddComponent<ParticleEmitter>() };
+            Parts.Clip(go, "turn_up", 0.5f);
+            Parts.Clip(go, "fly")["fly"].wrapMode = WrapMode.Loop;
+            return body;
+        }).ToArray();
+        root.AddComponent<L0703_Main>();
+        root.SetActive(true);
+        return bodies;
+    }
+
+    static List<L0703_Main.Measure> Results(int body)
+    {
+        FieldInfo field = typeof(L0703_Main).GetField("measurements", BindingFlags.NonPublic | BindingFlags.Instance);
+        return ((List<List<L0703_Main.Measure>>)field.GetValue(L0703_Main.instance))[body];
+    }
+
+    static PlayMakerFSM RaceLogic()
+    {
+        return RunFsm("Logic", f =>
+        {
+            f.AddState("Wait").AddTransition("START", "Start").AddTransition("UP", "Up").AddTransition("CLEAR", "Clear");
+            f.AddState("Start", new L0703_Actions { action = L0703_Actions.ActionList.StartMeasure }).AddTransition("FINISHED", "Running");
+            f.AddState("Running").AddTransition("MEASURE", "Measure").AddTransition("UP", "Up");
+            f.AddState("Measure", new L0703_Actions { action = L0703_Actions.ActionList.CreateMeasure }).AddTransition("FINISHED", "Running");
+            f.AddState("Up", new L0703_Actions { action = L0703_Actions.ActionList.TimeIsUp }).AddTransition("FINISHED", "Wait");
+            f.AddState("Clear", new L0703_Actions { action = L0703_Actions.ActionList.ClearCurrentMeasure }).AddTransition("FINISHED", "Wait");
+        });
+    }
+
+    [Fact]
+    public void TheBodyRacesDrawsItsLineAndStopsAfterThreeResults()
+    {
+        L0703_ObjController plane = Bodies()[0];
+        PlayMakerFSM logic = RaceLogic();
+        Assert.True(plane.HightLightPlane.activeSelf);
+        logic.SendEvent("START");
+        Player.Frame();
+        Assert.True(plane.MovingBackground.activeSelf);
+        Assert.True(plane.fire[0].emit);
+        Assert.True(plane.animation.IsPlaying("turn_up"));
+        Parts.Seconds(1f);
+        Assert.True(plane.animation.IsPlaying("fly"));
+        Vector2 end = Plot.Instance.Lines.Single().Coordinates[1];
+        Assert.Equal(1.02f, end.x, 3);
+        Assert.Equal(300f, end.y / end.x, 2);
+        Parts.Near(new Vector3(1, 1, 0), (PlotVertices[2] + PlotVertices[3]) / 2);
+
+        for (int i = 0; i < 4; i++)
+        {
+            Parts.Seconds(0.5f);
+            logic.SendEvent("MEASURE");
+        }
+        Assert.Equal(new[] { 1.52f, 2.02f, 2.52f }, Results(0).Select(m => m.Time), new FloatNear());
+        Assert.All(Results(0), m => Assert.Equal("1_Plane", m.Name));
+        Assert.True(plane.Completed);
+        Assert.False(plane.MovingBackground.activeSelf);
+        Assert.False(plane.fire[0].emit);
+        Parts.Seconds(1f);
+        Assert.True(plane.IsReady.activeSelf);
+        Assert.False(plane.animation.isPlaying);
+    }
+
+    // Time's up tops the results up to three: 10, 20 and 50 s for none, random times after one.
+    [Fact]
+    public void TimeIsUpTopsTheResultsUpToThreeAndClearingEmptiesThem()
+    {
+        L0703_ObjController plane = Bodies()[0];
+        PlayMakerFSM logic = RaceLogic();
+        logic.SendEvent("START");
+        Parts.Seconds(0.5f);
+        logic.SendEvent("MEASURE");
+        logic.SendEvent("UP");
+        Assert.Equal(3, Results(0).Count);
+        Assert.Equal(0.5f, Results(0)[0].Time, 2);
+        Assert.All(Results(0).Skip(1), m => Assert.InRange(m.Time, 5f, 50f));
+        Assert.True(plane.Completed);
+
+        logic.SendEvent("CLEAR");
+        Assert.Empty(Results(0));
+        Assert.False(plane.Completed);
+        logic.SendEvent("UP");
+        Assert.Equal(new[] { 10f, 20f, 50f }, Results(0).Select(m => m.Time));
+    }
+
+    class FloatNear : IEqualityComparer<float>
+    {
+        public bool Equals(float a, float b) { return Math.Abs(a - b) < 1e-3f; }
+        public int GetHashCode(float f) { return 0; }
+    }
 }
