@@ -35,6 +35,7 @@ public class ParentSettingsPanel : MonoBehaviour {
 
             targetChoicer.Values = values;
             targetChoicer.initValue = initValue;
+            targetChoicer.Init();
             targetChoicer.changeEvent += onChangeEvent;
         }
 

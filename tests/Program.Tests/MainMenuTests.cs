@@ -151,7 +151,7 @@ public class MainMenuTests : SceneTest, IDisposable
         Assert.False(GUIManager.Instance.SceneLoaderGui.IsLoading);
     }
 
-    // The settings window itself (issue 5's controls) opens from the message's button.
+    // The settings window opens from the message's button.
     [Fact]
     public void WithoutACameraTheMenuGivesWayToAMessageWithTheSettingsButton()
     {
@@ -163,6 +163,7 @@ public class MainMenuTests : SceneTest, IDisposable
         Assert.False(gui.MainMenu.IsVisible());
         Assert.Equal(new[] { "Камера не обнаружена", "Настройки" }, Shown("GUI/RootPanel/InfoMessage"));
         Click("Настройки");
+        Assert.True(gui.SettingsPanel.Visible);
         Assert.False(gui.InfoMessage.IsVisible());
     }
 
