@@ -40,7 +40,7 @@ public class BaseSettings<T> where T : class
     public ApplyType Reset()
     {
         Load();
-        return apply();
+        return (Instance as BaseSettings<T>).apply();
     }
 
     public ApplyType Default()

@@ -136,4 +136,31 @@ public class SettingsTests : SceneTest, IDisposable
         Assert.Equal("Cam B", Shown("0_VideoResolutionPanel"));
         Assert.Equal("1280x720", Shown("1_CaptureDevicePanel"));
     }
+    // Cancel, and Default (the GUI's reset when a level loads), bring back what was saved and apply it.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void CancelAndALevelLoadBringBackWhatWasSaved(bool levelLoad)
+    {
+        GUIManager gui = NewStart();
+        ShiftS();
+        Click("Графика");
+        Choose("1_QualityPanel", "Среднее");
+        Click("Применить");
+        Choose("1_QualityPanel", "Низкое");
+
+        if (levelLoad)
+        {
+            Application.LoadLevel("L0706");
+            Player.Frames(2);
+        }
+        else
+            Click("Отмена");
+
+        Assert.False(gui.SettingsPanel.Visible);
+        Assert.Equal(GraphicSettings.GraphicsQuality.Middle, BaseSettings<GraphicSettings>.Instance.GraphicsQualityLevel.Value);
+        Assert.Equal(1, QualitySettings.GetQualityLevel());
+        ShiftS();
+        Assert.Equal("Среднее", Shown("1_QualityPanel"));
+    }
 }
