@@ -64,7 +64,8 @@ public class CommonSettingsPanel : ParentSettingsPanel
 		LoadAssistCheck (allPanels.Keys.Contains ("4_ShowAssistantPanel") ? allPanels ["4_ShowAssistantPanel"] : null);
 		LoadCalculateScoreCheck (allPanels.Keys.Contains ("3_CalculateScoresPanel") ? allPanels ["3_CalculateScoresPanel"] : null);
 		LoadShowMarkerAppearanceAnimationCheck (allPanels.Keys.Contains ("5_ShowAnimationOnMarkerAppearancePanel") ? allPanels ["5_ShowAnimationOnMarkerAppearancePanel"] : null);
-		LoadShowMarkerAppearanceEffectCheck (allPanels.Keys.Contains ("6_ShowEffectOnMarkerAppearancePanel") ? allPanels ["6_ShowEffectOnMarkerAppearancePanel"] : null);
+		LoadShowMarkerAppearanceEffectCheck (allPanels.Keys.Contains ("6_ShowEffectOnMarkerAppearancePanel") ? allPanels ["6_ShowEffectOnMarkerAppearancePanel"] : null,
+			BaseSettings<InterfaceSettings>.Instance.ShowAnimationOnMarkerAppearance.Value);
 		LoadShowDemoControlsCheck (allPanels.Keys.Contains ("7_ShowDemoControlsPanel") ? allPanels ["7_ShowDemoControlsPanel"] : null);
 		
 		// Update panel status.

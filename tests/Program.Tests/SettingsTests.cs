@@ -163,4 +163,23 @@ public class SettingsTests : SceneTest, IDisposable
         ShiftS();
         Assert.Equal("Среднее", Shown("1_QualityPanel"));
     }
+    [Fact]
+    public void TheMarkerEffectBoxIsEnabledOnlyWithTheAnimationBox()
+    {
+        NewStart();
+        ShiftS();
+        CheckButton effect = Control<CheckButton>("6_ShowEffectOnMarkerAppearancePanel");
+        Assert.False(effect.collider.enabled);
+
+        Check("5_ShowAnimationOnMarkerAppearancePanel");
+        Assert.True(effect.collider.enabled);
+        Check("6_ShowEffectOnMarkerAppearancePanel");
+        Assert.True(BaseSettings<InterfaceSettings>.Instance.ShowEffectOnMarkerAppearance.Value);
+        Assert.Equal("check_button_true", effect.GetComponent<UISprite>().spriteName);
+
+        Check("5_ShowAnimationOnMarkerAppearancePanel");
+        Assert.False(effect.collider.enabled);
+        Assert.False(effect.Value);
+        Assert.False(BaseSettings<InterfaceSettings>.Instance.ShowEffectOnMarkerAppearance.Value);
+    }
 }
