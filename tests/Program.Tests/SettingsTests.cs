@@ -20,13 +20,13 @@ public class SettingsTests : SceneTest, IDisposable
         Screen.width = screenWidth;
         Screen.height = screenHeight;
         QualitySettings.SetQualityLevel(quality);
-        ARManager.DepthScale = 1f;
         base.Dispose();
     }
 
     static void NewProcess()
     {
         Player.Reset();
+        ARManager.DepthScale = 1f;
         WebCamTexture.hostDevices.Clear();
         typeof(VideoSettings).GetField("camList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Singleton<GraphicSettings>.Instance = null;
@@ -181,5 +181,104 @@ public class SettingsTests : SceneTest, IDisposable
         Assert.False(effect.collider.enabled);
         Assert.False(effect.Value);
         Assert.False(BaseSettings<InterfaceSettings>.Instance.ShowEffectOnMarkerAppearance.Value);
+    }
+    // A press sets the value under the pointer, a drag moves it on up to the end; the fill shows it.
+    // The sound tab's sliders are built disabled.
+    [Fact]
+    public void ASliderFollowsThePressAndTheDragWithinItsRange()
+    {
+        NewStart();
+        ShiftS();
+        Click("Графика");
+        CustomSlider gamma = Control<CustomSlider>("3_GammaPanel");
+        Assert.Equal(37, gamma.fillLine.width);
+
+        Assert.True(Press("3_GammaPanel", 0.5f));
+        Assert.Equal(2.55f, BaseSettings<GraphicSettings>.Instance.GammaValue.Value, 3);
+        Assert.Equal(100, gamma.fillLine.width);
+        Assert.True(GameObject.Find("GUI/RootPanel/SettingsPanel/ApplyButton").GetComponent<BoxCollider>().enabled);
+        UICamera.Drag(gamma.gameObject, OnLine(gamma, 0.75f) - OnLine(gamma, 0.5f));
+        Assert.Equal(3.775f, gamma.currentValue, 3);
+        UICamera.Drag(gamma.gameObject, OnLine(gamma, 1f) - OnLine(gamma, 0.5f));
+        Assert.Equal(5f, BaseSettings<GraphicSettings>.Instance.GammaValue.Value);
+        Assert.Equal(200, gamma.fillLine.width);
+
+        Click("Звук");
+        Assert.False(Press("1_CommonLevelPanel", 0.5f));
+        Assert.Equal(1f, BaseSettings<AudioSettings>.Instance.CommomLevel.Value);
+    }
+    [Fact]
+    public void WithoutACameraTheVideoTabSaysSoAndOffersTheWideModes()
+    {
+        NewStart();
+        ShiftS();
+        Click("Видео");
+
+        Assert.Equal("Камера не найдена", Shown("0_VideoResolutionPanel"));
+        Assert.False(Control<DropChoicer>("0_VideoResolutionPanel").collider.enabled);
+        Assert.Equal(new[] { "640x360", "864x486", "960x540", "1280x720", "1366x768", "1600x900", "1920x1080" }, Choices("1_CaptureDevicePanel"));
+    }
+
+    // What the JSON files hold comes back through the settings' own values: their callbacks run
+    // again, and their ranges, enums and sets still hold.
+    [Fact]
+    public void ANewStartLoadsTheSavedSettingsWithTheirCallbacksAndChecks()
+    {
+        NewStart("Cam A", "Cam B");
+        ARSettings ar = BaseSettings<ARSettings>.Instance;
+        ar.MarkerSizeScale.Value = 2f;
+        ar.RecognizeQuality.Value = ARSettings.MarkerRecognizeQuality.Low;
+        ar.Save();
+        Stereo3DSettings stereo = BaseSettings<Stereo3DSettings>.Instance;
+        stereo.StereoMode.Value = Stereo3D.StereoMode.Chess;
+        stereo.ZeroParallax.Value = 0.8f;
+        stereo.Save();
+        BaseSettings<AudioSettings>.Instance.MusicLevel.Value = 0.3f;
+        BaseSettings<AudioSettings>.Instance.Save();
+        BaseSettings<InterfaceSettings>.Instance.Language.Value = "UKR";
+        BaseSettings<InterfaceSettings>.Instance.Save();
+        BaseSettings<GraphicSettings>.Instance.SmoothType.Value = GraphicSettings.Smooth.X4;
+        BaseSettings<GraphicSettings>.Instance.Save();
+        BaseSettings<VideoSettings>.Instance.MainCam.Value = new WebCamDevice("Cam B");
+        BaseSettings<VideoSettings>.Instance.Save();
+
+        NewStart("Cam A", "Cam B");
+        ar = BaseSettings<ARSettings>.Instance;
+        Assert.Equal(2f, ARManager.DepthScale);
+        Assert.Equal(ARSettings.MarkerRecognizeQuality.Low, ar.RecognizeQuality.Value);
+        Stereo3D s3d = GameObject.Find("SceneCamera").GetComponent<Stereo3D>();
+        Assert.Equal(Stereo3D.StereoMode.Chess, s3d.stereoMode);
+        Assert.Equal(Mathf.Tan(0.4f * Mathf.PI), s3d.zeroParallax, 3);
+        Assert.Equal(0.3f, BaseSettings<AudioSettings>.Instance.MusicLevel.Value);
+        Assert.Equal("UKR", BaseSettings<InterfaceSettings>.Instance.Language.Value);
+        Assert.Equal(GraphicSettings.Smooth.X4, BaseSettings<GraphicSettings>.Instance.SmoothType.Value);
+        Assert.Equal("Cam B", BaseSettings<VideoSettings>.Instance.MainCam.Value.name);
+
+        ar.MarkerSizeScale.Value = 6f;
+        ar.TypeOfMakers.Value = (ARSettings.MarkersType)7;
+        BaseSettings<InterfaceSettings>.Instance.Language.Value = "DEU";
+        BaseSettings<VideoSettings>.Instance.MainCam.Value = new WebCamDevice("Cam C");
+        Assert.Equal(new object[] { 2f, 2f, ARSettings.MarkersType.Fiducial, "UKR", "Cam B" }, new object[] { ar.MarkerSizeScale.Value, ARManager.DepthScale,
+            ar.TypeOfMakers.Value, BaseSettings<InterfaceSettings>.Instance.Language.Value, BaseSettings<VideoSettings>.Instance.MainCam.Value.name });
+        Assert.Equal(1f, ar.MarkerSizeScale.Default);
+    }
+
+    // Apply saves; a setting that needs a restart says so instead of taking effect at once.
+    [Theory]
+    [InlineData(false, false, ApplyType.Nothing)]
+    [InlineData(true, false, ApplyType.RestartScene)]
+    [InlineData(true, true, ApplyType.RestartApplication)]
+    public void ApplySavesAndTellsTheRestartItNeeds(bool scene, bool app, ApplyType expected)
+    {
+        NewStart();
+        int before = QualitySettings.GetQualityLevel();
+        GraphicSettings graphic = BaseSettings<GraphicSettings>.Instance;
+        typeof(BaseSettings<GraphicSettings>).GetField("needRestartScene", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(graphic, scene);
+        typeof(BaseSettings<GraphicSettings>).GetField("needRestartApp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(graphic, app);
+        graphic.GraphicsQualityLevel.Value = GraphicSettings.GraphicsQuality.Low;
+
+        Assert.Equal(expected, graphic.Apply());
+        Assert.Contains("\"GraphicsQualityLevel\":{\"Default\":2,\"Value\":0}", File.ReadAllText(Saved("GraphicSettings")));
+        Assert.Equal(expected == ApplyType.Nothing ? 0 : before, QualitySettings.GetQualityLevel());
     }
 }
