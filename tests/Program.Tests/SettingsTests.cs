@@ -113,6 +113,7 @@ public class SettingsTests : SceneTest, IDisposable
         Click("Графика");
         Assert.Equal("Высокое", Shown("1_QualityPanel"));
         Choose("1_QualityPanel", "Низкое");
+        Choose("0_ResolutionPanel", "1600x900@60");
         Click("Видео");
         Assert.Equal(new[] { "Cam A", "Cam B" }, Choices("0_VideoResolutionPanel"));
         Choose("0_VideoResolutionPanel", "Cam B");
@@ -122,7 +123,7 @@ public class SettingsTests : SceneTest, IDisposable
         Click("Применить");
 
         Assert.Equal(2.5f, ARManager.DepthScale, 3);
-        Assert.Equal(0, QualitySettings.GetQualityLevel());
+        Assert.Equal(new[] { 0, 1600, 900 }, new[] { QualitySettings.GetQualityLevel(), Screen.width, Screen.height });
         EVAugmentReality ar = MonoSingleton<EVAugmentReality>.instance;
         Assert.Equal(new object[] { "Cam B", 1280, 720 }, new[] { "camDevice", "camWidth", "camHeight" }
             .Select(f => typeof(EVAugmentReality).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ar)));
@@ -280,5 +281,18 @@ public class SettingsTests : SceneTest, IDisposable
         Assert.Equal(expected, graphic.Apply());
         Assert.Contains("\"GraphicsQualityLevel\":{\"Default\":2,\"Value\":0}", File.ReadAllText(Saved("GraphicSettings")));
         Assert.Equal(expected == ApplyType.Nothing ? 0 : before, QualitySettings.GetQualityLevel());
+    }
+    [Fact]
+    public void TheInSceneMenuOpensTheWindowOnTheCommonTab()
+    {
+        GUIManager gui = NewStart();
+        gui.SceneLoaderGui.LoadLevel("L0706");
+        Player.Frames(5);
+        Click("GUI/RootPanel/Menu");
+        Click("Настройки");
+
+        Assert.True(gui.SettingsPanel.Visible);
+        Assert.True(gui.SettingsPanel.commonSettingsContent.activeSelf);
+        Assert.False(GameObject.Find("GUI/RootPanel/SettingsPanel/TabButtons/0_CommonSettingsButton").collider.enabled);
     }
 }
