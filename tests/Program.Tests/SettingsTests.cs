@@ -137,6 +137,7 @@ public class SettingsTests : SceneTest, IDisposable
         Assert.Equal("Cam B", Shown("0_VideoResolutionPanel"));
         Assert.Equal("1280x720", Shown("1_CaptureDevicePanel"));
     }
+
     // Cancel, and Default (the GUI's reset when a level loads), bring back what was saved and apply it.
     [Theory]
     [InlineData(false)]
@@ -164,6 +165,7 @@ public class SettingsTests : SceneTest, IDisposable
         ShiftS();
         Assert.Equal("Среднее", Shown("1_QualityPanel"));
     }
+
     [Fact]
     public void TheMarkerEffectBoxIsEnabledOnlyWithTheAnimationBox()
     {
@@ -183,6 +185,7 @@ public class SettingsTests : SceneTest, IDisposable
         Assert.False(effect.Value);
         Assert.False(BaseSettings<InterfaceSettings>.Instance.ShowEffectOnMarkerAppearance.Value);
     }
+
     // A press sets the value under the pointer, a drag moves it on up to the end; the fill shows it.
     // The sound tab's sliders are built disabled.
     [Fact]
@@ -208,6 +211,7 @@ public class SettingsTests : SceneTest, IDisposable
         Assert.False(Press("1_CommonLevelPanel", 0.5f));
         Assert.Equal(1f, BaseSettings<AudioSettings>.Instance.CommomLevel.Value);
     }
+
     [Fact]
     public void WithoutACameraTheVideoTabSaysSoAndOffersTheWideModes()
     {
@@ -282,6 +286,7 @@ public class SettingsTests : SceneTest, IDisposable
         Assert.Contains("\"GraphicsQualityLevel\":{\"Default\":2,\"Value\":0}", File.ReadAllText(Saved("GraphicSettings")));
         Assert.Equal(expected == ApplyType.Nothing ? 0 : before, QualitySettings.GetQualityLevel());
     }
+
     [Fact]
     public void TheInSceneMenuOpensTheWindowOnTheCommonTab()
     {
