@@ -1,8 +1,8 @@
 /*
  * The chain of weights hanging from a lever point. Each added weight hangs at the linkage point of
  * the one above it (the first at the chain itself). Clicking a hung weight releases it and every
- * weight below it; change is raised after each release and destroy when the chain is left empty,
- * after which the chain removes itself.
+ * weight below it; change is raised after each addition and release, and destroy when the chain is
+ * left empty, after which the chain removes itself.
  */
 using UnityEngine;
 using System;
@@ -19,6 +19,7 @@ public class LeverChain : MonoBehaviour
     {
         weight.transform.position = GetLinkagePoint().position;
         weights.Add(weight);
+        change();
     }
 
     /// <summary>
