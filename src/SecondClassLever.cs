@@ -368,9 +368,12 @@ public class SecondClassLever : Lever
 
     private Transform PreviousChainPosition()
     {
-        // There is no lower clamp here: at 0 this gives -1, which ChainPosition turns back into 0
-        // after OnChainChange has run.
+        // Clamped at the first clutch, so that the fall OnChainChange starts counts the chain's load.
         chainPositionIndex--;
+        if (chainPositionIndex < 0)
+        {
+            chainPositionIndex = 0;
+        }
         OnChainChange();
         return ChainPosition();
     }
