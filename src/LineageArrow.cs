@@ -45,8 +45,8 @@ public class LineageArrow : MonoBehaviour {
     void OnMouseUp()
     {
         if (!lever.IsEnable) return;
-        // Side is ignored through Mathf.Abs. The checks run in order and a later match wins, so a
-        // value exactly on a boundary, such as 0.146, ends as 3 rather than 2.
+        // Side is ignored through Mathf.Abs. Hole n spans from the boundary before it (excluded) up
+        // to 0.073 * n, where LeverLineage puts the ruler, so a ruler released there keeps its hole.
         this.ArrowValue = 0;
         if (Mathf.Abs(this.transform.localPosition.x) >= 0f)
         {
@@ -55,28 +55,28 @@ public class LineageArrow : MonoBehaviour {
                 this.ArrowValue = 1;
             }
         }
-        if (Mathf.Abs(this.transform.localPosition.x) >= arrayDotHole[0])
+        if (Mathf.Abs(this.transform.localPosition.x) > arrayDotHole[0])
         {
             if (Mathf.Abs(this.transform.localPosition.x) <= this.arrayDotHole[1])
             {
                 this.ArrowValue = 2;
             }
         }
-        if (Mathf.Abs(this.transform.localPosition.x) >= this.arrayDotHole[1])
+        if (Mathf.Abs(this.transform.localPosition.x) > this.arrayDotHole[1])
         {
             if (Mathf.Abs(this.transform.localPosition.x) <= this.arrayDotHole[2])
             {
                 this.ArrowValue = 3;
             }
         }
-        if (Mathf.Abs(this.transform.localPosition.x) >= this.arrayDotHole[2])
+        if (Mathf.Abs(this.transform.localPosition.x) > this.arrayDotHole[2])
         {
             if (Mathf.Abs(this.transform.localPosition.x) <= this.arrayDotHole[3])
             {
                 this.ArrowValue = 4;
             }
         }
-        if (Mathf.Abs(this.transform.localPosition.x) >= this.arrayDotHole[3])
+        if (Mathf.Abs(this.transform.localPosition.x) > this.arrayDotHole[3])
         {
             if (Mathf.Abs(this.transform.localPosition.x) <= this.arrayDotHole[4])
             {
@@ -84,7 +84,7 @@ public class LineageArrow : MonoBehaviour {
             }
         }
         // Anything past 0.365 and up to 10 counts as hole 6. Beyond 10, the value stays 0.
-        if (Mathf.Abs(this.transform.localPosition.x) >= this.arrayDotHole[4])
+        if (Mathf.Abs(this.transform.localPosition.x) > this.arrayDotHole[4])
         {
             if (Mathf.Abs(this.transform.localPosition.x) <= 10f)
             {
