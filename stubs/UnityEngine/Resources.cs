@@ -94,7 +94,8 @@ namespace UnityEngine
     }
 
     // Builds a prefab from its JSON: {"name", "active", "tag", "layer", "position", "rotation" (Euler),
-    // "scale", "components": [{"type", "enabled", field: value, ...}], "children": [...]}. A field
+    // "scale", "components": [{"type", "enabled", field: value, ...}], "children": [...]}; a child
+    // without a layer takes its parent's. A field
     // that holds an object names it by its path from the prefab's root ("/" the root itself,
     // "/Panel/Label" below it) or by its Resources path.
     static class Prefab
@@ -116,7 +117,7 @@ namespace UnityEngine
             if (spec["name"] != null) go.name = (string)spec["name"];
             go.activeSelfFlag = (bool?)spec["active"] ?? true;
             go.tag = (string)spec["tag"] ?? go.tag;
-            go.layer = (int?)spec["layer"] ?? 0;
+            go.layer = (int?)spec["layer"] ?? (go.transform.parent == null ? 0 : go.transform.parent.gameObject.layer);
             if (spec["position"] != null) go.transform.localPosition = (Vector3)Serialization.Convert(spec["position"], typeof(Vector3), null);
             if (spec["rotation"] != null) go.transform.localEulerAngles = (Vector3)Serialization.Convert(spec["rotation"], typeof(Vector3), null);
             if (spec["scale"] != null) go.transform.localScale = (Vector3)Serialization.Convert(spec["scale"], typeof(Vector3), null);
