@@ -49,7 +49,7 @@ namespace UnityEngine
             for (var i = 0; i < count; i++) Frame(deltaTime);
         }
 
-        /// Destroys every object of the scene (those kept on load as well) and forgets pending work.
+        /// Destroys every object of the scene (those kept on load as well), forgets pending work and the loaded level.
         public static void Reset()
         {
             foreach (var root in roots.ToList()) root.DestroyTree();
@@ -59,6 +59,8 @@ namespace UnityEngine
             pendingLevelLoad = null;
             hovered = pressed = null;
             Application.isQuitting = false;
+            Application.loadedLevel = 0;
+            Application.loadedLevelName = "";
             AsyncOperation.running.Clear();
             Input.Clear();
         }
