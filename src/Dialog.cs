@@ -77,18 +77,18 @@ public class Dialog : MonoBehaviour, FocusController.IFocusable, GUIManager.IGUI
     {
         currentParam.visible = visible;
 
+        gameObject.SetActive(visible);
+
         if (visible == false)
         {
+            ClearLifeTimeLogic();    
+
             //Registering event
             if (closeDialogEvent != null)
             {
                 closeDialogEvent();
             }
-
-            ClearLifeTimeLogic();    
         }
-
-        gameObject.SetActive(visible);
     }
 
     public bool IsVisible()

@@ -22,7 +22,12 @@ public class GUIMonoBehaviour : MonoBehaviour, ITooltipable
         }
     }
 
-    public void OnMouseOut()
+    public void OnHover(bool isOver)
+    {
+        if (isOver) OnMouseOver(); else OnMouseExit();
+    }
+
+    public void OnMouseExit()
     {
         if (isTooltipable)
         {

@@ -74,6 +74,7 @@ public class InfoMessage : MonoBehaviour, GUIManager.IGUIComponent
 	public void SetVisible(bool visible)
 	{
 		gameObject.SetActive(visible);
+		ResetCurrentTime();
 	}
 
 

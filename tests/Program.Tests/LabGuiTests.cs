@@ -1,0 +1,184 @@
+// J6 to J9: the GUI services a lab drives (dialog, messages, header, text boxes, timer, lab
+// buttons, zoom zone, help) through its PlayMaker actions, and the hotkeys, run in a lab's scene
+// loaded from the program's start.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using Xunit;
+
+public class LabGuiTests : SceneTest
+{
+    /// The program started and the lab's (empty) scene loaded, the GUI reset for it.
+    static GUIManager Lab(string scene)
+    {
+        GUIManager gui = StartProgram();
+        gui.SceneLoaderGui.LoadLevel(scene);
+        WaitForLevel(scene);
+        return gui;
+    }
+
+    static void WaitForLevel(string scene)
+    {
+        for (int i = 0; i < 20 && (Application.loadedLevelName != scene || GUIManager.Instance.SceneLoaderGui.IsLoading); i++) Player.Frame();
+        Player.Frame();
+        Assert.Equal(scene, Application.loadedLevelName);
+    }
+
+    /// The action with those options ticked and a variable in every field left empty, as PlayMaker's editor gives it.
+    static T Ticked<T>(T action, params string[] options) where T : ParentActions
+    {
+        action.choicedOptions = options;
+        foreach (FieldInfo field in typeof(T).GetFields().Where(f => typeof(NamedVariable).IsAssignableFrom(f.FieldType)))
+            if (field.GetValue(action) == null) field.SetValue(action, Activator.CreateInstance(field.FieldType));
+        return action;
+    }
+
+    static string[] Shown(string under)
+    {
+        return GameObject.Find(under).GetComponentsInChildren<UILabel>().Where(l => l.isVisible && l.text != "").Select(l => l.text).ToArray();
+    }
+
+    static void Key(KeyCode key, params KeyCode[] held)
+    {
+        foreach (KeyCode k in held) Input.PressKey(k);
+        Parts.Key(key);
+        foreach (KeyCode k in held) Input.ReleaseKey(k);
+        Player.Frame();
+    }
+
+    // J7
+    [Theory]
+    [InlineData("Да", "Yes")]
+    [InlineData("Нет", "No")]
+    [InlineData("GUI/RootPanel/Dialog/CloseButton", "Closed")]
+    public void DialogActionsButtonsAndCloseRaiseTheStatesEventsAndTheDialogHidesOnExit(string click, string state)
+    {
+        GUIManager gui = Lab("L0703");
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Ask", Ticked(new DialogActions
+            {
+                visible = new FsmBool { Value = true }, visibleCancelOnExit = new FsmBool { Value = true },
+                content = new FsmString { Value = "Груз на месте?" }, hint = new FsmString { Value = "Проверьте крючок" },
+                enableCloseButton = new FsmBool { Value = true },
+                firstButtonText = new FsmString { Value = "Да" }, firstButtonEvent = new FsmEvent("YES"),
+                secondButtonText = new FsmString { Value = "Нет" }, secondButtonEvent = new FsmEvent("NO"),
+                closeEvent = new FsmEvent("CLOSED"),
+            }, "Visible", "Content", "Hint", "Enable Close Button", "Button Setting/FirstButton", "Button Setting/SecondButton", "Close Event"))
+                .AddTransition("YES", "Yes").AddTransition("NO", "No").AddTransition("CLOSED", "Closed");
+            f.AddState("Yes"); f.AddState("No"); f.AddState("Closed");
+        });
+        Player.Frame();
+        Assert.Equal(new[] { "Груз на месте?", "Проверьте крючок", "Да", "Нет" }, Shown("GUI/RootPanel/Dialog"));
+
+        Click(click);
+
+        Assert.Equal(state, fsm.ActiveStateName);
+        Assert.False(gui.Dialog.IsVisible());
+    }
+
+    [Fact]
+    public void ADialogForOneStateClosesAtTheEndOfItsLifeTimeWithItsEventAndGivesBackTheDialogBefore()
+    {
+        GUIManager gui = Lab("L0703");
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Show", Ticked(new DialogActions { visible = new FsmBool { Value = true }, content = new FsmString { Value = "Опыт 1" } },
+                "Visible", "Content")).AddTransition("FINISHED", "Note");
+            f.AddState("Note", Ticked(new DialogActions
+            {
+                content = new FsmString { Value = "Запишите результат" }, lifeTime = new FsmFloat { Value = 1f },
+                forOneState = new FsmBool { Value = true }, closeEvent = new FsmEvent("CLOSED"),
+            }, "Content", "LifeTime", "Close Event")).AddTransition("CLOSED", "After");
+            f.AddState("After");
+        });
+        Assert.Equal("Запишите результат", gui.Dialog.contentLabel.text);
+
+        Parts.Seconds(0.9f);
+        Assert.True(gui.Dialog.IsVisible());
+        Parts.Seconds(0.2f);
+
+        Assert.Equal("After", fsm.ActiveStateName);
+        Assert.True(gui.Dialog.IsVisible());
+        Assert.Equal("Опыт 1", gui.Dialog.contentLabel.text);
+    }
+
+    [Fact]
+    public void InfoMessageActionsShowTheMessageWithItsButtonForItsLifeTimeEachTimeItIsShown()
+    {
+        GUIManager gui = Lab("L0703");
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Warn", Ticked(new InfoMessageActions
+            {
+                visible = new FsmBool { Value = true }, content = new FsmString { Value = "Весы перегружены" },
+                icon = InfoMessageActions.Icons.Warning, lifeTime = new FsmFloat { Value = 1f },
+                buttonVisible = new FsmBool { Value = true }, buttonText = new FsmString { Value = "Снять груз" },
+                buttonClickEvent = new FsmEvent("UNLOAD"),
+            }, "Visible", "Content", "Icon", "LifeTime", "Button")).AddTransition("AGAIN", "Again");
+            f.AddState("Again", Ticked(new InfoMessageActions { visible = new FsmBool { Value = true } }, "Visible")).AddTransition("UNLOAD", "Unload");
+            f.AddState("Unload");
+        });
+        Assert.Equal(new[] { "Весы перегружены", "Снять груз" }, Shown("GUI/RootPanel/InfoMessage"));
+        Assert.Equal(InfoMessage.WARNING_ICON, gui.InfoMessage.icon.spriteName);
+        Parts.Seconds(2.2f);
+        Assert.False(gui.InfoMessage.IsVisible());
+
+        fsm.SendEvent("AGAIN");
+        Parts.Seconds(0.9f);
+        Assert.Equal(1f, gui.InfoMessage.label.alpha);
+        Click("Снять груз");
+        Assert.Equal("Unload", fsm.ActiveStateName);
+        Parts.Seconds(1.5f);
+        Assert.False(gui.InfoMessage.IsVisible());
+    }
+
+    [Fact]
+    public void HeaderActionsEveryFrameFollowTheTextsButSetTheVisibilityOnce()
+    {
+        GUIManager gui = Lab("L0703");
+        var top = new FsmString { Value = "Опыт 1" };
+        RunFsm("Logic", f => f.AddState("Title", Ticked(new HeaderActions
+        {
+            visible = new FsmBool { Value = true }, topText = top, bottomText = new FsmString { Value = "Взвесьте тело" },
+            everyFrame = new FsmBool { Value = true },
+        }, "Visible", "SetTopText", "SetBottomText")));
+        Assert.Equal(new[] { "Опыт 1", "Взвесьте тело" }, Shown("GUI/RootPanel/Header"));
+
+        top.Value = "Опыт 2";
+        gui.Header.SetVisible(false);
+        Player.Frame();
+
+        Assert.Equal("Опыт 2", gui.Header.UpLabel.text);
+        Assert.False(gui.Header.IsVisible());
+    }
+
+    [Fact]
+    public void TextInfosActionsFillTheBoxesAndAHintShowsAsATooltipWhileThePointerStays()
+    {
+        GUIManager gui = Lab("L0703");
+        RunFsm("Logic", f => f.AddState("Info", Ticked(new TextInfosActions
+        {
+            firstText = new FsmString { Value = "m = 120 г" }, firstHint = new FsmString { Value = "Масса тела" },
+            thirdText = new FsmString { Value = "V = 40 мл" },
+        }, "ShowAll", "FIRST/Text", "FIRST/Hint", "THIRD/Text")));
+        Assert.Equal(new[] { "m = 120 г" }, Shown("GUI/RootPanel/TextInfoOne"));
+        Assert.Equal(new[] { "V = 40 мл" }, Shown("GUI/RootPanel/TextInfoThree"));
+        Assert.True(gui.TextInfoSecond.gameObject.activeSelf);
+
+        UICamera.Hover(gui.TextInfoOne.gameObject, true);
+        Parts.Seconds(1.9f);
+        Assert.False(gui.Tooltip.gameObject.activeSelf);
+        Parts.Seconds(0.2f);
+        Assert.Equal(new[] { "Масса тела" }, Shown("GUI/RootPanel/Tooltip"));
+
+        UICamera.Hover(gui.TextInfoOne.gameObject, false);
+        Player.Frame();
+        Assert.False(gui.Tooltip.gameObject.activeSelf);
+    }
+
+}
