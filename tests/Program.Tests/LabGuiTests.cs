@@ -181,4 +181,86 @@ public class LabGuiTests : SceneTest
         Assert.False(gui.Tooltip.gameObject.activeSelf);
     }
 
+    // J8
+    [Theory]
+    [InlineData("GUI/RootPanel/StartButton", "L0703")]
+    [InlineData("GUI/RootPanel/UpButton", "MainScene")]
+    public void DemoInitShowsTheLabButtonsAndStartReloadsTheLabWhileUpGoesBackToTheMenu(string button, string scene)
+    {
+        GUIManager gui = Lab("L0703");
+        RunFsm("Logic", f => f.AddState("Init", new DemoInit()));
+        Assert.True(gui.MeasureButton.IsVisible() && gui.StartButton.gameObject.activeSelf && gui.UpButton.gameObject.activeSelf);
+
+        Click(button);
+
+        Assert.True(gui.SceneLoaderGui.IsLoading);
+        WaitForLevel(scene);
+        Assert.Null(GameObject.Find("Logic"));
+    }
+
+    [Fact]
+    public void TimerActionsBeginPauseResumeAndStopTheStopwatchAndReadIt()
+    {
+        GUIManager gui = Lab("L0703");
+        var time = new FsmFloat();
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Run", Ticked(new TimerActions { visible = new FsmBool { Value = true } }, "Visible", "Begin")).AddTransition("NEXT", "Pause");
+            f.AddState("Pause", Ticked(new TimerActions { time = time }, "Pause", "CurrentTime")).AddTransition("NEXT", "Resume");
+            f.AddState("Resume", Ticked(new TimerActions { time = time, everyFrame = new FsmBool { Value = true } }, "Resume", "CurrentTime")).AddTransition("NEXT", "Stop");
+            f.AddState("Stop", Ticked(new TimerActions(), "Stop"));
+        });
+        Parts.Seconds(1f);
+        fsm.SendEvent("NEXT");
+        Assert.Equal(1f, time.Value, 2);
+        Parts.Seconds(1f);
+        fsm.SendEvent("NEXT");
+        Parts.Seconds(0.5f);
+        Assert.Equal(1.5f, time.Value, 2);
+        fsm.SendEvent("NEXT");
+        Parts.Seconds(1f);
+
+        Assert.Equal(1.5f, gui.Timer.GetCurrentTime(), 2);
+        Assert.True(gui.Timer.gameObject.activeSelf);
+        Assert.StartsWith("00:01", gui.Timer.timeLabel.text);
+    }
+
+    [Fact]
+    public void ZoomZoneActionsSetTheZoneItsCameraScrollsAndOrbitsThenTheResetFreesIt()
+    {
+        GUIManager gui = Lab("L0703");
+        GameObject model = new GameObject("Model");
+        Camera camera = new GameObject("ZoomCamera").AddComponent<Camera>();
+        camera.transform.position = new Vector3(0, 0, -4);
+        RotableZoomCamera zoom = camera.gameObject.AddComponent<RotableZoomCamera>();
+        zoom.bindedCamera = camera;
+        zoom.bindedObject = model;
+        zoom.rotable = true;
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Zoom", Ticked(new ZoomZoneActions
+            {
+                visible = new FsmBool { Value = true }, zoneCamera = new FsmGameObject { Value = camera.gameObject },
+                position = new FsmVector2 { Value = new Vector2(100, 50) }, scale = new FsmVector2 { Value = new Vector2(2, 2) },
+                bindSide = UIAnchor.Side.TopRight, sideOffset = new FsmVector2 { Value = new Vector2(-10, -10) },
+            }, "Visible", "SetZoneCamera", "SetPosition", "SetScale", "Anchor")).AddTransition("DONE", "Done");
+            f.AddState("Done", Ticked(new ZoomZoneActions(), "ResetCamera", "ResetAnchor"));
+        });
+        Assert.True(gui.ZoomZone.Visible);
+        Assert.Equal(new Vector3(100, 50, 0), gui.ZoomZone.transform.localPosition);
+        Assert.True(gui.ZoomZone.anchor.enabled);
+        Assert.Equal(UIAnchor.Side.TopRight, gui.ZoomZone.anchor.side);
+
+        UICamera.Scroll(gui.ZoomZone.gameObject, 1f);
+        Key(KeyCode.LeftArrow, KeyCode.RightControl);
+        Assert.Equal(70f, camera.fieldOfView);
+        Assert.Equal(4f, camera.transform.position.magnitude, 4);
+        Assert.Equal(-4f * Mathf.Sin(5f * Mathf.Deg2Rad), camera.transform.position.y, 3);
+
+        fsm.SendEvent("DONE");
+        Assert.False(gui.ZoomZone.Visible);
+        Assert.False(gui.ZoomZone.anchor.enabled);
+        Assert.Null(gui.ZoomZone.zoomCamera);
+    }
+
 }
