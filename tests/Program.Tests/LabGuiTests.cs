@@ -263,4 +263,39 @@ public class LabGuiTests : SceneTest
         Assert.Null(gui.ZoomZone.zoomCamera);
     }
 
+    // J9
+    [Fact]
+    public void TheHelpButtonTogglesTheHelpWithTheCommonHintsThenTheLabsOwn()
+    {
+        GUIManager gui = Lab("L0711");
+        Assert.False(gui.HelpDialog.Visible);
+
+        Click("GUI/RootPanel/HelpButton");
+
+        string[] keys = gui.HelpDialog.GetComponentsInChildren<KeyHelpWidget>().Select(w => w.KeyNameLabel.text).ToArray();
+        Assert.Equal(new[] { "Shift+0 … Shift+5", "Shift+S" }, keys.Take(2));
+        Assert.Equal(new[] { "Esc", "Tab", "← / →", "↑ / ↓" }, keys.Skip(keys.Length - 4));
+        Assert.Contains("Выбрать грузы или динамометр", Shown("GUI/RootPanel/HelpDialog"));
+        Click("GUI/RootPanel/HelpButton");
+        Assert.False(gui.HelpDialog.Visible);
+
+        gui.SceneLoaderGui.LoadLevel("MainScene");
+        WaitForLevel("MainScene");
+        Assert.False(gui.HelpButtonObject.Visible);
+    }
+
+    [Fact]
+    public void EveryModuleTheMenuNamesShipsHintsTheHelpReads()
+    {
+        var menu = new XmlDocument();
+        menu.LoadXml(Resources.Load<TextAsset>("XML/MainMenu").text);
+        HelpDialogParser parser = new GameObject("Parser").AddComponent<HelpDialogParser>();
+
+        foreach (XmlElement work in menu.SelectNodes("//Work"))
+        {
+            TextAsset hints = Resources.Load<TextAsset>(work.GetAttribute("scene") + "/hints");
+            Assert.NotNull(hints);
+            Assert.All(parser.Parse(hints.text).Cast<KeyHelpHint>(), hint => Assert.False(string.IsNullOrEmpty(hint.Description)));
+        }
+    }
 }
