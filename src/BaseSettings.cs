@@ -45,6 +45,7 @@ public class BaseSettings<T> where T : class
 
     public ApplyType Default()
     {
+        LoadDefault();
         return Apply();
     }
 

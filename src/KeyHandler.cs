@@ -277,7 +277,7 @@ public class KeyHandler : MonoBehaviour
 		}
 
 
-		if (Input.GetKeyDown(KeyCode.Backspace))
+		if (Input.GetKeyDown(KeyCode.Backspace) && !UICamera.inputHasFocus)
 		{
 			GUIManager.Instance.StartButton.ClickHandle(true);
 		}
@@ -318,7 +318,7 @@ public class KeyHandler : MonoBehaviour
 
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			if (Input.GetKey(KeyCode.Menu) 
+			if (Input.GetKeyDown(KeyCode.Menu) 
 				&& Application.loadedLevelName != "MainScene" 
 				&& Application.loadedLevelName != "SplashScreenScene")
 			{

@@ -101,9 +101,9 @@ public class Menu : ParentMenu,FocusController.IFocusable
 
     public void OnLostFocus()
     {
-        if (buttonsList != null)
+        if (IsPressed)
         {
-            buttonsList.SetActive(false);
+            OnClick();
         }
     }
 }

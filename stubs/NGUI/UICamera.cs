@@ -24,6 +24,9 @@ public class UICamera : MonoBehaviour
         }
     }
 
+    /// Whether the selected object is a text field, which takes the typed keys.
+    public static bool inputHasFocus { get { return selected != null && selected.GetComponent<UIInput>() != null; } }
+
     static void Notify(GameObject go, string message, object argument)
     {
         if (go != null && go.activeInHierarchy) go.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);

@@ -50,6 +50,121 @@ public class LabGuiTests : SceneTest
         Player.Frame();
     }
 
+    // J6
+    [Fact]
+    public void HotkeysReachTheStereoModeTheSettingsTheZoomZoneTheDepthTheMeasureButtonAndThePause()
+    {
+        GUIManager gui = Lab("L0905");
+        ARManager.DepthScale = 1f;
+        Camera zoomCamera = new GameObject("ZoomCamera").AddComponent<Camera>();
+        gui.ZoomZone.Visible = true;
+        gui.ZoomZone.ZoomCamera = zoomCamera.gameObject.AddComponent<ZoomCamera>();
+        int measures = 0;
+        gui.MeasureButton.SetVisible(true);
+        gui.MeasureButton.Click += () => measures++;
+        InductionDeviceMagnet magnet = new GameObject("Magnet").AddComponent<InductionDeviceMagnet>();
+        magnet.CENTER = new GameObject("Coil").transform;
+        magnet.ORIENTEER = magnet.transform;
+        magnet.transform.position = new Vector3(0, 0, 1);
+        int movesIn = 0;
+        magnet.onStartMoveIn += () => movesIn++;
+        gui.SettingsPanel.gameObject.SetActive(true); // opening it fills issue 5's controls
+
+        Key(KeyCode.Alpha3, KeyCode.LeftShift);
+        Key(KeyCode.S, KeyCode.RightShift);
+        Key(KeyCode.PageUp, KeyCode.LeftControl);
+        Key(KeyCode.UpArrow, KeyCode.LeftControl);
+        Key(KeyCode.PageDown);
+        Key(KeyCode.Return);
+        Key(KeyCode.Space);
+        magnet.transform.position = new Vector3(0, 0, 0.5f);
+        Player.Frame();
+
+        Assert.Equal(Stereo3D.StereoMode.VerticalStereo, ModeOptionList.Stereo.stereoMode);
+        Assert.False(gui.SettingsPanel.Visible);
+        Assert.Equal(1.1f, gui.ZoomZone.transform.localScale.x, 4);
+        Assert.Equal(-0.5f, zoomCamera.transform.localPosition.y, 4);
+        Assert.Equal(1.05f, ARManager.DepthScale, 4);
+        Assert.Equal(1, measures);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0, movesIn);
+        Key(KeyCode.Space);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1, movesIn);
+        ARManager.DepthScale = 1f;
+    }
+
+    [Fact]
+    public void CtrlRPutsEverySettingBackToItsDefaultAndSavesIt()
+    {
+        GUIManager gui = Lab("L0703");
+        AudioSettings.Instance.MusicLevel.Value = 0.25f;
+        InterfaceSettings.Instance.ShowDemoControls.Value = !InterfaceSettings.Instance.ShowDemoControls.Default;
+        AudioSettings.Instance.Save();
+        int width = Screen.width, height = Screen.height;
+
+        try { Key(KeyCode.R, KeyCode.LeftControl); }
+        finally { Screen.SetResolution(width, height, false); }
+
+        Assert.Equal(1f, AudioSettings.Instance.MusicLevel.Value);
+        Assert.Equal(InterfaceSettings.Instance.ShowDemoControls.Default, InterfaceSettings.Instance.ShowDemoControls.Value);
+        AudioSettings.Instance.Load();
+        Assert.Equal(1f, AudioSettings.Instance.MusicLevel.Value);
+    }
+
+    [Theory]
+    [InlineData("L0905", "Выйти в главное меню?")]
+    [InlineData("MainScene", "Выйти из приложения?")]
+    public void EscAsksBeforeLeavingTheLabOrTheProgram(string scene, string question)
+    {
+        GUIManager gui = scene == "MainScene" ? StartProgram() : Lab(scene);
+
+        Key(KeyCode.Escape);
+        Assert.Equal(new[] { question, "Да", "Нет" }, Shown("GUI/RootPanel/Dialog"));
+        Click("Нет");
+        Assert.False(gui.Dialog.IsVisible());
+        Key(KeyCode.Escape);
+        Click("Да");
+
+        Assert.False(gui.Dialog.IsVisible());
+        if (scene == "MainScene") Assert.True(Application.isQuitting);
+        else WaitForLevel("MainScene");
+    }
+
+    [Fact]
+    public void BackspaceRestartsTheLabButNotWhileTypingInAField()
+    {
+        GUIManager gui = Lab("L0703");
+        gui.StartButton.SetVisible(true);
+        UIInput cell = new GameObject("Cell").AddComponent<UIInput>();
+        UICamera.selectedObject = cell.gameObject;
+        cell.value = "12";
+
+        Input.inputString = "\b";
+        Key(KeyCode.Backspace);
+        Player.Frames(5);
+        Assert.Equal("1", cell.value);
+        Assert.NotNull(GameObject.Find("Cell"));
+
+        UICamera.selectedObject = null;
+        Key(KeyCode.Backspace);
+        WaitForLevel("L0703");
+        Assert.Null(GameObject.Find("Cell"));
+    }
+
+    [Fact]
+    public void TheInSceneMenuClosedByAnotherWidgetOpensOnTheNextClick()
+    {
+        Lab("L0703");
+        Click("GUI/RootPanel/Menu");
+        Key(KeyCode.Return);
+        Assert.Null(GameObject.Find("GUI/RootPanel/Menu/ButtonsList"));
+
+        Click("GUI/RootPanel/Menu");
+
+        Assert.NotNull(GameObject.Find("GUI/RootPanel/Menu/ButtonsList"));
+    }
+
     // J7
     [Theory]
     [InlineData("Да", "Yes")]
