@@ -68,7 +68,6 @@ public class LabGuiTests : SceneTest
         magnet.transform.position = new Vector3(0, 0, 1);
         int movesIn = 0;
         magnet.onStartMoveIn += () => movesIn++;
-        gui.SettingsPanel.gameObject.SetActive(true); // opening it fills issue 5's controls
 
         Key(KeyCode.Alpha3, KeyCode.LeftShift);
         Key(KeyCode.S, KeyCode.RightShift);
@@ -81,7 +80,7 @@ public class LabGuiTests : SceneTest
         Player.Frame();
 
         Assert.Equal(Stereo3D.StereoMode.VerticalStereo, ModeOptionList.Stereo.stereoMode);
-        Assert.False(gui.SettingsPanel.Visible);
+        Assert.True(gui.SettingsPanel.Visible);
         Assert.Equal(1.1f, gui.ZoomZone.transform.localScale.x, 4);
         Assert.Equal(-0.5f, zoomCamera.transform.localPosition.y, 4);
         Assert.Equal(1.05f, ARManager.DepthScale, 4);
@@ -92,6 +91,23 @@ public class LabGuiTests : SceneTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1, movesIn);
         ARManager.DepthScale = 1f;
+    }
+
+    [Fact]
+    public void AHeldAndroidMenuKeyOpensTheSettingsOnce()
+    {
+        GUIManager gui = Lab("L0703");
+        Application.platform = RuntimePlatform.Android;
+        try
+        {
+            Input.PressKey(KeyCode.Menu);
+            Player.Frames(3);
+            Input.ReleaseKey(KeyCode.Menu);
+            Player.Frame();
+        }
+        finally { Application.platform = RuntimePlatform.LinuxPlayer; }
+
+        Assert.True(gui.SettingsPanel.Visible);
     }
 
     [Fact]
