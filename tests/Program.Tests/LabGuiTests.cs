@@ -101,7 +101,7 @@ public class LabGuiTests : SceneTest
         try
         {
             Input.PressKey(KeyCode.Menu);
-            Player.Frames(3);
+            Player.Frames(2);
             Input.ReleaseKey(KeyCode.Menu);
             Player.Frame();
         }
