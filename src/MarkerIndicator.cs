@@ -100,6 +100,8 @@ public class MarkerIndicator : MonoBehaviour, GUIManager.IGUIComponent
         }
         else if (ARManager.ARSystem ==  ARManager.ARSystemType.Vuforia)
         {
+            CURRENT_ON = NATURAL_ON;
+            CURRENT_OFF = NATURAL_OFF;
         }
     }
 
