@@ -135,7 +135,7 @@ public class MarkerDetectionZone : MonoBehaviour, GUIManager.IGUIComponent
             return;
         }
 
-        timer.Run();
+        timer.Run(delay);
 	}
 
     

@@ -100,9 +100,10 @@ public class MarkerDetectionZoneTimer : MonoBehaviour {
     /// <summary>
     /// Запустить таймер
     /// </summary>
-    public void Run()
+    public void Run(float delay)
     {
         Clear();
+        this.delay = delay;
         isRunning = true;
     }
 
