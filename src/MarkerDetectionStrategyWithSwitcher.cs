@@ -39,7 +39,7 @@ public class MarkerDetectionStrategyWithSwitcher :
             {
                 ObjectSwitcher[] objectSwitchers = marker.GetComponentsInChildren<ObjectSwitcher>(true);
                
-                if (objectSwitchers != null)
+                if (objectSwitchers.Length > 0)
                 {
                     objectSwitcher = objectSwitchers[0];
                     objectSwitcher.gameObject.SetActive(true);
