@@ -100,7 +100,7 @@ public class MarkerObjectFirstShowAnimation : MonoBehaviour
 
                 if (prefer != null && info.Target != prefer )
                 {
-                    return;
+                    continue;
                 }
 
                 if (GUIManager.Instance.MarkerDetectionZone.MarkerDetectionStrategy is MarkerDetectionStrategyWithSwitcher)
