@@ -49,7 +49,7 @@ namespace UnityEngine
             for (var i = 0; i < count; i++) Frame(deltaTime);
         }
 
-        /// Destroys every object of the scene (those kept on load as well) and forgets pending work.
+        /// Destroys every object of the scene (those kept on load as well), forgets pending work and the loaded level.
         public static void Reset()
         {
             foreach (var root in roots.ToList()) root.DestroyTree();
@@ -57,6 +57,8 @@ namespace UnityEngine
             invokes.Clear();
             destroyQueue.Clear();
             pendingLevelLoad = null;
+            Application.loadedLevel = 0;
+            Application.loadedLevelName = "";
             hovered = pressed = null;
             Application.isQuitting = false;
             AsyncOperation.running.Clear();

@@ -189,8 +189,8 @@ namespace UnityEngine
 
         /// The scenes of the build in order; the host may set them.
         public static List<string> scenesInBuild = new List<string>();
-        public static int loadedLevel { get; private set; }
-        public static string loadedLevelName { get; private set; } = "";
+        public static int loadedLevel { get; internal set; }
+        public static string loadedLevelName { get; internal set; } = "";
         public static int levelCount { get { return scenesInBuild.Count; } }
         public static bool isLoadingLevel { get { return Player.pendingLevelLoad != null; } }
 
