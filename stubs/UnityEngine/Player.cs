@@ -58,6 +58,8 @@ namespace UnityEngine
             invokes.Clear();
             destroyQueue.Clear();
             pendingLevelLoad = null;
+            Application.loadedLevel = 0;
+            Application.loadedLevelName = "";
             hovered = pressed = null;
             Application.isQuitting = false;
             Application.loadedLevel = 0;
