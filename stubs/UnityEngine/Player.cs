@@ -49,8 +49,8 @@ namespace UnityEngine
             for (var i = 0; i < count; i++) Frame(deltaTime);
         }
 
-        /// Destroys every object of the scene (those kept on load as well), forgets pending work and
-        /// the loaded level, as a new start has none.
+        /// Destroys every object of the scene (those kept on load as well), forgets pending work, the
+        /// loaded level and a changed gravity, as a new start has none.
         public static void Reset()
         {
             foreach (var root in roots.ToList()) root.DestroyTree();
@@ -58,12 +58,11 @@ namespace UnityEngine
             invokes.Clear();
             destroyQueue.Clear();
             pendingLevelLoad = null;
-            Application.loadedLevel = 0;
-            Application.loadedLevelName = "";
             hovered = pressed = null;
             Application.isQuitting = false;
             Application.loadedLevel = 0;
             Application.loadedLevelName = "";
+            Physics.gravity = new Vector3(0f, -9.81f, 0f);
             AsyncOperation.running.Clear();
             Input.Clear();
         }
