@@ -58,14 +58,6 @@ public class GenericActionsTests : SceneTest
         }
     }
 
-    static void Click3D(GameObject target)
-    {
-        Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
-        Input.PressKey(KeyCode.Mouse0);
-        Player.Frame();
-        Input.ReleaseKey(KeyCode.Mouse0);
-        Player.Frame();
-    }
 
     static Camera MainCamera()
     {
@@ -247,9 +239,9 @@ public class GenericActionsTests : SceneTest
             f.AddState("Left");
             f.AddState("Right");
         });
-        Click3D(targets[1]);
+        Parts.Click(targets[1]);
         Assert.Equal(("Right", targets[1]), (fsm.ActiveStateName, clicked.Value));
-        Click3D(targets[1]);
+        Parts.Click(targets[1]);
         Application.RegisterLogCallback(null);
 
         Assert.Equal(2, own);

@@ -21,12 +21,6 @@ public class LabGuiTests : SceneTest
         return gui;
     }
 
-    static void WaitForLevel(string scene)
-    {
-        for (int i = 0; i < 20 && (Application.loadedLevelName != scene || GUIManager.Instance.SceneLoaderGui.IsLoading); i++) Player.Frame();
-        Player.Frame();
-        Assert.Equal(scene, Application.loadedLevelName);
-    }
 
     /// The action with those options ticked and a variable in every field left empty, as PlayMaker's editor gives it.
     static T Ticked<T>(T action, params string[] options) where T : ParentActions

@@ -13,8 +13,7 @@ public class LeverTests : SceneTest
     {
         StartProgram();
         Click(work);
-        for (int i = 0; i < 20 && (Application.loadedLevelName != scene || GUIManager.Instance.SceneLoaderGui.IsLoading); i++) Player.Frame();
-        Assert.Equal(scene, Application.loadedLevelName);
+        WaitForLevel(scene);
         Camera.main.transform.position = new Vector3(0.15f, 0, 4);
     }
 

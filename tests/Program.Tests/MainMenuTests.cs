@@ -36,12 +36,6 @@ public class MainMenuTests : SceneTest, IDisposable
 
     static UILabel Work(string scene) { return Labels("GUI/RootPanel/MainMenu/Works").Single(l => l.text.StartsWith(scene + " ")); }
 
-    static void WaitForLevel(string name)
-    {
-        for (int i = 0; i < 20 && (Application.loadedLevelName != name || GUIManager.Instance.SceneLoaderGui.IsLoading); i++) Player.Frame();
-        Player.Frame();
-        Assert.Equal(name, Application.loadedLevelName);
-    }
 
     [Fact]
     public void TheStartBringsUpOneGuiWithTheSavedSettingsTheMainMenuAndTheVersion()

@@ -61,6 +61,14 @@ public abstract class SceneTest : IDisposable
         return GUIManager.Instance;
     }
 
+    /// Frames until the level has loaded through the loading screen, and one more.
+    protected static void WaitForLevel(string name)
+    {
+        for (int i = 0; i < 20 && (Application.loadedLevelName != name || GUIManager.Instance.SceneLoaderGui.IsLoading); i++) Player.Frame();
+        Player.Frame();
+        Assert.Equal(name, Application.loadedLevelName);
+    }
+
     /// A click on the object at that path, or on the GUI button that shows that text (the nearest
     /// object with a collider at or above the label), then a frame.
     protected static void Click(string pathOrText)

@@ -38,14 +38,6 @@ public class WeighingTests : SceneTest
         Player.Frame();
     }
 
-    static void Click(GameObject go)
-    {
-        Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
-        Input.PressKey(KeyCode.Mouse0);
-        Player.Frame();
-        Input.ReleaseKey(KeyCode.Mouse0);
-        Player.Frame();
-    }
 
     /// The balance on its own: pans left and right, weights of these masses going to the right pan;
     /// each weight (from its prefab) puts itself on the pan when clicked.
@@ -130,14 +122,14 @@ public class WeighingTests : SceneTest
         Assert.True(overload.Value);
         Assert.Equal(3.3f, ClipTime(weigher), 3);
 
-        Click(weights[1].gameObject);
+        Parts.Click(weights[1].gameObject);
         Land();
         Assert.Equal("1", weights[1].GetComponentsInChildren<TextMesh>()[0].text);
         logic.SendEvent("CHECK");
         Assert.Equal("Weighing", logic.ActiveStateName);
         Assert.True(overload.Value);
 
-        Click(weights[0].gameObject);
+        Parts.Click(weights[0].gameObject);
         Land();
         Assert.False(overload.Value);
         Assert.Equal(1.65f, ClipTime(weigher), 3);
