@@ -271,9 +271,11 @@ public class OtherLabsTests : SceneTest
 
     // J23
     [Fact]
-    public void L07_08_DislocateBringsTheCubesBackToTheirLineAndTheDynamoMovesTheTools()
+    public void L07_08_BuildEndsOnceTheCubesStandInTheBodyDislocateBringsThemBackAndTheDynamoMovesTheTools()
     {
         GenerateCubs cubes = new GameObject("Cubes").AddComponent<GenerateCubs>();
+        Vector3[] built = null;
+        cubes.buildComplete += () => built = cubes.transform.Cast<Transform>().Select(t => t.localPosition).ToArray();
         PlayMakerFSM fsm = RunFsm("Logic", f =>
         {
             f.AddState("Generate", new L07_08_CubeGeneratorActions
@@ -296,6 +298,17 @@ public class OtherLabsTests : SceneTest
             }).AddTransition("DISLOCATED", "Done");
             f.AddState("Done");
         });
+        Player.Frames(10);
+        Assert.Equal("Build", fsm.ActiveStateName);
+        for (int i = 0; i < 3000 && fsm.ActiveStateName == "Build"; i++)
+            Player.Frame();
+        Assert.Equal("Dislocate", fsm.ActiveStateName);
+        var firstBody = new[]
+        {
+            new Vector3(0, 0, -2), new Vector3(0, 0, -1), new Vector3(0, 0, 0), new Vector3(0, 0, 1),
+            new Vector3(0, 1, -1), new Vector3(-1, 0, -1), new Vector3(1, 0, -1), new Vector3(0, -1, -1)
+        };
+        Assert.Equal(firstBody.OrderBy(v => v.ToString()), built.OrderBy(v => v.ToString()));
         for (int i = 0; i < 3000 && fsm.ActiveStateName != "Done"; i++)
             Player.Frame();
 
