@@ -4,10 +4,10 @@
 //   click <path>           click the visible object at that path (e.g. click GUI/RootPanel/Menu), or
 //                          the button that shows that text (e.g. click 7 класс)
 //   type <text>            type the text into the selected input
-// A key, a click or the typing takes two frames: the one it comes in and the one after it, in which
-// what it made (the buttons of a new list) becomes clickable.
 //   frames <n>             run n frames
 //   quit
+// A key, a click or the typing takes two frames: the one it comes in and the one after it, in which
+// what it made (the buttons of a new list) becomes clickable.
 // After each line it prints what the screen shows: the visible labels and text meshes, in order.
 using System;
 using System.Collections.Generic;
