@@ -4,7 +4,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -22,12 +21,10 @@ public class LabGuiTests : SceneTest
     }
 
 
-    /// The action with those options ticked and a variable in every field left empty, as PlayMaker's editor gives it.
+    /// The action with those options ticked (its empty variable fields are filled when its state is added).
     static T Ticked<T>(T action, params string[] options) where T : ParentActions
     {
         action.choicedOptions = options;
-        foreach (FieldInfo field in typeof(T).GetFields().Where(f => typeof(NamedVariable).IsAssignableFrom(f.FieldType)))
-            if (field.GetValue(action) == null) field.SetValue(action, Activator.CreateInstance(field.FieldType));
         return action;
     }
 
