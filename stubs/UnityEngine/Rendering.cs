@@ -50,7 +50,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        [SerializeField] Vector3[] m_Positions = new Vector3[0];
+        [SerializeField] Vector3[] m_Positions = new Vector3[2];
         [SerializeField] bool m_UseWorldSpace = true;
         [SerializeField] float m_StartWidth = 1f;
         [SerializeField] float m_EndWidth = 1f;

@@ -211,17 +211,26 @@ namespace UnityEngine
         public static void LoadLevel(string name) { LoadLevel(scenesInBuild.IndexOf(name), name); }
         static void LoadLevel(int index, string name)
         {
-            Player.pendingLevelLoad = () => Load(index, name);
+            if (InBuild(index, name)) Player.pendingLevelLoad = () => Load(index, name);
         }
         public static AsyncOperation LoadLevelAsync(int index) { return LoadAsync(index, NameOf(index)); }
         public static AsyncOperation LoadLevelAsync(string name) { return LoadAsync(scenesInBuild.IndexOf(name), name); }
 
+        // A scene not in the build loads nothing: an error is logged, and LoadLevelAsync returns null.
         static AsyncOperation LoadAsync(int index, string name)
         {
+            if (!InBuild(index, name)) return null;
             var operation = new AsyncOperation();
             operation.finish = () => Load(index, name);
             AsyncOperation.running.Add(operation);
             return operation;
+        }
+
+        static bool InBuild(int index, string name)
+        {
+            if (index >= 0 && index < scenesInBuild.Count) return true;
+            Debug.LogError("Level '" + name + "' (" + index + ") couldn't be loaded: it is not in the build's scene list");
+            return false;
         }
 
         static string NameOf(int index) { return index >= 0 && index < scenesInBuild.Count ? scenesInBuild[index] : "Scene" + index; }

@@ -42,6 +42,21 @@ public class SceneHelperTests : SceneTest
     }
 
     [Fact]
+    public void LineHelpersDrawANewLineBetweenTheirTwoPoints()
+    {
+        var two = Parts.Add<TwoPointsLineRenderer>("Two", l => (l.pointA, l.pointB) = (At("A", Vector3.up), At("B", Vector3.right)));
+        var bind = Parts.Add<BindDotLineRenderer>("Bind", l =>
+        {
+            l.gameObject.AddComponent<LineRenderer>();
+            (l.p1, l.p2) = (At("P1", Vector3.zero), At("P2", Vector3.forward));
+        });
+        Player.Frames(2);
+        LineRenderer line = two.GetComponent<LineRenderer>(), bound = bind.GetComponent<LineRenderer>();
+        Assert.Equal(new[] { Vector3.up, Vector3.right }, new[] { line.GetPosition(0), line.GetPosition(1) });
+        Assert.Equal(new[] { Vector3.zero, Vector3.forward }, new[] { bound.GetPosition(0), bound.GetPosition(1) });
+    }
+
+    [Fact]
     public void AnimationHelpersSwingPlayAndEmit()
     {
         var arrow = Parts.Add<AnimationArrow>("Arrow", a => a.transform.localPosition = new Vector3(0, 2.2f, 0));

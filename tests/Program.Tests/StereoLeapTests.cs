@@ -55,6 +55,7 @@ public class StereoLeapTests : SceneTest
     [Fact]
     public void DelayEnablingTurnsStereoOnAndLoadsTheFirstScene()
     {
+        Application.scenesInBuild = new List<string> { "MainScene", "L0703" };
         var stereo = SceneCamera();
         stereo.enabled = false;
         stereo.gameObject.AddComponent<ModeOptionSpike>();
