@@ -25,6 +25,9 @@ public class ClickOnObjectPMController : FsmStateAction
 
     public Action action;
 
+    // Removals of the handlers this state added.
+    private List<System.Action> removals = new List<System.Action>();
+
     public override void OnEnter()
     {
         switch (action)
@@ -74,7 +77,14 @@ public class ClickOnObjectPMController : FsmStateAction
             clickComponent.action -= del;
         };
         clickComponent.action += del;
+        removals.Add(() => clickComponent.action -= del);
+    }
 
+    public override void OnExit()
+    {
+        foreach (System.Action remove in removals)
+            remove();
+        removals.Clear();
     }
 
 }

@@ -212,7 +212,7 @@ public class GenericActionsTests : SceneTest
     }
 
     [Fact]
-    public void ClickOnObjectPMControllerSendsTheEventOfTheClickedObjectAndKeepsItsOtherHandlers()
+    public void ClickOnObjectPMControllerSendsOneEventAClickAfterReArmingAndKeepsOtherHandlers()
     {
         MainCamera();
         GameObject[] targets = new[] { -2f, 2f }.Select(x =>
@@ -225,9 +225,10 @@ public class GenericActionsTests : SceneTest
         int own = 0;
         targets[1].GetComponent<ClickOnObject>().action += () => own++;
         var clicked = new FsmGameObject("clicked");
+        var seen = new List<object>();
         var errors = new List<string>();
         Application.RegisterLogCallback((text, trace, type) => { if (type == LogType.Exception) errors.Add(text); });
-        PlayMakerFSM fsm = RunFsm("logic", f =>
+        RunFsm("logic", f =>
         {
             f.AddState("Wait", new ClickOnObjectPMController
             {
@@ -236,14 +237,16 @@ public class GenericActionsTests : SceneTest
                 listEvent = new[] { new FsmEvent("LEFT"), new FsmEvent("RIGHT") },
                 storeClickedObject = clicked
             }).AddTransition("LEFT", "Left").AddTransition("RIGHT", "Right");
-            f.AddState("Left");
-            f.AddState("Right");
+            // Each click's state arms the targets again.
+            f.AddState("Left", new Record { source = clicked, seen = seen }).AddTransition("FINISHED", "Wait");
+            f.AddState("Right", new Record { source = clicked, seen = seen }).AddTransition("FINISHED", "Wait");
         });
         Parts.Click(targets[1]);
-        Assert.Equal(("Right", targets[1]), (fsm.ActiveStateName, clicked.Value));
         Parts.Click(targets[1]);
+        Parts.Click(targets[0]);
         Application.RegisterLogCallback(null);
 
+        Assert.Equal(new object[] { targets[1], targets[1], targets[0] }, seen);
         Assert.Equal(2, own);
         Assert.Empty(errors);
     }
