@@ -80,7 +80,7 @@ public class MainMenuTests : SceneTest, IDisposable
     }
 
     [Theory]
-    [InlineData("Электромагнитные явления", "L0805 L0905 L0809")]
+    [InlineData("Электромагнитные явления", "L0805 L0809 L0905")]
     [InlineData("Тепловые явления|Демонстрации|GUI/RootPanel/MainMenu/NewClassChoicer|7 класс", "Demo_07_19 Demo_07_AC")]
     [InlineData("GUI/RootPanel/MainMenu/NewClassChoicer|9 класс|Лабораторные", "L0912")]
     [InlineData("Строение атома и атомного ядра|Лабораторные|Демонстрации", "Demo_07_Rezerf Demo_09_17 Demo_09_18")]
@@ -124,13 +124,19 @@ public class MainMenuTests : SceneTest, IDisposable
     {
         GUIManager prefab = Resources.Load<GameObject>("GUI").GetComponent<GUIManager>();
         prefab.ShowScenesAreNotInBuild = showNotBuilt;
+        // A scene list of the test's own, without L0809.
+        Dictionary<string, int> scenes = ReadSceneNames.Instance.Scenes;
+        int l0809 = scenes["L0809"];
+        scenes.Remove("L0809");
         try
         {
             StartProgram();
+            Application.scenesInBuild.Remove("L0809");
         }
         finally
         {
             prefab.ShowScenesAreNotInBuild = true;
+            scenes.Add("L0809", l0809);
         }
 
         Click("Электромагнитные явления");
@@ -143,6 +149,22 @@ public class MainMenuTests : SceneTest, IDisposable
         Player.Frames(6);
         Assert.Equal("MainScene", Application.loadedLevelName);
         Assert.False(GUIManager.Instance.SceneLoaderGui.IsLoading);
+    }
+
+    [Fact]
+    public void TheOerstedAndOpticsWorksOpenFromTheMenu()
+    {
+        StartProgram();
+        Click("Электромагнитные явления");
+        Click(Work("L0809").text);
+        WaitForLevel("L0809");
+
+        Click("GUI/RootPanel/Menu");
+        Click("Главное меню");
+        WaitForLevel("MainScene");
+        Click("Световые явления");
+        Click(Work("L0811").text);
+        WaitForLevel("L0811");
     }
 
     // The settings window opens from the message's button.
@@ -200,6 +222,19 @@ public class MainMenuTests : SceneTest, IDisposable
     }
 
     [Fact]
+    public void ALoaderActionsStateNamingAnUnknownSceneLeavesTheCurrentOneLoaded()
+    {
+        GUIManager gui = StartProgram();
+
+        RunFsm("Logic", f => f.AddState("Load", new LoaderActions { choicedOptions = new[] { "LoadScene" }, SceneToLoad = new FsmString { Value = "Nowhere" } }));
+        Player.Frames(6);
+
+        Assert.Equal(("MainScene", 0), (Application.loadedLevelName, Application.loadedLevel));
+        Assert.False(gui.SceneLoaderGui.IsLoading);
+        Assert.True(gui.MainMenu.IsVisible());
+    }
+
+    [Fact]
     public void TheInSceneMenuGoesBackToTheMainSceneAndQuits()
     {
         GUIManager gui = StartProgram();
@@ -237,25 +272,19 @@ public class MainMenuTests : SceneTest, IDisposable
     }
 
     [Fact]
-    public void TheDemoBarReplaysCallsTheScenesPreviousAndCloseAndShowsNoNextOutsideTheMenusWorks()
+    public void TheDemoBarShowsReplayAndNextWhichReloadAndShowsNoNextOutsideTheMenusWorks()
     {
         GUIManager gui = StartProgram();
         gui.DemoButtons.Visible = true;
         Player.Frame();
-        Assert.Equal(new[] { "Предыдущий", "Перезагрузить", "Закрыть" }, Shown("GUI/RootPanel/DemoButtons"));
+        Assert.Equal(new[] { "Перезагрузить" }, Shown("GUI/RootPanel/DemoButtons"));
 
         gui.SceneLoaderGui.LoadLevel("D0717");
         WaitForLevel("D0717");
-        var calls = new List<string>();
         gui.DemoButtons.Visible = true;
-        gui.DemoButtons.PreviousButtonAction = () => calls.Add("previous");
-        gui.DemoButtons.CloseButtonAction = () => calls.Add("close");
         Player.Frame();
-        Assert.Equal(new[] { "Предыдущий", "Перезагрузить", "Следующий", "Закрыть" }, Shown("GUI/RootPanel/DemoButtons"));
+        Assert.Equal(new[] { "Перезагрузить", "Следующий" }, Shown("GUI/RootPanel/DemoButtons"));
 
-        Click("Предыдущий");
-        Click("Закрыть");
-        Assert.Equal(new[] { "previous", "close" }, calls);
         var loaded = new List<string>();
         gui.onLevelWasLoaded += name => loaded.Add(name);
         Click("Перезагрузить");

@@ -120,7 +120,8 @@ public class SettingsTests : SceneTest, IDisposable
         Choose("1_CaptureDevicePanel", "1280x720");
         Click("Дополненная реальность");
         Assert.True(Press("2_MarkerScalePanel", 0.5f));
-        Click("Применить");
+        Click("ОК");
+        Assert.False(gui.SettingsPanel.Visible);
 
         Assert.Equal(2.5f, ARManager.DepthScale, 3);
         Assert.Equal(new[] { 0, 1600, 900 }, new[] { QualitySettings.GetQualityLevel(), Screen.width, Screen.height });
