@@ -64,8 +64,8 @@ public class L09_17Engine : MonoBehaviour {
 
 	public void ResetObject()
 	{
-		planePaper.SetActive (false);
-		planePlumbum.SetActive (false);
+		clickNamber = 0;
+		CheckObject (0);
 		dozimetrLogic.paperDozimerValue = 0;
 		dozimetrLogic.plumbumDozimetrValue = 0;
 	}

@@ -532,6 +532,13 @@ public class OtherLabsTests : SceneTest
         Assert.Equal(reading.ToString(), lab.dozimetr.textDoseRadiation.text);
         int[] recorded = { reading, lab.dozimetr.paperDozimerValue, lab.dozimetr.plumbumDozimetrValue };
         Assert.Equal(reading, recorded[presses]);
+
+        // The reset hides the shields, records nothing more and the keys start again at the paper.
+        lab.engine.activateResetObject = true;
+        Player.Frames(2);
+        Assert.Equal((false, 0, 0), (lab.engine.planePlumbum.activeSelf, lab.dozimetr.paperDozimerValue, lab.dozimetr.plumbumDozimetrValue));
+        Hold(KeyCode.RightArrow, 1);
+        Assert.True(lab.engine.planePaper.activeSelf);
     }
 
     // J28
