@@ -101,6 +101,7 @@ public class MeasurementVolume : MonoBehaviour
         }
         catch (System.Exception)
         { }
+        StopAllCoroutines();
         ObjectOfMeasure.transform.parent = startParent;
         ObjectOfMeasure.transform.localRotation = startRotation;
         ObjectOfMeasure.transform.localPosition = startPosition;

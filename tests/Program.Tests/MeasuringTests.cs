@@ -41,9 +41,9 @@ public class MeasuringTests : SceneTest
                 SubjectOfMeasure = new FsmGameObject { Value = cylinder },
                 ObjectOfMeasure = new FsmGameObject { Value = body },
                 OnAnimationFinishEvent = new FsmEvent("MEASURED")
-            }).AddTransition("MEASURED", "Measured");
+            }).AddTransition("MEASURED", "Measured").AddTransition("DONE", "Complete");
             f.AddState("Measured").AddTransition("DONE", "Complete");
-            f.AddState("Complete", new L0705_CompleteMeasureVolume { SubjectOfMeasure = new FsmGameObject { Value = cylinder } });
+            f.AddState("Complete", new L0705_CompleteMeasureVolume { SubjectOfMeasure = new FsmGameObject { Value = cylinder } }).AddTransition("AGAIN", "Measure");
         });
         Vector3 above = new Vector3(0, 10.5f, 0);
         Near(Vector3.Lerp(stoodAt, above, 0.02f / 0.5f), body.transform.position);
@@ -63,6 +63,15 @@ public class MeasuringTests : SceneTest
         logic.SendEvent("DONE");
         Player.Frames(5);
         Assert.Same(stand.transform, body.transform.parent);
+        Near(stoodAt, body.transform.position);
+        Assert.Equal(50f / 98.5f * 3.35f, water["Take 001"].time, 3);
+
+        // Taken out on its way down: the water stays at the volume without the body.
+        logic.SendEvent("AGAIN");
+        Player.Frames(24);
+        Player.Frames(30, 0.1f);
+        logic.SendEvent("DONE");
+        Player.Frames(100, 0.1f);
         Near(stoodAt, body.transform.position);
         Assert.Equal(50f / 98.5f * 3.35f, water["Take 001"].time, 3);
     }
