@@ -88,5 +88,6 @@ public class L0708_SceneController : MonoSingleton<L0708_SceneController>
     }
     public void ClearCurrentMeasures()
     {
+        FindObjectOfType<L0708_Table>().ClearResults();
     }
 }

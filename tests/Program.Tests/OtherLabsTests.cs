@@ -142,8 +142,11 @@ public class OtherLabsTests : SceneTest
         {
             f.AddState("Select").AddTransition("START", "Measure");
             f.AddState("Measure", new L0708_Controller { currentAction = L0708_Controller.Actions.Start }).AddTransition("STOP", "Stop");
-            f.AddState("Stop", new L0708_Controller { currentAction = L0708_Controller.Actions.Stop }).AddTransition("START", "Measure");
+            f.AddState("Stop", new L0708_Controller { currentAction = L0708_Controller.Actions.Stop }).AddTransition("START", "Measure").AddTransition("CLEAR", "Clear");
+            f.AddState("Clear", new L0708_Controller { currentAction = L0708_Controller.Actions.ClearCurrentMeasures });
         });
+        L0708_Table table = new GameObject("Table").AddComponent<L0708_Table>();
+        table.AddResults(1.3f, 12.753f, 9.81f);
 
         fsm.SendEvent("START");
         Assert.Same(lab.aquarium.transform, lab.body.transform.parent);
@@ -164,6 +167,12 @@ public class OtherLabsTests : SceneTest
         Assert.False(lab.aquarium.activeSelf || lab.marker.enabled);
         fsm.SendEvent("START");
         Assert.True(lab.coin.activeSelf);
+
+        // An unanswered row fails the table until the results are cleared.
+        Assert.False(table.IsCorrectTable());
+        fsm.SendEvent("STOP");
+        fsm.SendEvent("CLEAR");
+        Assert.True(table.IsCorrectTable());
     }
 
     // J21: Archimedes' force of a body of volume 100 and height 0.02 in water (density 1).
