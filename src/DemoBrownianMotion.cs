@@ -18,7 +18,8 @@ public class DemoBrownianMotion : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
     {
-		
+		foreach (GameObject p in partics)
+			p.transform.position += Random.onUnitSphere * Time.deltaTime;
 	}
 	
 	

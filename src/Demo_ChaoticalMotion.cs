@@ -18,7 +18,8 @@ public class Demo_ChaoticalMotion : MonoBehaviour {
 	
 	void Update () 
     {
-		
+		foreach (GameObject p in partics)
+			p.transform.position += Random.onUnitSphere * Time.deltaTime;
 	}
 	
 

@@ -136,6 +136,20 @@ public class DemoTests : SceneTest
     }
 
     [Fact]
+    public void BrownianAndChaoticalSpheresEachStepRandomlyAFrameLengthAFrame()
+    {
+        Parts.Add<DemoBrownianMotion>("Brownian");
+        Parts.Add<Demo_ChaoticalMotion>("Chaotical");
+        Player.Frame();
+        var spheres = Player.AllObjects().Where(g => g.name == "Sphere").Select(g => (g.transform, g.transform.position)).ToList();
+        Player.Frame();
+        var steps = spheres.Select(s => s.transform.position - s.position).ToList();
+        Assert.Equal(20, steps.Count);
+        Assert.All(steps, d => Assert.Equal(Player.DefaultDeltaTime, d.magnitude, 4));
+        Assert.True(steps.Distinct().Count() > 1);
+    }
+
+    [Fact]
     public void Grade9SwitcherStartsTheJetVanThenTheExtinguisher()
     {
         var stages = Switched<ExecutableObjectSwitcher>("D0909", "1 JetVan", "2 Extinguisher");
