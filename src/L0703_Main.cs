@@ -7,6 +7,7 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using HutongGames.PlayMaker;
 
 [RequireComponent(typeof(ObjectSwitcher))]
@@ -95,9 +96,40 @@ public class L0703_Main : MonoSingleton<L0703_Main>
 		}
 	}
 	
+	/// <summary>
+	/// Writes the results into the lab's loaded table: the bodies in the order of queueToTable fill
+	/// three rows each below the header, a row per result, with the right values of the body's name,
+	/// the path (speed × time) and the time; the speed is the row's formula. Rows left without a
+	/// result get the empty right values the table XML starts with: no name, 0 and 0.
+	/// </summary>
 	void UpdateTable()
 	{
-		Debug.Log("updateTable");
+		Table table = TableNotificator.Table;
+		if(table == null) return;
+		
+		for(int i = 0; i < queueToTable.Count; i++)
+		{
+			List<Measure> results = measurements[queueToTable[i]];
+			for(int j = 0; j < 3; j++)
+			{
+				int row = 1 + i * 3 + j;
+				bool measured = j < results.Count;
+				SetRightValue(table, row, 0, measured ? results[j].Name : string.Empty);
+				SetRightValue(table, row, 1, measured ? (results[j].Speed * results[j].Time).ToString(CultureInfo.InvariantCulture) : "0");
+				SetRightValue(table, row, 2, measured ? results[j].Time.ToString(CultureInfo.InvariantCulture) : "0");
+			}
+		}
+		// The pupil's values are checked again against the new right values.
+		table.changeValuesEvent();
+	}
+	
+	static void SetRightValue(Table table, int row, int column, string value)
+	{
+		TableComponentParent cell;
+		if(table.GetCellByCoord(new int[]{ row, column }, out cell))
+		{
+			((TableComponentParent.Checkable)cell).SetRightValue(value);
+		}
 	}
 	
 	public void TimeIsUp()

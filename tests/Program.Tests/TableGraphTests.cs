@@ -16,6 +16,12 @@ public class TableGraphTests : SceneTest
     static readonly Color WrongBack = new Color32(0xFF, 0x80, 0x80, 0xFF);
     const string NotificatorPath = "GUI/RootPanel/TableNotificator/Notificator";
 
+    // A body's row whose right values the XML fixes, below the L0703 table's header.
+    const string FixedRow = "<Table><Row><Label /><Label /><Label /><Label DefaultValue=\"Скорость, м/с\" /></Row><Row>"
+        + "<List StandartValue=\"самолёт\" InitValue=\"автомобиль\"><WrongValue>автомобиль</WrongValue><WrongValue>поезд</WrongValue></List>"
+        + "<Input Type=\"Float\" StandartValue=\"1150\" DeviationValue=\"10\" />"
+        + "<Input Type=\"Float\" StandartValue=\"3\" DeviationValue=\"0.1\" DeltaChangeValue=\"0.1\" /><Label Formula=\"{1,1}/{1,2}\" /></Row></Table>";
+
     // The program started, the L0703 scene loaded and the table loaded as the lab loads it.
     static Table LoadTable(string xml = null)
     {
@@ -56,9 +62,9 @@ public class TableGraphTests : SceneTest
     }
 
     [Fact]
-    public void ThePupilFillsTheL0703TableAndTheNotificatorFillsTheRightValues()
+    public void ThePupilFillsATableAndTheNotificatorFillsTheRightValues()
     {
-        Table table = LoadTable();
+        Table table = LoadTable(FixedRow);
         Assert.Equal("Скорость, м/с", Cell(table, 0, 3).GetValue());
         Assert.Equal("автомобиль", Cell(table, 1, 0).GetValue());
         Assert.Equal(WrongBack, Cell(table, 1, 0).back.color);
@@ -147,7 +153,7 @@ public class TableGraphTests : SceneTest
     [Fact]
     public void TheWheelTurnsAListAndTheArrowsStepAnInput()
     {
-        Table table = LoadTable();
+        Table table = LoadTable(FixedRow);
         TableList list = (TableList)Cell(table, 1, 0);
         Camera camera = NGUITools.FindCameraForLayer(list.gameObject.layer);
         Input.mousePosition = camera.WorldToScreenPoint(list.transform.position);
@@ -247,9 +253,10 @@ public class TableGraphTests : SceneTest
         Assert.Empty(PlotVertices);
     }
 
-    // The L0703 bodies under their switcher with L0703_Main, as the lab's scene holds them.
+    // The L0703 bodies under their switcher with L0703_Main, as the lab's scene holds them, its table loaded.
     static L0703_ObjController[] Bodies()
     {
+        LoadTable();
         GameObject root = new GameObject("Bodies");
         root.SetActive(false);
         L0703_ObjController[] bodies = new[] { "1_Plane", "2_Car" }.Select(name =>
@@ -344,6 +351,42 @@ public class TableGraphTests : SceneTest
         Assert.False(plane.Completed);
         logic.SendEvent("UP");
         Assert.Equal(new[] { 10f, 20f, 50f }, Results(0).Select(m => m.Time));
+    }
+
+    // The results of the bodies in the order they were raced are the right values of three rows a body
+    // (the car's 10, 20 and 50 s at 20 m/s, then the plane's 1.2 s at 300 m/s and two random times);
+    // a cleared body's rows are empty again. The bodies are named as the table's list names them.
+    [Fact]
+    public void TheRaceResultsAreWhatTheL0703TableChecks()
+    {
+        L0703_ObjController[] bodies = Bodies();
+        bodies[0].name = "самолёт";
+        bodies[1].name = "автомобиль";
+        ObjectSwitcher switcher = bodies[0].transform.parent.GetComponent<ObjectSwitcher>();
+        Table table = TableNotificator.Table;
+        PlayMakerFSM logic = RaceLogic();
+        Assert.False(Notificator.activeInHierarchy);
+        switcher.ActivateNext();
+        logic.SendEvent("UP");
+        switcher.ActivateNext();
+        logic.SendEvent("START");
+        Parts.Seconds(1.2f);
+        logic.SendEvent("MEASURE");
+        logic.SendEvent("UP");
+        Assert.Equal("18", WrongCount); // six rows of three cells
+
+        TypeInto(Cell(table, 4, 1), "\b360");
+        TypeInto(Cell(table, 4, 2), "\b1.4");
+        Assert.Equal(RightBack, Cell(table, 4, 1).back.color);
+        Assert.Equal(WrongBack, Cell(table, 4, 2).back.color);
+        Assert.Equal("17", WrongCount);
+        Click(NotificatorPath);
+        Assert.Equal(new[] { "автомобиль", "200", "10", "20", "автомобиль", "400", "20", "20", "автомобиль", "1000", "50", "20", "самолёт", "360" },
+            Enumerable.Range(4, 14).Select(c => Cell(table, c / 4, c % 4).GetValue()));
+        Assert.Equal(1.2f, float.Parse(Cell(table, 4, 2).GetValue(), CultureInfo.InvariantCulture), 3);
+
+        logic.SendEvent("CLEAR");
+        Assert.Equal("9", WrongCount);
     }
 
     class FloatNear : IEqualityComparer<float>
