@@ -25,5 +25,6 @@ public class TableLoader : MonoBehaviour, GUIManager.IGUIComponent
             Destroy(tableObject);
         }
         allTables.Clear();
+        TableNotificator.UnSubscribeFromTable();
     }
 }

@@ -38,7 +38,7 @@ public class TableNotificator : MonoBehaviour
     private void SubscribeToTable(Table tbl)
     {
         table = tbl;
-        table.changeValuesEvent += () => ChangeValueInTable();
+        table.changeValuesEvent += ChangeValueInTable;
         ChangeValueInTable();
     }
 
@@ -61,6 +61,12 @@ public class TableNotificator : MonoBehaviour
 
     public static void UnSubscribeFromTable()
     {
+        if (Instance.table != null)
+        {
+            Instance.table.changeValuesEvent -= Instance.ChangeValueInTable;
+        }
+        Instance.table = null;
+        Instance.notificator.SetActive(false);
     }
 
     public void ClickOnNotificator()

@@ -357,7 +357,7 @@ public class TableGraphTests : SceneTest
     // (the car's 10, 20 and 50 s at 20 m/s, then the plane's 1.2 s at 300 m/s and two random times);
     // a cleared body's rows are empty again. The bodies are named as the table's list names them.
     [Fact]
-    public void TheRaceResultsAreWhatTheL0703TableChecks()
+    public void TheRaceResultsAreWhatTheL0703TableChecksAndTheBadgeLeavesWithTheLab()
     {
         L0703_ObjController[] bodies = Bodies();
         bodies[0].name = "самолёт";
@@ -387,6 +387,10 @@ public class TableGraphTests : SceneTest
 
         logic.SendEvent("CLEAR");
         Assert.Equal("9", WrongCount);
+        Parts.Key(KeyCode.Escape);
+        Click("Да");
+        WaitForLevel("MainScene");
+        Assert.False(Notificator.activeInHierarchy);
     }
 
     class FloatNear : IEqualityComparer<float>
