@@ -36,6 +36,9 @@ public class ECComponentActions : FsmStateAction
 				eComponent.resistance = resistance.Value;
 				eComponent.amperage = amperage.Value;
 				eComponent.voltage = voltage.Value;
+				eComponent.Element().Resistance = resistance.Value;
+				eComponent.Element().Amperage = amperage.Value;
+				eComponent.Element().Voltage = voltage.Value;
 				break;
 			}
 		}

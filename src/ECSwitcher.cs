@@ -24,6 +24,7 @@ public class ECSwitcher : ElecticComponent {
             else {
                 keyHandle.transform.localRotation = Quaternion.Euler(NON_SWITCHED_KEY_HANDLE_ROTATION);
             }
+            Playground.ParameterCalculator.CalculateParameters(Playground);
         } 
     }
 

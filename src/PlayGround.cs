@@ -40,6 +40,7 @@ public class PlayGround : MonoBehaviour
         {
             generalWorkMode = value;
             OnChangeWorkMode(generalWorkMode);
+            ParameterCalculator.CalculateParameters(this);
         }
     }
 

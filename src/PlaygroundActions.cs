@@ -30,6 +30,10 @@ public class PlaygroundActions : FsmStateAction
 		{
 			case Action.SetErrorEvents:
 			{
+				playgroundBridge.fsm = Fsm;
+				playgroundBridge.wrongConnectionEvent = wrongConnectionEvent;
+				playgroundBridge.shortCircuitEvent = shortCiruitEvent;
+				playgroundBridge.unknownErrorEvent = unknownErrorEvent;
 				break;
 			}
 			case Action.SetWorkMode:

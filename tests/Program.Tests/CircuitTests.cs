@@ -257,6 +257,127 @@ public class CircuitTests : SceneTest, IDisposable
         Assert.Equal(new[] { 5f, 0.5f, 2.5f }, new[] { lamp.resistance, lamp.amperage, lamp.voltage });
     }
 
+    static PlaygroundActions BoardAction(PlayGround playground, PlaygroundActions.Action action)
+    {
+        return new PlaygroundActions
+        {
+            playgroundBridgeObject = new FsmGameObject { Value = playground.gameObject },
+            action = action,
+            workMode = PlayGround.WorkMode.Work,
+            wrongConnectionEvent = new FsmEvent("WRONG"),
+            shortCiruitEvent = new FsmEvent("SHORT"),
+            unknownErrorEvent = new FsmEvent("UNKNOWN")
+        };
+    }
+
+    // The preset's battery (4 V), switch and lamp (20 Ω), a resistor (10 Ω) and an ammeter from the
+    // palette in one loop, a voltmeter across the resistor (reading 0 on one lead): in Work mode the
+    // meters read Ohm's law, and a resistance set through the FSM counts from the next Work.
+    [Fact]
+    public void TheMetersReadTheLoopBuiltOnTheBoard()
+    {
+        PlayGround playground = Board();
+        ECBattery battery = Placed<ECBattery>("Battery");
+        ECSwitcher switcher = Placed<ECSwitcher>("Switcher");
+        ECLamp lamp = Placed<ECLamp>("Lamp");
+        Drag(lamp, GridPoint(5, 7));
+        ECResistor resistor = OnPalette<ECResistor>()[0];
+        Drag(resistor, GridPoint(5, 4));
+        ECAmmeter ammeter = OnPalette<ECAmmeter>()[0];
+        Drag(ammeter, GridPoint(8, 1));
+        ECVoltmeter voltmeter = OnPalette<ECVoltmeter>()[0];
+        Drag(voltmeter, GridPoint(8, 4));
+        ContactPad[] wires =
+        {
+            Pad(lamp, "PlusPad"), Pad(resistor, "MinusPad"), Pad(resistor, "PlusPad"), Pad(ammeter, "MinusPad"),
+            Pad(ammeter, "PlusPad"), Pad(battery, "MinusPad"), Pad(resistor, "MinusPad"), Pad(voltmeter, "MinusPad")
+        };
+        foreach (ContactPad pad in wires) Click(pad);
+
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Work", BoardAction(playground, PlaygroundActions.Action.SetWorkMode)).AddTransition("FINISHED", "Working");
+            f.AddState("Working").AddTransition("SET", "Set");
+            f.AddState("Set", new ECComponentActions
+            {
+                ECComponentGameObject = new FsmGameObject { Value = resistor.gameObject },
+                action = ECComponentActions.Action.SetParams,
+                resistance = new FsmFloat { Value = 30 }
+            }).AddTransition("FINISHED", "Work");
+        });
+        Player.Frame();
+        Action<double, double> reads = (amperes, volts) => Assert.Equal(new[] { amperes, amperes, volts, volts },
+            new[] { ammeter.amperage, ammeter.Element().Amperage, voltmeter.voltage, resistor.voltage }.Select(v => Math.Round(v, 4)));
+        Click(switcher);
+        Assert.Equal(0f, voltmeter.voltage);
+        Click(Pad(voltmeter, "PlusPad"));
+        Click(Pad(resistor, "PlusPad"));
+        reads(0.1333, 1.3333);
+        Assert.Equal(2.6667, Math.Round(lamp.voltage, 4));
+
+        fsm.SendEvent("SET");
+        Player.Frame();
+        Assert.Equal("Working", fsm.ActiveStateName);
+        reads(0.08, 2.4);
+        Click(switcher);
+        reads(0, 0);
+    }
+
+    // The lab's state machine: the board's error events handed over, Work mode, then a state for the error.
+    static PlayMakerFSM WorkWatching(PlayGround playground, string error)
+    {
+        return RunFsm("Logic", f =>
+        {
+            f.AddState("Errors", BoardAction(playground, PlaygroundActions.Action.SetErrorEvents)).AddTransition("FINISHED", "Work");
+            f.AddState("Work", BoardAction(playground, PlaygroundActions.Action.SetWorkMode)).AddTransition("FINISHED", "Working");
+            f.AddState("Working").AddTransition(error, error);
+            f.AddState(error).AddTransition("BACK", "Working");
+        });
+    }
+
+    [Fact]
+    public void ASwitchStraightAcrossTheBatteryShortsItWhenClosed()
+    {
+        PlayGround playground = Board();
+        Click(Pad(Placed<ECSwitcher>("Switcher"), "PlusPad"));
+        Click(Pad(Placed<ECBattery>("Battery"), "MinusPad"));
+        PlayMakerFSM fsm = WorkWatching(playground, "SHORT");
+        Player.Frame();
+        Assert.Equal("Working", fsm.ActiveStateName);
+
+        Click(Placed<ECSwitcher>("Switcher"));
+        Assert.Equal("SHORT", fsm.ActiveStateName);
+    }
+
+    // A voltmeter in series lets the closed loop carry no current; an ammeter straight across the
+    // battery (else a short circuit).
+    [Fact]
+    public void AMeterWiredWhereItCantMeasureIsAWrongConnection()
+    {
+        PlayGround playground = Board();
+        ECBattery battery = Placed<ECBattery>("Battery");
+        ECSwitcher switcher = Placed<ECSwitcher>("Switcher");
+        ECVoltmeter voltmeter = OnPalette<ECVoltmeter>()[0];
+        Drag(voltmeter, GridPoint(5, 1));
+        ECAmmeter ammeter = OnPalette<ECAmmeter>()[0];
+        Drag(ammeter, GridPoint(8, 1));
+        foreach (ContactPad pad in new[] { Pad(Placed<ECLamp>("Lamp"), "PlusPad"), Pad(voltmeter, "MinusPad"), Pad(voltmeter, "PlusPad"), Pad(battery, "MinusPad") })
+            Click(pad);
+        PlayMakerFSM fsm = WorkWatching(playground, "WRONG");
+        Player.Frame();
+        Assert.Equal("Working", fsm.ActiveStateName);
+        Click(switcher);
+        Assert.Equal("WRONG", fsm.ActiveStateName);
+
+        Click(switcher);
+        fsm.SendEvent("BACK");
+        foreach (ContactPad pad in new[] { Pad(ammeter, "PlusPad"), Pad(battery, "PlusPad"), Pad(ammeter, "MinusPad") })
+            Click(pad);
+        Assert.Equal("Working", fsm.ActiveStateName);
+        Click(Pad(battery, "MinusPad"));
+        Assert.Equal("WRONG", fsm.ActiveStateName);
+    }
+
     // Each type goes its own way through Clone: a drag from the palette leaves a copy in its place.
     [Theory]
     [InlineData(typeof(ECResistor))]
