@@ -49,7 +49,7 @@ public class MeasurementVolume : MonoBehaviour
         Vector3 dir = Up.position - ObjectOfMeasure.Down.position;
         ObjectOfMeasure.transform.position += dir;
 
-        iTween.MoveFrom(ObjectOfMeasure.gameObject, iTween.Hash("position", oldPos, "islocal", true
+        iTween.MoveFrom(ObjectOfMeasure.gameObject, iTween.Hash("name", "LocateUnder", "position", oldPos, "islocal", true
             , "time", 0.5f, "oncomplete", "ImmersionInWater", "oncompletetarget", gameObject));
     }
 
@@ -97,6 +97,7 @@ public class MeasurementVolume : MonoBehaviour
     {
         try
         {
+            iTween.StopByName("LocateUnder");
             iTween.StopByName("ImmersionInWater");
         }
         catch (System.Exception)

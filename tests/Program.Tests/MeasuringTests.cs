@@ -74,6 +74,15 @@ public class MeasuringTests : SceneTest
         Player.Frames(100, 0.1f);
         Near(stoodAt, body.transform.position);
         Assert.Equal(50f / 98.5f * 3.35f, water["Take 001"].time, 3);
+
+        // Taken out in its flight over the cylinder: no move of that measurement runs on.
+        logic.SendEvent("AGAIN");
+        Player.Frames(8);
+        logic.SendEvent("DONE");
+        Player.Frames(150, 0.1f);
+        Assert.Same(stand.transform, body.transform.parent);
+        Near(stoodAt, body.transform.position);
+        Assert.Equal(50f / 98.5f * 3.35f, water["Take 001"].time, 3);
     }
 
     class HeldMarker : ARManager.IMarkerObjectPosistion
