@@ -101,7 +101,7 @@ public class D07xx_SpawnByTime : Demo
     void FixedUpdate()
     {
         if (!start) return;
-        timer.GetComponent<TextMesh>().text = string.Format("{00:00:00}", Time.time - startTime);
+        timer.GetComponent<TextMesh>().text = string.Format("{0:00}:{1:00}", (int)(Time.time - startTime) / 60, (int)(Time.time - startTime) % 60);
 
         timer.GetComponent<TextMesh>().renderer.material.color = Color.Lerp(Color.green, Color.grey, Mathf.PingPong(Time.time, 1));
 

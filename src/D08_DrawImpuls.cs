@@ -17,12 +17,13 @@ public class D08_DrawImpuls : MonoBehaviour {
         localArrow = localArrowObject.GetComponent<ArrowSetPosition>();
         localArrow.SetNewPosition(Vector3.zero, Vector3.up);        //Arrow elongation
         localArrow.transform.parent = transform;
+        lastPos = transform.position;
     }
 
     void Update ()
     {
 
-        Vector3 velocity = (transform.localPosition - lastPos) * rigidbody.mass / Time.deltaTime;
+        Vector3 velocity = (transform.position - lastPos) * rigidbody.mass / Time.deltaTime;
 
         if (Mathf.Abs(velocity.magnitude) < Epsilon)
         {
@@ -31,9 +32,9 @@ public class D08_DrawImpuls : MonoBehaviour {
         else
         {
             localArrow.gameObject.SetActive(true);
-            localArrow.SetNewPosition(transform.position, transform.position + transform.TransformDirection(velocity));
+            localArrow.SetNewPosition(transform.position, transform.position + velocity);
         }
-        lastPos = this.transform.localPosition;
+        lastPos = this.transform.position;
 	}
 
 

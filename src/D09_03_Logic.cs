@@ -39,6 +39,13 @@ public class D09_03_Logic : MonoBehaviour {
 	    BallTwoTransform = BallTwo.transform.localPosition;
 	    WeightOwnTransform = WeightOwn.transform.localPosition;
 	    WeightTwoTransform = WeightTwo.transform.localPosition;
+
+	    SheetOwnRigidbody = SheetOwn.GetComponent<Rigidbody>();
+	    SheetTwoRigidbody = SheetTwo.GetComponent<Rigidbody>();
+	    BallOwnRigidbody = BallOwn.GetComponent<Rigidbody>();
+	    BallTwoRigidbody = BallTwo.GetComponent<Rigidbody>();
+	    WeightOwnRigidbody = WeightOwn.GetComponent<Rigidbody>();
+	    WeightTwoRigidbody = WeightTwo.GetComponent<Rigidbody>();
 	}
 
     // Update is called once per frame
@@ -61,13 +68,6 @@ public class D09_03_Logic : MonoBehaviour {
     #region activatePhisicMethod
     void ActivateGravityMethod()
     {
-        SheetOwnRigidbody = SheetOwn.GetComponent<Rigidbody>();
-        SheetTwoRigidbody = SheetTwo.GetComponent<Rigidbody>();
-        BallOwnRigidbody = BallOwn.GetComponent<Rigidbody>();
-        BallTwoRigidbody = BallTwo.GetComponent<Rigidbody>();
-        WeightOwnRigidbody = WeightOwn.GetComponent<Rigidbody>();
-        WeightTwoRigidbody = WeightTwo.GetComponent<Rigidbody>();
-
         SheetOwnRigidbody.isKinematic = false;
         SheetTwoRigidbody.isKinematic = false;
         BallOwnRigidbody.isKinematic = false;

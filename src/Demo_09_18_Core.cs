@@ -29,7 +29,7 @@ public class Demo_09_18_Core : MonoBehaviour
         {
             DivideCore();
             Destroy(gameObject);
-            Destroy(colliders[1].gameObject);
+            Destroy(colliders[colliders[0].gameObject == gameObject ? 1 : 0].gameObject);
         }
     }
 

@@ -21,10 +21,9 @@ public class Demo_09_18_neutron : MonoBehaviour
         nearedCollider = null;
         for (int i = 0; i < collList.Length - 1; i++)
         {
-            if ((collList[i].GetComponent<Demo_09_18_athom>() != null) && nearedCollider == null)
+            if ((collList[i].GetComponent<Demo_09_18_athom>() != null) && !collList[i].GetComponent<Demo_09_18_athom>().Targeted && nearedCollider == null)
             {
                 nearedCollider = collList[i];
-                continue;
             }
 
             if (collList[i + 1].GetComponent<Demo_09_18_athom>() == null)

@@ -47,10 +47,10 @@ public class GenerateVolume : MonoBehaviour
 		temp = ( int) slider.value ;
 	
 	if (Input.GetKey(KeyCode.UpArrow) && temp > 8)
-		temp --;
+		slider.value --;
 		
 	    if (Input.GetKey(KeyCode.DownArrow)&& temp < 60)
-		temp++;
+		slider.value++;
 		
 	if (Time.time >= activateTime )
 	{

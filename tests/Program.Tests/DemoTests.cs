@@ -119,6 +119,54 @@ public class DemoTests : SceneTest
     }
 
     [Fact]
+    public void TheArrowKeysChangeTheBubblesRateAndTheImpulseArrowFollowsATurnedCart()
+    {
+        var slider = new GameObject("Slider").AddComponent<Slider>();
+        slider.value = 20;
+        var aqua = Parts.Add<GenerateVolume>("Aqua", g => (g.obj, g.slider, g.width, g.height, g.depht) = (new GameObject("Bubble"), slider, 1, 1, 1));
+        Input.PressKey(KeyCode.UpArrow);
+        Player.Frames(5);
+        Input.ReleaseKey(KeyCode.UpArrow);
+        Player.Frame();
+        Assert.Equal(15, aqua.temp);
+
+        var arrow = Parts.Add<ArrowSetPosition>("Arrow", a =>
+        {
+            (a.StartPos, a.EndPos) = (Parts.Child("Start", a.transform).transform, Parts.Child("End", a.transform).transform);
+            a.EndPos.localPosition = Vector3.up;
+        });
+        var cart = Parts.Add<D08_DrawImpuls>("Cart", d =>
+        {
+            d.ImpulseArrow = arrow;
+            (d.transform.position, d.transform.rotation) = (new Vector3(2, 0, 0), Quaternion.Euler(0, 90, 0));
+        });
+        Player.Frame();
+        var impulse = cart.transform.GetChild(0).GetComponent<ArrowSetPosition>();
+        Assert.False(impulse.gameObject.activeSelf); // standing: no impulse
+        cart.transform.position += new Vector3(0.1f, 0, 0);
+        Player.Frame();
+        Parts.Near(new Vector3(2.1f + 0.1f / Time.deltaTime, 0, 0), impulse.EndPos.position);
+    }
+
+    [Fact]
+    public void FreeFallResetsBeforeAndAfterTheGravity()
+    {
+        var bodies = Enumerable.Range(0, 6).Select(i => { var g = new GameObject("Body" + i); g.AddComponent<Rigidbody>().isKinematic = true; return g; }).ToArray();
+        var fall = Parts.Add<D09_03_Logic>("D0903", d => (d.SheetOwn, d.SheetTwo, d.BallOwn, d.BallTwo, d.WeightOwn, d.WeightTwo) = (bodies[0], bodies[1], bodies[2], bodies[3], bodies[4], bodies[5]));
+        Player.Frame();
+        fall.activateNullPosition = true;
+        Player.Frame();
+        Assert.False(fall.activateNullPosition);
+        fall.activateGravity = true;
+        Player.Frame();
+        Assert.DoesNotContain(bodies, b => b.rigidbody.isKinematic);
+        bodies[2].transform.position = Vector3.down;
+        fall.activateNullPosition = true;
+        Player.Frame();
+        Assert.True(bodies.All(b => b.rigidbody.isKinematic) && bodies[2].transform.position == Vector3.zero);
+    }
+
+    [Fact]
     public void IceAndFireShowTheIceBlocksInTheirMaterial()
     {
         var blocks = Enumerable.Range(0, 2).Select(i => { var g = GameObject.CreatePrimitive(PrimitiveType.Cube); g.tag = "Ice"; return g; }).ToArray();
@@ -226,5 +274,34 @@ public class DemoTests : SceneTest
         Assert.Equal(8, pieces.Count);
         Assert.All(pieces, p => Assert.InRange(p.position.x, 1.5f, 5f));
         Assert.DoesNotContain(Player.AllObjects(), g => g.transform.parent == null && g.name == "Sphere");
+
+        var rock = Parts.Child("Rock", world, PrimitiveType.Sphere); // listed before the core it touches
+        rock.transform.position = new Vector3(10, 0, 0);
+        var last = Parts.Child("Core", world, PrimitiveType.Sphere);
+        last.transform.position = new Vector3(10.5f, 0, 0);
+        last.AddComponent<Demo_09_18_Core>().worldObject = world;
+        Player.Frame();
+        Assert.True(rock == null && last == null);
+    }
+
+    [Fact]
+    public void ANeutronTakesTheNearestAtomNotYetTargeted()
+    {
+        var atoms = new[] { 1.5f, 1f }.Select(x =>
+        {
+            var a = GameObject.CreatePrimitive(PrimitiveType.Sphere).AddComponent<Demo_09_18_athom>();
+            a.transform.position = new Vector3(x, 0, 0);
+            return a;
+        }).ToArray();
+        Demo_09_18_neutron Neutron() => Parts.Add<Demo_09_18_neutron>("Neutron");
+        Neutron();
+        Player.Frame();
+        Assert.Equal(new[] { false, true }, atoms.Select(a => a.Targeted));
+        Neutron();
+        Player.Frame();
+        Assert.True(atoms.All(a => a.Targeted));
+        var late = Neutron();
+        Player.Frame();
+        Assert.True(late == null);
     }
 }
