@@ -22,7 +22,7 @@ public class AnimationSpeed : MonoBehaviour {
 			{
 			animation[anim].time = animation[anim].length;
 			}
-			animation[anim].speed = animationSpeed;
+			animation[anim].speed = inversePlayBack ? -Mathf.Abs(animationSpeed) : animationSpeed;
 		}
 	}
 	

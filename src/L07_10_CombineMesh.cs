@@ -34,7 +34,7 @@ public class L07_10_CombineMesh : MonoBehaviour {
         for (int i = 0; i < meshFilters.Length; i++)
         {
             combine[i].mesh = meshFilters[i].sharedMesh;
-            combine[i].transform = meshFilters[i].transform.localToWorldMatrix;
+            combine[i].transform = transform.worldToLocalMatrix * meshFilters[i].transform.localToWorldMatrix;
             meshFilters[i].gameObject.active = false;
         }
         transform.GetComponent<MeshFilter>().mesh = new Mesh();

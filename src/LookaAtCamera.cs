@@ -7,7 +7,7 @@ public class LookaAtCamera : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		gameObject.transform.LookAt(-(Camera.main.transform.position));
+		gameObject.transform.LookAt(2 * transform.position - Camera.main.transform.position);
 		gameObject.transform.Rotate(additionalRotation);
 	}
 }

@@ -1,6 +1,6 @@
 /*
- * While the left mouse button is held, moves this object along its parent's x to the pointer's
- * raycast hit, and logs the hit collider's name every frame.
+ * While the left mouse button is held, moves this object along its parent's x (the world's x
+ * without a parent) to the pointer's raycast hit, and logs the hit collider's name every frame.
  */
 using UnityEngine;
 
@@ -22,7 +22,7 @@ public class MouseDrag : MonoBehaviour
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             if (Physics.Raycast(ray, out hit))
             {
-                tmp = new Vector3(transform.parent.InverseTransformPoint(hit.point).x, this.transform.localPosition.y, this.transform.localPosition.z);
+                tmp = new Vector3((transform.parent != null ? transform.parent.InverseTransformPoint(hit.point) : hit.point).x, this.transform.localPosition.y, this.transform.localPosition.z);
                 this.transform.localPosition = tmp;
                 Debug.Log(hit.collider.name);
             }

@@ -18,7 +18,7 @@ public class VertextColor : MonoBehaviour
 	{
 		mesh = GetComponent<MeshFilter> ().mesh;
         v = mesh.vertices;
-        c = mesh.colors;
+        c = new Color[v.Length];
 		
 		
 		//init

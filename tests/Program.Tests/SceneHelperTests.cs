@@ -67,7 +67,7 @@ public class SceneHelperTests : SceneTest
         });
         var em = Parts.Add<EmissionController>("Em", e => e.gameObject.AddComponent<ParticleSystem>());
         Player.Frame();
-        Assert.Equal((2f, 2f), (speed.animation["fall"].time, speed.animation["fall"].speed));
+        Assert.Equal((2f, -2f), (speed.animation["fall"].time, speed.animation["fall"].speed));
         em.SendMessage("Em", 5);
         Assert.Equal(5, em.particleSystem.particleCount);
         (speed.destroyOnFinish, speed.inversePlayBack) = (true, false);
@@ -126,6 +126,29 @@ public class SceneHelperTests : SceneTest
         counter.SetTextWithCounting(10, "done");
         Parts.Seconds(3.1f);
         Assert.Equal(("done", "done"), (counter.GetComponent<TextMesh>().text, counter.Shadow.text));
+    }
+
+    [Fact]
+    public void HelpersAwayFromTheOriginFaceTheCameraColourAPlainMeshAndKeepTheirCombinedMesh()
+    {
+        Parts.MainCamera();
+        var face = Parts.Add<LookaAtCamera>("Face", l => l.transform.position = new Vector3(3, 0, 0));
+        var plain = new GameObject("Plain");
+        plain.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
+        var heat = plain.AddComponent<VertextColor>();
+        (heat.target, heat.max) = (At("Hot", Vector3.zero), 2);
+        var body = Parts.Add<L07_10_CombineMesh>("Body", c =>
+        {
+            Parts.Child("Part", c.transform).AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.right, Vector3.up }, triangles = new int[0] };
+            c.transform.position = new Vector3(0, 0, 5);
+        });
+        Player.Frame();
+        Parts.Near(new Vector3(3, 0, 10).normalized, face.transform.forward); // its back to the camera, as at the origin
+        Assert.Equal(new[] { 0f, 0.5f, 0.5f }, plain.GetComponent<MeshFilter>().mesh.colors.Select(c => c.r));
+        Assert.Equal(new[] { Vector3.right, Vector3.up }, body.GetComponent<MeshFilter>().mesh.vertices);
+        body.ReCreate = true;
+        Player.Frame();
+        Assert.Equal(new[] { Vector3.right, Vector3.up }, body.GetComponent<MeshFilter>().mesh.vertices);
     }
 
     [Fact]

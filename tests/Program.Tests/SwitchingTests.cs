@@ -143,11 +143,15 @@ public class SwitchingTests : SceneTest
         var handle = Parts.Child("Handle", rail.transform);
         handle.transform.localPosition = new Vector3(1, 0.5f, 0);
         handle.AddComponent<MouseDrag>();
+        var free = new GameObject("Free"); // no parent: along the world's x
+        free.transform.position = new Vector3(2, -1, 0);
+        free.AddComponent<MouseDrag>();
 
         Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(7, 1, 1.5f));
         Input.PressKey(KeyCode.Mouse0);
         Player.Frame();
         Parts.Near(new Vector3(7, 1, 0), handle.transform.position);
+        Parts.Near(new Vector3(7, -1, 0), free.transform.position);
     }
 
     [Fact]
