@@ -88,16 +88,21 @@ public class LeapMotionGestureHandler : MonoBehaviour
 	{
 		if (leftSwipeEvent)
 		{
-			OnLeftSwipe();
 			leftSwipeEvent = false;
+			OnLeftSwipe();
 		}
 
 		if (rightSwipeEvent)
 		{
-			OnRightSwipe();
 			rightSwipeEvent = false;
+			OnRightSwipe();
 		}
 
+	}
+
+	void OnDestroy()
+	{
+		controller.Dispose();
 	}
 	#endregion
 }

@@ -165,7 +165,7 @@ public class ModeOptionList : MonoBehaviour,FocusController.IFocusable,GUIManage
         isOpen = false;
         buttonsList.gameObject.SetActive(false);
         buttonsListBack.gameObject.SetActive(false);
-        currentIcon.gameObject.SetActive(true);
+        currentIcon.gameObject.SetActive(Stereo.stereoMode != Stereo3D.StereoMode.Off);
     }
 
     public void Default()
