@@ -38,8 +38,8 @@ public class GetValueFromComponent : HutongGames.PlayMaker.FsmStateAction
 	public FieldType filedType;	
 	
 	/// <summary>
-	/// One slot per supported type; a single call reads or writes only the slot whose type matches,
-	/// and all the others stay untouched.
+	/// One slot per supported type; a single call reads or writes only the slots whose type matches
+	/// (on Get, fsmObject takes any engine object), and all the others stay untouched.
 	/// </summary>
 	public HutongGames.PlayMaker.FsmBool fsmBool;
 	public HutongGames.PlayMaker.FsmColor fsmColor;
@@ -83,6 +83,7 @@ public class GetValueFromComponent : HutongGames.PlayMaker.FsmStateAction
                 if (action == Action.Get)
                 {
                     object value = null;
+                    System.Type type = null;
 					
 					if (filedType == FieldType.Property)
 					{						
@@ -90,16 +91,18 @@ public class GetValueFromComponent : HutongGames.PlayMaker.FsmStateAction
 						// ready for the type dispatch below.
 						System.Reflection.PropertyInfo getedProp = t.GetProperty(CHOICED_PROPERTY_INFO.Value);
                     	value = getedProp.GetValue(comp, null);
+                    	type = getedProp.PropertyType;
 					}
 					else if (filedType == FieldType.Field)
 					{						
 						System.Reflection.FieldInfo getedInfo = t.GetField(CHOICED_PROPERTY_INFO.Value);
 						value = getedInfo.GetValue(comp);
+						type = getedInfo.FieldType;
 					}
 					
                     // The dispatch runs on the value's actual runtime type, not on the member's
-                    // declared type.
-                    this.SetValueToField(value);
+                    // declared type, which serves only for a null value.
+                    this.SetValueToField(value, type);
                 }
                 
                 if (action == Action.Set)
@@ -122,11 +125,12 @@ public class GetValueFromComponent : HutongGames.PlayMaker.FsmStateAction
         }
 	}
 	
-	private void SetValueToField(object _value)
+	private void SetValueToField(object _value, System.Type _type)
 	{
-		// The comparisons are exact, so a subclass matches no slot; for example, a Texture2D value
-		// is not stored in fsmTexture. A null member value makes this GetType call throw.
-		System.Type vtype = _value.GetType();
+		// The comparisons are exact, except that fsmObject takes any engine object and fsmTexture
+		// any texture, such as a Texture2D. A null member value is stored as null in the slot of
+		// the member's declared type.
+		System.Type vtype = _value != null ? _value.GetType() : _type;
 		
 		if (vtype == typeof(bool)) 
 			this.fsmBool.Value = (bool)_value;
@@ -146,7 +150,7 @@ public class GetValueFromComponent : HutongGames.PlayMaker.FsmStateAction
 		if (vtype == typeof(Material)) 
 			this.fsmMaterial.Value = (Material)_value;
 		
-		if (vtype == typeof(UnityEngine.Object)) 
+		if (typeof(UnityEngine.Object).IsAssignableFrom(vtype)) 
 			this.fsmObject.Value = (UnityEngine.Object)_value;
 		
 		if (vtype == typeof(Quaternion)) 
@@ -158,7 +162,7 @@ public class GetValueFromComponent : HutongGames.PlayMaker.FsmStateAction
 		if (vtype == typeof(string)) 
 			this.fsmString.Value = (string)_value;
 
-		if (vtype == typeof(Texture)) 
+		if (typeof(Texture).IsAssignableFrom(vtype)) 
 			this.fsmTexture.Value = (Texture)_value;
 
 		if (vtype == typeof(UnityEngine.Vector2)) 

@@ -166,6 +166,23 @@ public class GenericActionsTests : SceneTest
     }
 
     [Fact]
+    public void GetValueFromComponentGetsATextureSubclassAnEngineObjectAndANullReference()
+    {
+        ValueProbe probe = new GameObject("Probe").AddComponent<ValueProbe>();
+        (probe.tex, probe.obj, probe.go) = (new Texture2D(2, 2), new Material(Shader.Find("Diffuse")), null);
+        GetValueFromComponent Get(string member) => new GetValueFromComponent
+        {
+            GAME_OBJECT = GO(probe.gameObject), action = GetValueFromComponent.Action.Get, CHOICED_COMPONENT = "ValueProbe", CHOICED_PROPERTY_INFO = member
+        };
+        GetValueFromComponent tex = Get("tex"), obj = Get("obj"), go = Get("go");
+        go.fsmGameObject = GO(new GameObject("Before"));
+        PlayMakerFSM fsm = RunFsm("logic", f => { Chain(f, "Done", tex, obj, go); f.AddState("Done"); });
+
+        Assert.Equal("Done", fsm.ActiveStateName);
+        Assert.Equal(new object[] { probe.tex, probe.obj, null }, new object[] { tex.fsmTexture.Value, obj.fsmObject.Value, go.fsmGameObject.Value });
+    }
+
+    [Fact]
     public void Set3dTextFollowsItsStringEveryFrameOnTheOwner()
     {
         var caption = new FsmString("caption") { Value = "1.5 Н" };
