@@ -58,7 +58,7 @@ public class DemoXML : Demo {
             XmlNode node = doc.SelectSingleNode(str);
 
             string description = string.Empty;
-            if (node.Attributes["description"] != null) {
+            if (node != null && node.Attributes["description"] != null) {
                 description = node.Attributes["description"].Value;
             }
 
