@@ -48,6 +48,7 @@ public class ARManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         switch (ARSystem)

@@ -168,6 +168,18 @@ public class MarkerTests : SceneTest
         Assert.Equal(new[] { "extra0" }, targets.Where(t => t.CurrentStatus == TrackableBehaviour.Status.TRACKED).Select(t => t.name));
     }
 
+    [Fact]
+    public void ASecondARCameraLeavesTheMarkersDatasetLoadedOnce()
+    {
+        StartProgram();
+        ARManager first = ARManager.instance;
+        var second = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("SceneCamera"));
+        Player.Frames(2);
+        Assert.True(second == null);
+        Assert.Same(first, ARManager.instance);
+        Assert.Equal(Enumerable.Range(0, 6).Select(i => "marker" + i), TrackerManager.Instance.GetStateManager().GetTrackableBehaviours().Select(t => t.name));
+    }
+
     static void SetARManagerStatic(string name, object value)
     {
         typeof(ARManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
