@@ -272,13 +272,6 @@ internal class SmartTerrainTrackerImpl : SmartTerrainTracker
                                          float scaleToMillimeters,
                                          Vector3 offsetToOccluderOrigin, Quaternion rotationToOccluderOrigin)
     {
-        mInitializationTarget = trackable;
-        mOccluderMin = occluderMin;
-        mOccluderMax = occluderMax;
-        mScaleToMillimenters = scaleToMillimeters;
-        mOccluderOffset = offsetToOccluderOrigin;
-        mOccluderRotation = rotationToOccluderOrigin;
-
         // Convert rotation from Quaternion to axis angle for passing to native code
         Vector3 axis;
         float angle;
@@ -312,6 +305,12 @@ internal class SmartTerrainTrackerImpl : SmartTerrainTracker
                                                                                      360 - angle);
         if (result)
         {
+            mInitializationTarget = trackable;
+            mOccluderMin = occluderMin;
+            mOccluderMax = occluderMax;
+            mScaleToMillimenters = scaleToMillimeters;
+            mOccluderOffset = offsetToOccluderOrigin;
+            mOccluderRotation = rotationToOccluderOrigin;
             Debug.Log(trackable.Name + " set as Smart Terrain initialization target.");
         }
         else
