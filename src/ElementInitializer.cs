@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using System.Globalization;
 
 public class ElementInitializer : MonoBehaviour {
 
@@ -173,9 +174,9 @@ public class ElementInitializer : MonoBehaviour {
     }
 
     private PresetInfo GetInfo() {
-        List<ElementInfo> elementsInfo=null;
-        List<ConnectionInfo> connectionsInfo=null;
-        List<ElementInfo> paletteElements=null;
+        List<ElementInfo> elementsInfo=new List<ElementInfo>();
+        List<ConnectionInfo> connectionsInfo=new List<ConnectionInfo>();
+        List<ElementInfo> paletteElements=new List<ElementInfo>();
         if (source != null)
         {            
             XDocument sourceDoc = XDocument.Parse(source.text);
@@ -232,9 +233,9 @@ public class ElementInitializer : MonoBehaviour {
         }
 
         elInfo.name = SafeGetValue(nodeElement, NAME);          
-        float.TryParse(SafeGetValue(nodeElement, AMPERAGE), out elInfo.amperage);
-        float.TryParse(SafeGetValue(nodeElement, VOLTAGE), out elInfo.voltage);
-        float.TryParse(SafeGetValue(nodeElement, RESISTANCE), out elInfo.resistance);
+        float.TryParse(SafeGetValue(nodeElement, AMPERAGE), NumberStyles.Float, CultureInfo.InvariantCulture, out elInfo.amperage);
+        float.TryParse(SafeGetValue(nodeElement, VOLTAGE), NumberStyles.Float, CultureInfo.InvariantCulture, out elInfo.voltage);
+        float.TryParse(SafeGetValue(nodeElement, RESISTANCE), NumberStyles.Float, CultureInfo.InvariantCulture, out elInfo.resistance);
         int.TryParse(SafeGetValue(nodeElement, ROTATION), out elInfo.rotation);
         int.TryParse(SafeGetValue(nodeElement, NUMBER_OF_INSTANCE), out elInfo.numberOfInstance);
 

@@ -104,7 +104,7 @@ namespace CircuitLib
 				}
 				else
 				{
-					if(multiOutCLine.Count == 0)
+					if(!multiOutCLine.Contains(line))
 					{
 						multiOutCLine.Push(line);
 						foreach (CLine cLine in output)

@@ -28,6 +28,7 @@ namespace CircuitLib
             Resistance = 0;
             Voltage = 0;
             Amperage = 0;
+            InputCleat = Cleat.None;
 
             firstCleatConnections = new List<Element>();
             secondCleatConnections = new List<Element>();

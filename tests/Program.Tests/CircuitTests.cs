@@ -26,7 +26,7 @@ public class CircuitTests : SceneTest, IDisposable
 
     // The lab's scene: a top-down main camera, a table under the board and the palette, and the
     // board with the preset and the component prefabs.
-    static PlayGround Board()
+    static PlayGround Board(TextAsset preset = null)
     {
         Camera camera = new GameObject("Camera").AddComponent<Camera>();
         camera.tag = "MainCamera";
@@ -42,7 +42,7 @@ public class CircuitTests : SceneTest, IDisposable
         ConnectionPaintner paintner = board.AddComponent<ConnectionPaintner>();
         ParameterCalculator calculator = board.AddComponent<ParameterCalculator>();
         ElementInitializer initializer = board.AddComponent<ElementInitializer>();
-        initializer.source = Resources.Load<TextAsset>("Circuits/Preset");
+        initializer.source = preset ?? Resources.Load<TextAsset>("Circuits/Preset");
         initializer.prefabs = new[] { "Battery", "Resistor", "Switcher", "Lamp", "Ammeter", "Voltmeter" }
             .Select(name => Resources.Load<GameObject>("Circuits/" + name)).ToArray();
         GameObject plane = new GameObject("Plane");
@@ -141,6 +141,46 @@ public class CircuitTests : SceneTest, IDisposable
             + ", " + line(7, 0) + ")";
         Assert.Equal(expected, result);
         Assert.Equal(10, log.TakeWhile(l => !l.Value.StartsWith("---")).Count());
+    }
+
+    // A branch inside a branch: B1 to R1, R1 to R2 and R6, R2 to R3 and R4 (back together at R5),
+    // R5 and R6 to R7, R7 to B1. An element reports its input cleat once a line comes into it.
+    [Fact]
+    public void CalculateCircuitReducesABranchInsideABranch()
+    {
+        CircuitLib.Battery battery = new CircuitLib.Battery();
+        CircuitLib.Resistor[] r = Enumerable.Range(0, 8).Select(i => new CircuitLib.Resistor()).ToArray();
+        Assert.False(r[1].IsDefineInputCleat());
+        battery.SetOutputCleat(CircuitLib.Element.Cleat.Second);
+        List<CircuitLib.CLine> lines = new List<CircuitLib.CLine> { battery.Connect(CircuitLib.Element.Cleat.Second, r[1], CircuitLib.Element.Cleat.First) };
+        Assert.True(r[1].IsDefineInputCleat());
+        foreach (int[] pair in new[] { new[] { 1, 2 }, new[] { 1, 6 }, new[] { 2, 3 }, new[] { 2, 4 }, new[] { 3, 5 }, new[] { 4, 5 }, new[] { 5, 7 }, new[] { 6, 7 } })
+            lines.Add(r[pair[0]].Connect(CircuitLib.Element.Cleat.Second, r[pair[1]], CircuitLib.Element.Cleat.First));
+        lines.Add(r[7].Connect(CircuitLib.Element.Cleat.Second, battery, CircuitLib.Element.Cleat.First));
+        CircuitLib.CalculateCircuit circuit = new CircuitLib.CalculateCircuit { Start = lines[0], AllLines = lines };
+        circuit.Analize();
+
+        Func<int, string> id = i => (i == 0 ? battery.ID : r[i].ID).ToString();
+        Func<int, int, string> line = (from, to) => "LINE " + id(from) + "-" + id(to);
+        string inner = "PARALLEL " + id(2) + "-" + id(5) + " [SERIAL " + id(2) + "-" + id(5) + " (" + line(2, 3) + ", " + line(3, 5)
+            + ") | SERIAL " + id(2) + "-" + id(5) + " (" + line(2, 4) + ", " + line(4, 5) + ")]";
+        Assert.Equal("SERIAL " + id(0) + "-" + id(0) + " (" + line(0, 1) + ", PARALLEL " + id(1) + "-" + id(7) + " [SERIAL "
+            + id(1) + "-" + id(7) + " (" + line(1, 2) + ", " + inner + ", " + line(5, 7) + ") | SERIAL " + id(1) + "-" + id(7)
+            + " (" + line(1, 6) + ", " + line(6, 7) + ")], " + line(7, 0) + ")", Assert.Single(lines).INFO);
+    }
+
+    // A preset may leave out a section: the board sets up what the others give.
+    [Theory]
+    [InlineData("PaletteElements", 3, 2, 0)]
+    [InlineData("Elements|Connections", 0, 0, 10)]
+    public void APresetWithoutASectionSetsUpTheRest(string sections, int placed, int wires, int copies)
+    {
+        string preset = Regex.Replace(Resources.Load<TextAsset>("Circuits/Preset").text, "<(" + sections + ")>.*?</\\1>", "", RegexOptions.Singleline);
+        PlayGround playground = Board(new TextAsset(preset));
+        Assert.DoesNotContain(log, l => l.Key == LogType.Exception);
+        Assert.Equal(placed, playground.ComponentsOnMatrix.Count);
+        Assert.Equal(wires, playground.AllPath.Count);
+        Assert.Equal(copies, OnPalette<ElecticComponent>().Count);
     }
 
     [Fact]
