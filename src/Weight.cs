@@ -83,28 +83,28 @@ public class Weight : MonoBehaviour {
     // CopyComponent copies only public fields, while collider shapes sit in properties. So each
     // common collider type has its shape copied by hand below, and any other collider type keeps a
     // default shape.
-    Utils.CopyComponent(obj.GetComponent<Collider>(), gameObject);
+    var copy = Utils.CopyComponent(obj.GetComponent<Collider>(), gameObject);
     var type = obj.GetComponent<Collider>().GetType();
     if (type == typeof(MeshCollider)) {
-      MeshCollider copyCol = gameObject.GetComponent<MeshCollider>();
+      MeshCollider copyCol = (MeshCollider)copy;
       MeshCollider objCol = obj.GetComponent<MeshCollider>();
       copyCol.sharedMesh = objCol.sharedMesh;
       copyCol.convex = objCol.convex;
     }
     if (type == typeof(BoxCollider)) {
-      BoxCollider copyCol = gameObject.GetComponent<BoxCollider>();
+      BoxCollider copyCol = (BoxCollider)copy;
       BoxCollider objCol = obj.GetComponent<BoxCollider>();
       copyCol.center = objCol.center;
       copyCol.size = objCol.size;
     }
     if (type == typeof(SphereCollider)) {
-      SphereCollider copyCol = gameObject.GetComponent<SphereCollider>();
+      SphereCollider copyCol = (SphereCollider)copy;
       SphereCollider objCol = obj.GetComponent<SphereCollider>();
       copyCol.center = objCol.center;
       copyCol.radius = objCol.radius;
     }
     if (type == typeof(CapsuleCollider)) {
-      CapsuleCollider copyCol = gameObject.GetComponent<CapsuleCollider>();
+      CapsuleCollider copyCol = (CapsuleCollider)copy;
       CapsuleCollider objCol = obj.GetComponent<CapsuleCollider>();
       copyCol.center = objCol.center;
       copyCol.radius = objCol.radius;

@@ -144,6 +144,22 @@ public class WeighingTests : SceneTest
         Assert.DoesNotContain(Object.FindObjectsOfType<Rigidbody>(), r => !r.isKinematic);
     }
 
+    // A weight that has a collider of its body's type takes on the body's shape all the same.
+    [Fact]
+    public void AWeightTakesOnItsBodysColliderShape()
+    {
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        GameObject body = Body("WeightBody", 1f, prefabs);
+        ((BoxCollider)body.collider).size = new Vector3(1, 2, 3);
+        Weight weight = new GameObject("Weight").AddComponent<Weight>();
+        weight.gameObject.AddComponent<BoxCollider>();
+        weight.SpawnCountOutPrefab = weight.WeightOutpPrefab = Child(prefabs, "Label").AddComponent<TextMesh>();
+        weight.SpawnObjectPrefab = body;
+        Player.Frames(2);
+        Assert.Equal(new Vector3(1, 2, 3), ((BoxCollider)weight.collider).size);
+    }
+
     [Theory]
     [InlineData(70f, 70f, true, false, 1.65f)]
     [InlineData(70f, 50f, false, true, 3.3f)]
