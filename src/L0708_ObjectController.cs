@@ -57,7 +57,7 @@ public class L0708_ObjectController : MonoBehaviour {
 			rigidbody.mass = gameObject.GetComponent<Rigidbody>().mass + DifferenceMass;
         }
 		// Уменьшаем массу (если она еще не нулевая)
-        if (Input.GetKey(KeyCode.UpArrow)&&rigidbody.mass>0.019)
+        if (Input.GetKey(KeyCode.UpArrow)&&rigidbody.mass-DifferenceMass>0.019)
         {
 			rigidbody.mass = rigidbody.mass - DifferenceMass;
         }

@@ -158,6 +158,9 @@ public class OtherLabsTests : SceneTest
         Assert.Equal(1.3f, lab.body.mass, 4);
         // Above the water only the marker's pull, across the plane.
         Assert.Equal(new Vector3(10, 0, 0), lab.body.addedForce);
+        // Up takes a step off only while a mass is left.
+        Hold(KeyCode.UpArrow, 15);
+        Assert.Equal(0.1f, lab.body.mass, 4);
         lab.coin.SendMessage("OnTriggerEnter", lab.body.gameObject.AddComponent<BoxCollider>());
         Assert.False(lab.coin.activeSelf);
 
