@@ -178,13 +178,13 @@ public class L07_07Engine : MonoBehaviour {
 	{
 		if(ActivateSetTextureBoardRubber)
 		{
-			Board.renderer.material.SetTexture(0,RubberTex);
+			Board.renderer.material.SetTexture("_MainTex",RubberTex);
 		}
 
 		if(ActivateSetTextureBoardGlass)
 		{
-			Board.renderer.material.SetTexture(0,GlassTex);
-			Board.renderer.material.SetColor("_MainColor",new Color(201, 201, 201,255));
+			Board.renderer.material.SetTexture("_MainTex",GlassTex);
+			Board.renderer.material.SetColor("_MainColor",new Color32(201, 201, 201,255));
 			Board.renderer.material.shader = Shader.Find("Transparent/Parallax Diffuse");
 		}
 	}

@@ -259,12 +259,12 @@ public class OtherLabsTests : SceneTest
         engine.ActivateSecondBar = engine.ActivateSwitchFirstWeight = engine.ActivateSetTextureBoardRubber = true;
         Player.Frame();
         Assert.True(engine.SecondGorizontalBar.activeSelf && engine.FirstWeight.activeSelf);
-        Assert.Same(engine.RubberTex, engine.Board.renderer.material.GetTexture(0));
+        Assert.Same(engine.RubberTex, engine.Board.renderer.material.mainTexture);
         Assert.Equal(new Vector3(0.7f, 1, 0), engine.Cursor.transform.position);
         engine.ActivateSecondBar = engine.ActivateSetTextureBoardGlass = true;
         Player.Frame();
         Assert.False(engine.SecondGorizontalBar.activeSelf);
-        Assert.Same(engine.GlassTex, engine.Board.renderer.material.GetTexture(0));
+        Assert.Same(engine.GlassTex, engine.Board.renderer.material.mainTexture);
         Assert.Equal("Transparent/Parallax Diffuse", engine.Board.renderer.material.shader.name);
 
         engine.ActivateAnimationGorizontalDynamometr = engine.ActivateAnimationVerticalDynamometr = true;
