@@ -54,11 +54,13 @@ public class RateCursorController : MonoBehaviour
 		if(current > max)
 		{
 			cursor.transform.localPosition = new Vector3(locPos.x, max, locPos.z);
+			current = max;
 		}
 
 		if(current < min)
 		{
 			cursor.transform.localPosition = new Vector3(locPos.x, min, locPos.z);
+			current = min;
 		}
 	}
 
