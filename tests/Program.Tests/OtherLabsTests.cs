@@ -158,6 +158,9 @@ public class OtherLabsTests : SceneTest
         Assert.Equal(1.3f, lab.body.mass, 4);
         // Above the water only the marker's pull, across the plane.
         Assert.Equal(new Vector3(10, 0, 0), lab.body.addedForce);
+        // Up takes a step off only while a mass is left.
+        Hold(KeyCode.UpArrow, 15);
+        Assert.Equal(0.1f, lab.body.mass, 4);
         lab.coin.SendMessage("OnTriggerEnter", lab.body.gameObject.AddComponent<BoxCollider>());
         Assert.False(lab.coin.activeSelf);
 
@@ -256,12 +259,12 @@ public class OtherLabsTests : SceneTest
         engine.ActivateSecondBar = engine.ActivateSwitchFirstWeight = engine.ActivateSetTextureBoardRubber = true;
         Player.Frame();
         Assert.True(engine.SecondGorizontalBar.activeSelf && engine.FirstWeight.activeSelf);
-        Assert.Same(engine.RubberTex, engine.Board.renderer.material.GetTexture(0));
+        Assert.Same(engine.RubberTex, engine.Board.renderer.material.mainTexture);
         Assert.Equal(new Vector3(0.7f, 1, 0), engine.Cursor.transform.position);
         engine.ActivateSecondBar = engine.ActivateSetTextureBoardGlass = true;
         Player.Frame();
         Assert.False(engine.SecondGorizontalBar.activeSelf);
-        Assert.Same(engine.GlassTex, engine.Board.renderer.material.GetTexture(0));
+        Assert.Same(engine.GlassTex, engine.Board.renderer.material.mainTexture);
         Assert.Equal("Transparent/Parallax Diffuse", engine.Board.renderer.material.shader.name);
 
         engine.ActivateAnimationGorizontalDynamometr = engine.ActivateAnimationVerticalDynamometr = true;
