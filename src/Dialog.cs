@@ -75,6 +75,7 @@ public class Dialog : MonoBehaviour, FocusController.IFocusable, GUIManager.IGUI
 
     public void SetVisible(bool visible)
     {
+        bool wasVisible = IsVisible();
         currentParam.visible = visible;
 
         gameObject.SetActive(visible);
@@ -83,8 +84,8 @@ public class Dialog : MonoBehaviour, FocusController.IFocusable, GUIManager.IGUI
         {
             ClearLifeTimeLogic();    
 
-            //Registering event
-            if (closeDialogEvent != null)
+            //Registering event (only a shown dialog is closed)
+            if (closeDialogEvent != null && wasVisible)
             {
                 closeDialogEvent();
             }
@@ -189,6 +190,7 @@ public class Dialog : MonoBehaviour, FocusController.IFocusable, GUIManager.IGUI
     {
         currentParam.lifeTime = lifeTime;
         LifeTime = lifeTime;
+        currentLifeTime = 0;
     }
 
     void SetButtons(List<Button> buttons)

@@ -4,8 +4,8 @@
  * positions in the options array, and every method maps those positions back to option names and
  * then to fields. OnEnter applies the chosen settings and wires button and close callbacks that
  * raise events on this state machine. OnUpdate re-sends only content and hint for as long as the
- * action stays active. OnExit can flip visibility back and, when forOneState is set, calls
- * LoadSettings to pair with the SaveSettings call made in OnEnter.
+ * action stays active. OnExit removes the close callback OnEnter added, can flip visibility back
+ * and, when forOneState is set, calls LoadSettings to pair with the SaveSettings call made in OnEnter.
  */
 using HutongGames.PlayMaker;
 using System;
@@ -65,6 +65,8 @@ public class DialogActions : ParentActions
     /// in that order.
     /// </summary>
     Dictionary<string, OptionInfo> optionsInfo;
+    // The close callback this entry added; OnExit removes it.
+    Action closeHandler;
     public DialogActions()
     {
         options = new string[] { "Visible", "Content", "Hint", "LifeTime", "Enable Close Button", "Close Event", "Button Setting" };
@@ -179,6 +181,7 @@ public class DialogActions : ParentActions
     public override void OnExit()
     {
         base.OnExit();
+        GUIManager.Instance.Dialog.CloseDialogEvent -= closeHandler;
         int[] indexes = GetChoicedIndexes();
         foreach (int index in indexes)
         {
@@ -247,15 +250,15 @@ public class DialogActions : ParentActions
     void CloseEvent()
     {
         // Replacing the delegate drops every earlier handler, including those added by other
-        // states. Without clear, each entry appends one more handler, so two entries raise
-        // closeEvent twice on one close.
+        // states. Without clear, each entry appends its handler, which OnExit removes.
         if (clear.Value)
         {
             GUIManager.Instance.Dialog.CloseDialogEvent = () => { };
         }
         if(closeEvent != null)
         {
-            GUIManager.Instance.Dialog.CloseDialogEvent += () => { this.Fsm.Event(closeEvent); };
+            closeHandler = () => { this.Fsm.Event(closeEvent); };
+            GUIManager.Instance.Dialog.CloseDialogEvent += closeHandler;
         }
     }
 

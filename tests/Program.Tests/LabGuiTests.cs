@@ -229,6 +229,46 @@ public class LabGuiTests : SceneTest
         Assert.Equal("Опыт 1", gui.Dialog.contentLabel.text);
     }
 
+    // A state's close event comes while it is active, once a close, and only when a shown dialog closes.
+    [Fact]
+    public void AStatesCloseEventComesOnceWhileItIsActiveAndOnlyWhenAShownDialogCloses()
+    {
+        GUIManager gui = Lab("L0703");
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Wait", Ticked(new DialogActions { closeEvent = new FsmEvent("CLOSED") }, "Close Event"))
+                .AddTransition("CLOSED", "Closed").AddTransition("ASK", "Ask");
+            f.AddState("Ask", Ticked(new DialogActions { visible = new FsmBool { Value = true }, closeEvent = new FsmEvent("CLOSED") },
+                "Visible", "Close Event")).AddTransition("CLOSED", "Closed");
+            f.AddState("Closed").AddTransition("CLOSED", "Again");
+            f.AddState("Again");
+        });
+        RunFsm("Other", f => f.AddState("Hide", Ticked(new DialogActions { visible = new FsmBool { Value = false } }, "Visible")));
+        Assert.Equal("Wait", fsm.ActiveStateName);
+
+        fsm.SendEvent("ASK");
+        Click("GUI/RootPanel/Dialog/CloseButton");
+        Assert.Equal("Closed", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void ANewLifeTimeOnAShownDialogCountsFromWhenItIsSet()
+    {
+        GUIManager gui = Lab("L0703");
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Show", Ticked(new DialogActions { visible = new FsmBool { Value = true }, lifeTime = new FsmFloat { Value = 2f } },
+                "Visible", "LifeTime")).AddTransition("NEXT", "Next");
+            f.AddState("Next", Ticked(new DialogActions { lifeTime = new FsmFloat { Value = 1f } }, "LifeTime"));
+        });
+        Parts.Seconds(1.5f);
+        fsm.SendEvent("NEXT");
+        Parts.Seconds(0.9f);
+        Assert.True(gui.Dialog.IsVisible());
+        Parts.Seconds(0.2f);
+        Assert.False(gui.Dialog.IsVisible());
+    }
+
     [Fact]
     public void InfoMessageActionsShowTheMessageWithItsButtonForItsLifeTimeEachTimeItIsShown()
     {
