@@ -77,6 +77,20 @@ public class InfoMessage : MonoBehaviour, GUIManager.IGUIComponent
 		ResetCurrentTime();
 	}
 
+	//Выключенный объект останавливает корутину Disappear до её конца: возвращаем флаги и прозрачность сами
+	void OnDisable()
+	{
+		if (isDisappearing)
+		{
+			isDisappearing = false;
+			disappearingNeedInterrupt = false;
+			foreach (UIWidget widget in GetComponentsInChildren<UIWidget>(true))
+			{
+				widget.color = new Color(widget.color.r, widget.color.g, widget.color.b, 1);
+			}
+		}
+	}
+
 
 	public bool IsVisible()
 	{

@@ -269,6 +269,28 @@ public class LabGuiTests : SceneTest
         Assert.False(gui.Dialog.IsVisible());
     }
 
+    // Hidden while it fades, the message shows whole when shown again and fades out at the end of its life time.
+    [Fact]
+    public void AMessageHiddenWhileItFadesShowsWholeAgainAndHidesAfterItsLifeTime()
+    {
+        GUIManager gui = Lab("L0703");
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Warn", Ticked(new InfoMessageActions { visible = new FsmBool { Value = true }, lifeTime = new FsmFloat { Value = 1f } },
+                "Visible", "LifeTime")).AddTransition("HIDE", "Hide");
+            f.AddState("Hide", Ticked(new InfoMessageActions { visible = new FsmBool { Value = false } }, "Visible")).AddTransition("SHOW", "Show");
+            f.AddState("Show", Ticked(new InfoMessageActions { visible = new FsmBool { Value = true } }, "Visible"));
+        });
+        Parts.Seconds(1.2f);
+        Assert.True(gui.InfoMessage.label.alpha < 1f);
+
+        fsm.SendEvent("HIDE");
+        fsm.SendEvent("SHOW");
+        Assert.Equal(1f, gui.InfoMessage.label.alpha);
+        Parts.Seconds(2f);
+        Assert.False(gui.InfoMessage.IsVisible());
+    }
+
     [Fact]
     public void InfoMessageActionsShowTheMessageWithItsButtonForItsLifeTimeEachTimeItIsShown()
     {
