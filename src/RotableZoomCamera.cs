@@ -13,14 +13,14 @@ public class RotableZoomCamera : ZoomCamera {
 		} else {
 			// Each call turns 5 degrees about a world axis through the object's position, and
 			// opposite directions use opposite axes, so they cancel out.
-			transform.RotateAround(bindedObject.transform.position, Vector3.left, 5);
+			transform.RotateAround(bindedObject.transform.position, Vector3.up, 5);
 		}
 	}
 	public override void MoveRight() {
 		if (bindedObject == null || !rotable) {
 			base.MoveRight();
 		} else {
-			transform.RotateAround(bindedObject.transform.position, Vector3.right, 5);
+			transform.RotateAround(bindedObject.transform.position, Vector3.down, 5);
 		}
 
 	}
@@ -28,7 +28,7 @@ public class RotableZoomCamera : ZoomCamera {
 		if (bindedObject == null || !rotable) {
 			base.MoveDown();
 		} else {
-			transform.RotateAround(bindedObject.transform.position, Vector3.down, 5);
+			transform.RotateAround(bindedObject.transform.position, Vector3.left, 5);
 		}
 
 	}
@@ -36,7 +36,7 @@ public class RotableZoomCamera : ZoomCamera {
 		if (bindedObject == null || !rotable) {
 			base.MoveUp();
 		} else {
-			transform.RotateAround(bindedObject.transform.position, Vector3.up, 5);
+			transform.RotateAround(bindedObject.transform.position, Vector3.right, 5);
 		}
 
 	}

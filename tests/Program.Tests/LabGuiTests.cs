@@ -439,7 +439,11 @@ public class LabGuiTests : SceneTest
         Key(KeyCode.LeftArrow, KeyCode.RightControl);
         Assert.Equal(70f, camera.fieldOfView);
         Assert.Equal(4f, camera.transform.position.magnitude, 4);
-        Assert.Equal(-4f * Mathf.Sin(5f * Mathf.Deg2Rad), camera.transform.position.y, 3);
+        Assert.Equal(-4f * Mathf.Sin(5f * Mathf.Deg2Rad), camera.transform.position.x, 3);
+        Assert.Equal(0f, camera.transform.position.y, 3);
+        Key(KeyCode.UpArrow, KeyCode.RightControl);
+        Assert.Equal(-4f * Mathf.Sin(5f * Mathf.Deg2Rad), camera.transform.position.x, 3);
+        Assert.True(camera.transform.position.y > 0.3f);
 
         fsm.SendEvent("DONE");
         Assert.False(gui.ZoomZone.Visible);
