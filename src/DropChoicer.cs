@@ -105,7 +105,7 @@ public class DropChoicer : MonoBehaviour
         //Создаем кнопку по образцу и узнаем ее высоту
         GameObject button = Instantiate(Resources.Load("GUIPrefabs/DropChoicerButton")) as GameObject; //Кнопка по образцу
         int buttonHeight = button.GetComponent<UISprite>().height;   //Высота кнопки
-        Destroy(button);
+        DestroyImmediate(button);
 
         //Список кнопок
         buttonsList = new List<GameObject>();
@@ -145,7 +145,7 @@ public class DropChoicer : MonoBehaviour
 
             if (listCount % 2 == 0)
             {
-                offsetX = -buttonHeight / 2 - (offsetY / 2f) - (buttonHeight + offsetY) * (i - jump);
+                offsetX = buttonHeight / 2 + (offsetY / 2f) + (buttonHeight + offsetY) * (i - jump);
             }
             else
             {

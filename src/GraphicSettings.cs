@@ -57,6 +57,7 @@ public class GraphicSettings : BaseSettings <GraphicSettings>
     {
         Debug.Log ("APPPPLYSETTINGS");
         QualitySettings.SetQualityLevel((int)GraphicsQualityLevel.Value, true);
+        QualitySettings.antiAliasing = (int)SmoothType.Value;
 
         QualitySettings.vSyncCount = (VerticalSync.Value) ? 1 : 0;
 

@@ -213,6 +213,26 @@ public class SettingsTests : SceneTest, IDisposable
         Assert.Equal(1f, BaseSettings<AudioSettings>.Instance.CommomLevel.Value);
     }
 
+    // A drop choicer lists its values from the top down, an odd number of them or an even; the
+    // smoothing chosen and applied is the antialiasing.
+    [Fact]
+    public void TheGraphicsChoicersListTheirValuesDownwardAndTheSmoothingApplies()
+    {
+        NewStart();
+        ShiftS();
+        Click("Графика");
+        foreach (string panel in new[] { "1_QualityPanel", "2_SmoothingPanel" })
+        {
+            DropChoicer choicer = Control<DropChoicer>(panel);
+            Assert.Equal(choicer.values, choicer.buttonContainer.GetComponentsInChildren<DropChoicerButton>(true)
+                .OrderByDescending(b => b.transform.localPosition.y).Select(b => b.Value));
+        }
+
+        Choose("2_SmoothingPanel", "4X");
+        Click("Применить");
+        Assert.Equal(4, QualitySettings.antiAliasing);
+    }
+
     [Fact]
     public void WithoutACameraTheVideoTabSaysSoAndOffersTheWideModes()
     {
