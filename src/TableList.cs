@@ -29,9 +29,9 @@ public class TableList : TableComponentParent, TableComponentParent.Checkable, T
 
     public void Initialization(List _list) {
         listModel = _list;
-        CreateValuesList();
         autoCheck = listModel.AutoCheck;
         autoChangeColor = listModel.AutoCheckBackgroundChange;
+        CreateValuesList();
     }
 
     private void CreateValuesList() {
