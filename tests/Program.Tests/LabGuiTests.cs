@@ -229,6 +229,68 @@ public class LabGuiTests : SceneTest
         Assert.Equal("Опыт 1", gui.Dialog.contentLabel.text);
     }
 
+    // A state's close event comes while it is active, once a close, and only when a shown dialog closes.
+    [Fact]
+    public void AStatesCloseEventComesOnceWhileItIsActiveAndOnlyWhenAShownDialogCloses()
+    {
+        GUIManager gui = Lab("L0703");
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Wait", Ticked(new DialogActions { closeEvent = new FsmEvent("CLOSED") }, "Close Event"))
+                .AddTransition("CLOSED", "Closed").AddTransition("ASK", "Ask");
+            f.AddState("Ask", Ticked(new DialogActions { visible = new FsmBool { Value = true }, closeEvent = new FsmEvent("CLOSED") },
+                "Visible", "Close Event")).AddTransition("CLOSED", "Closed");
+            f.AddState("Closed").AddTransition("CLOSED", "Again");
+            f.AddState("Again");
+        });
+        RunFsm("Other", f => f.AddState("Hide", Ticked(new DialogActions { visible = new FsmBool { Value = false } }, "Visible")));
+        Assert.Equal("Wait", fsm.ActiveStateName);
+
+        fsm.SendEvent("ASK");
+        Click("GUI/RootPanel/Dialog/CloseButton");
+        Assert.Equal("Closed", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void ANewLifeTimeOnAShownDialogCountsFromWhenItIsSet()
+    {
+        GUIManager gui = Lab("L0703");
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Show", Ticked(new DialogActions { visible = new FsmBool { Value = true }, lifeTime = new FsmFloat { Value = 2f } },
+                "Visible", "LifeTime")).AddTransition("NEXT", "Next");
+            f.AddState("Next", Ticked(new DialogActions { lifeTime = new FsmFloat { Value = 1f } }, "LifeTime"));
+        });
+        Parts.Seconds(1.5f);
+        fsm.SendEvent("NEXT");
+        Parts.Seconds(0.9f);
+        Assert.True(gui.Dialog.IsVisible());
+        Parts.Seconds(0.2f);
+        Assert.False(gui.Dialog.IsVisible());
+    }
+
+    // Hidden while it fades, the message shows whole when shown again and fades out at the end of its life time.
+    [Fact]
+    public void AMessageHiddenWhileItFadesShowsWholeAgainAndHidesAfterItsLifeTime()
+    {
+        GUIManager gui = Lab("L0703");
+        PlayMakerFSM fsm = RunFsm("Logic", f =>
+        {
+            f.AddState("Warn", Ticked(new InfoMessageActions { visible = new FsmBool { Value = true }, lifeTime = new FsmFloat { Value = 1f } },
+                "Visible", "LifeTime")).AddTransition("HIDE", "Hide");
+            f.AddState("Hide", Ticked(new InfoMessageActions { visible = new FsmBool { Value = false } }, "Visible")).AddTransition("SHOW", "Show");
+            f.AddState("Show", Ticked(new InfoMessageActions { visible = new FsmBool { Value = true } }, "Visible"));
+        });
+        Parts.Seconds(1.2f);
+        Assert.True(gui.InfoMessage.label.alpha < 1f);
+
+        fsm.SendEvent("HIDE");
+        fsm.SendEvent("SHOW");
+        Assert.Equal(1f, gui.InfoMessage.label.alpha);
+        Parts.Seconds(2f);
+        Assert.False(gui.InfoMessage.IsVisible());
+    }
+
     [Fact]
     public void InfoMessageActionsShowTheMessageWithItsButtonForItsLifeTimeEachTimeItIsShown()
     {
@@ -377,7 +439,11 @@ public class LabGuiTests : SceneTest
         Key(KeyCode.LeftArrow, KeyCode.RightControl);
         Assert.Equal(70f, camera.fieldOfView);
         Assert.Equal(4f, camera.transform.position.magnitude, 4);
-        Assert.Equal(-4f * Mathf.Sin(5f * Mathf.Deg2Rad), camera.transform.position.y, 3);
+        Assert.Equal(-4f * Mathf.Sin(5f * Mathf.Deg2Rad), camera.transform.position.x, 3);
+        Assert.Equal(0f, camera.transform.position.y, 3);
+        Key(KeyCode.UpArrow, KeyCode.RightControl);
+        Assert.Equal(-4f * Mathf.Sin(5f * Mathf.Deg2Rad), camera.transform.position.x, 3);
+        Assert.True(camera.transform.position.y > 0.3f);
 
         fsm.SendEvent("DONE");
         Assert.False(gui.ZoomZone.Visible);
