@@ -252,10 +252,12 @@ public class СoilEngine : MonoBehaviour {
 	}
 	void DetermineAngle()
 	{
-		if (angleRage >= 0)
-			StartCoroutine (AnimationArrowPlus (angleRage));
-		if (angleRage <= 0)
-			StartCoroutine (AnimationArrowMinus (angleRage));
+		StopCoroutine ("AnimationArrowPlus");
+		StopCoroutine ("AnimationArrowMinus");
+		if (angleRage > step)
+			StartCoroutine ("AnimationArrowPlus", angleRage);
+		if (angleRage < step)
+			StartCoroutine ("AnimationArrowMinus", angleRage);
 	}
 	void ArrowNull()
 	{
@@ -267,6 +269,8 @@ public class СoilEngine : MonoBehaviour {
 	}
 	void ResetObject()
 	{
+		StopCoroutine ("AnimationArrowPlus");
+		StopCoroutine ("AnimationArrowMinus");
 		step = 0;
 		angleRage = 0;
 		ArrowNull ();

@@ -188,6 +188,34 @@ public class InductionTests : ElectroLabTest
     }
 
     [Fact]
+    public void CoilEngineArrowGoesToEachAskedAngle()
+    {
+        var engine = Part("CoilEngine").AddComponent<СoilEngine>();
+        foreach (var field in typeof(СoilEngine).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+            field.SetValue(engine, Part(field.Name, engine.transform));
+        Player.Frame();
+        float Ask(float angle, int frames)
+        {
+            engine.angleRage = angle;
+            engine.angleBool = true;
+            Player.Frames(frames);
+            return Mathf.DeltaAngle(0, engine.arrow.transform.localEulerAngles.z);
+        }
+
+        // Zero asked at zero, then up; then down to a smaller positive angle.
+        Ask(0, 3);
+        Assert.Equal(31.5f, Ask(30, 40), 2);
+        Assert.Equal(9f, Ask(10, 40), 2);
+        // Reversed while still rising, and reset while rising.
+        Ask(30, 3);
+        Assert.Equal(-16.5f, Ask(-15, 60), 2);
+        Ask(0, 3);
+        engine.resetObject = true;
+        Player.Frames(40);
+        Assert.Equal(0f, engine.arrow.transform.localEulerAngles.z);
+    }
+
+    [Fact]
     public void MotorShowsItsStagesAndTurnsTheFrameAClick()
     {
         var motor = Clickable("Motor", 0).AddComponent<ElecticMotorBuilding>();
