@@ -125,6 +125,7 @@ public class MeasurementDimensions : MonoBehaviour
         float time = 0;
         if(currentStage >= this.time.Length)
         {
+            OnAnimationComplete();
             return;
         }
 

@@ -194,6 +194,7 @@ public class MeasuringTests : SceneTest
         Player.Frames(11);
         logic.SendEvent("NEXT");
         Player.Frames(11);
+        Assert.Equal("Shown", logic.ActiveStateName);
 
         held.Position = new Vector3(1, 2, 3);
         Player.Frame();
