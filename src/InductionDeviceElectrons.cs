@@ -134,6 +134,7 @@ public class InductionDeviceElectrons : MonoBehaviour
         {
             return;
         }
+        StopAllCoroutines();
         colorLevel = 0;
         Color temp = allArrows[0].GetComponent<MeshRenderer>().material.color;
         foreach (GameObject arrow in allArrows)

@@ -131,6 +131,7 @@ public class InductionDeviceMagneticField : MonoBehaviour
 	{
 		if(childrenRenderers == null)
 			return;
+		StopAllCoroutines();
 		colorLevel = 0;
 		Color co = childrenRenderers[0].material.color;
 		Color shellCo = shellRenderer.material.color;

@@ -40,5 +40,6 @@ public class LightRay
     public void DestroyRay()
     {
         Object.Destroy(lrContainer);
+        Object.Destroy(mat);
     }
 }
