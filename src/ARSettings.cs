@@ -32,7 +32,7 @@ public class ARSettings : BaseSettings <ARSettings>
 
     private ARSettings()
     {
-        xmlName = "ARSettings";
+        fileName = "ARSettings";
     }
 
     

@@ -25,7 +25,7 @@ public class AudioSettings : BaseSettings<AudioSettings>
     //=====================================
     private AudioSettings()
     {
-        xmlName = "AudioSettings";
+        fileName = "AudioSettings";
     }
 
     protected override ApplyType apply()

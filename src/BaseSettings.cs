@@ -18,7 +18,7 @@ public class BaseSettings<T> where T : class
     protected bool needRestartScene = false;
     [SerializeField]
     protected bool needRestartApp = false;
-    protected string xmlName = "def";
+    protected string fileName = "def";
 
     public ApplyType Apply(){
 
@@ -58,7 +58,7 @@ public class BaseSettings<T> where T : class
 
     public void Load()
     {
-        string file = Application.persistentDataPath + "/Settings/" + xmlName + ".json";
+        string file = Application.persistentDataPath + "/Settings/" + fileName + ".json";
         if (System.IO.File.Exists(file))
         {
             string str = System.IO.File.ReadAllText(file);
@@ -115,10 +115,10 @@ public class BaseSettings<T> where T : class
         }
 
 
-        string file1 = Application.persistentDataPath + "/Settings/" + xmlName + ".json";
+        string file = Application.persistentDataPath + "/Settings/" + fileName + ".json";
         string str = JsonConvert.SerializeObject(this);
 
-        System.IO.File.WriteAllText(file1, str);
+        System.IO.File.WriteAllText(file, str);
 
         Debug.Log("Save JSON; string = " + str);
     }

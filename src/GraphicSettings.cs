@@ -50,7 +50,7 @@ public class GraphicSettings : BaseSettings <GraphicSettings>
     private GraphicSettings()
         : base()
     {
-        xmlName = "GraphicSettings";
+        fileName = "GraphicSettings";
     }
 
     protected override ApplyType apply()

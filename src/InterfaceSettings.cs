@@ -42,7 +42,7 @@ public class InterfaceSettings : BaseSettings <InterfaceSettings >
 
     private InterfaceSettings(): base()
     {
-        xmlName = "InterfaceSettings";
+        fileName = "InterfaceSettings";
     }
 
     protected override ApplyType apply()

@@ -18,7 +18,7 @@ public class ParentSettingsPanel : MonoBehaviour {
         return isChanged;
     }
 
-    protected void AddDropChoicer(UIPanel parenPanel,
+    protected void AddDropChoicer(UIPanel parentPanel,
         int x, int y, string[] values, string initValue,
         System.Action onChangeEvent, ref DropChoicer targetChoicer, bool enable = true) {
         if(targetChoicer == null) {
@@ -29,7 +29,7 @@ public class ParentSettingsPanel : MonoBehaviour {
         if(targetChoicer != null) {
             targetChoicer.changeEvent = delegate() {};
 
-            targetChoicer.transform.parent = parenPanel.transform;
+            targetChoicer.transform.parent = parentPanel.transform;
             targetChoicer.transform.localScale = Vector3.one;
             targetChoicer.transform.localPosition = new Vector3(x, y);
 
@@ -40,12 +40,12 @@ public class ParentSettingsPanel : MonoBehaviour {
         }
 
         if(enable) {
-            parenPanel.alpha = 1f;
+            parentPanel.alpha = 1f;
             if(targetChoicer != null)
                 targetChoicer.GetComponent<BoxCollider>().enabled = true;
         }
         else {
-            parenPanel.alpha = 0.5f;
+            parentPanel.alpha = 0.5f;
             if(targetChoicer != null)
                 targetChoicer.GetComponent<BoxCollider>().enabled = false;
         }

@@ -88,38 +88,38 @@ public class SettingsPanel : MonoBehaviour, GUIManager.IGUIComponent {
 
     //main panels
     public void ClickOnGeneralSetting() {
-        UIImageButton currentButton = GetButtonFromObject("0_CommonSettingsButton");
-        SetCurrentButton(currentButton);
+        UIImageButton button = GetButtonFromObject("0_CommonSettingsButton");
+        SetCurrentButton(button);
         SetCurrentContentObject(commonSettingsContent);
     }
     public void ClickOnGraphicSetting() {
-        UIImageButton currentButton = GetButtonFromObject("1_GraphicSettingsButton");
-        SetCurrentButton(currentButton);
+        UIImageButton button = GetButtonFromObject("1_GraphicSettingsButton");
+        SetCurrentButton(button);
         SetCurrentContentObject(graphicSettingsContent);
     }
     public void ClickOnVideoSetting() {
-        UIImageButton currentButton = GetButtonFromObject("2_VideoButton");
-        SetCurrentButton(currentButton);
+        UIImageButton button = GetButtonFromObject("2_VideoButton");
+        SetCurrentButton(button);
         SetCurrentContentObject(videoSettingsContent);
     }
     public void ClickOnSoundSetting() {
-        UIImageButton currentButton = GetButtonFromObject("3_SoundButton");
-        SetCurrentButton(currentButton);
+        UIImageButton button = GetButtonFromObject("3_SoundButton");
+        SetCurrentButton(button);
         SetCurrentContentObject(soundSettingsContent);
     }
     public void ClickOnManagmentSetting() {
-        UIImageButton currentButton = GetButtonFromObject("4_ManagmentButton");
-        SetCurrentButton(currentButton);
+        UIImageButton button = GetButtonFromObject("4_ManagmentButton");
+        SetCurrentButton(button);
         SetCurrentContentObject(managmentSettingsContent);
     }
     public void ClickOn3DModeSetting() {
-        UIImageButton currentButton = GetButtonFromObject("5_3DModeButton");
-        SetCurrentButton(currentButton);
+        UIImageButton button = GetButtonFromObject("5_3DModeButton");
+        SetCurrentButton(button);
         SetCurrentContentObject(modeSettingsContent);
     }
     public void ClickOnAugmentedRealitySetting() {
-        UIImageButton currentButton = GetButtonFromObject("6_AugmentedRealityButton");
-        SetCurrentButton(currentButton);
+        UIImageButton button = GetButtonFromObject("6_AugmentedRealityButton");
+        SetCurrentButton(button);
         SetCurrentContentObject(augmentedRealitySettingsContent);
     }
     UIImageButton GetButtonFromObject(string _name) {

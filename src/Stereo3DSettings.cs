@@ -25,7 +25,7 @@ public class Stereo3DSettings : BaseSettings<Stereo3DSettings>
     private Stereo3DSettings() : base()
     {
         s3d = UnityEngine.Object.FindObjectOfType(typeof(Stereo3D)) as Stereo3D;
-        xmlName = "Stereo3DSettings";
+        fileName = "Stereo3DSettings";
     }
 
     protected override ApplyType apply()

@@ -24,7 +24,7 @@ public class VideoSettings : BaseSettings<VideoSettings> {
   #endregion Fields
   private VideoSettings()
   {
-    xmlName = "VideoSettings";
+    fileName = "VideoSettings";
   }
 
   public string SecondCam

@@ -25,9 +25,9 @@ public class VideoSettingsPanel : ParentSettingsPanel {
                 )
         );
 
-        LoadVideoResolutionChoicer(panels.Keys.Contains("0_VideoResolutionPanel")
+        LoadCaptureDeviceChoicer(panels.Keys.Contains("0_VideoResolutionPanel")
                 ? panels["0_VideoResolutionPanel"] : null);
-        LoadCaptureDeviceChoicer(panels.Keys.Contains("1_CaptureDevicePanel")
+        LoadVideoResolutionChoicer(panels.Keys.Contains("1_CaptureDevicePanel")
                 ? panels["1_CaptureDevicePanel"] : null);
         LoadTwoCamsChecker(panels.Keys.Contains("2_TwoCamsPanel")
                 ? panels["2_TwoCamsPanel"] : null);
@@ -43,7 +43,7 @@ public class VideoSettingsPanel : ParentSettingsPanel {
         LoadSettings();
     }
 
-    void LoadCaptureDeviceChoicer(UIPanel targetPanel = null) {
+    void LoadVideoResolutionChoicer(UIPanel targetPanel = null) {
         if(targetPanel == null) {
             return;
         }
@@ -67,11 +67,11 @@ public class VideoSettingsPanel : ParentSettingsPanel {
 			if(resultResolution != null) {
 				BaseSettings<VideoSettings>.Instance.VideoResolution.Value = (Resolution)resultResolution;
 			}
-            Change("by LoadCaptureDeviceChoicer in VideoSettingsPanel");
+            Change("by LoadVideoResolutionChoicer in VideoSettingsPanel");
 		});
         AddDropChoicer(targetPanel, 150, 170, _possibleValues, _currentValue, onChangeEvent, ref videoResolutionChoicer);
     }
-    void LoadVideoResolutionChoicer(UIPanel targetPanel = null) {
+    void LoadCaptureDeviceChoicer(UIPanel targetPanel = null) {
         if(targetPanel == null) {
             return;
         }

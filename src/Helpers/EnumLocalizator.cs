@@ -127,7 +127,7 @@ namespace Helpers {
 			return mType.ToString();
 		}
 		
-		public static ARSettings.MarkersType ParseFromLocalizedString(this ARSettings.MarkersType quality, string localizedString) {
+		public static ARSettings.MarkersType ParseFromLocalizedString(this ARSettings.MarkersType mType, string localizedString) {
 			switch (localizedString) {
 			case "Специальные": return ARSettings.MarkersType.Fiducial;
 			case "Естественный": return ARSettings.MarkersType.Natural;
