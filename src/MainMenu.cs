@@ -79,26 +79,26 @@ public class MainMenu : MonoBehaviour, FocusController.IFocusable, GUIManager.IG
         obj.transform.parent = sectionList.transform;
         obj.transform.localScale = new Vector3(1, 1, 1);
 
-        MainMenuSectionButton temp = obj.GetComponent<MainMenuSectionButton>();
-        temp.mainMenu = this;
+        MainMenuSectionButton button = obj.GetComponent<MainMenuSectionButton>();
+        button.mainMenu = this;
 
         if (sectionId == -1)
         {
             if (currentSectionButton == null)
             {
-                currentSectionButton = temp;
+                currentSectionButton = button;
             }
         }
         else
         {
             if (item.id == sectionId)
             {
-                currentSectionButton = temp;
+                currentSectionButton = button;
             }
         }
 
-        temp.SetText(item.name);
-        temp.section = item;
+        button.SetText(item.name);
+        button.section = item;
     }
 
     private void CreateWorkList(MainMenuParser.Work[] works)
@@ -117,20 +117,20 @@ public class MainMenu : MonoBehaviour, FocusController.IFocusable, GUIManager.IG
             obj.transform.parent = workList.transform;
             obj.transform.localScale = new Vector3(1, 1, 1);
 
-            MainMenuListButton temp = obj.GetComponent<MainMenuListButton>();
+            MainMenuListButton button = obj.GetComponent<MainMenuListButton>();
 
             string text = Debug.isDebugBuild ? string.Concat(item.scene, " ", item.description) : item.description;
-            temp.SetText(text);
-            temp.SetAvailable(item.available);
-            temp.SetSceneToLoad(item.scene);
+            button.SetText(text);
+            button.SetAvailable(item.available);
+            button.SetSceneToLoad(item.scene);
 
             obj.GetComponentInChildren<UIDragPanelContents>().draggablePanel = workList.GetComponent<UIDraggablePanel>();
         }
 
 
         workList.repositionNow = true;
-        Vector3 temp2 = workList.transform.localPosition;
-        workList.transform.localPosition = new Vector3(-165, temp2.y, temp2.z);
+        Vector3 position = workList.transform.localPosition;
+        workList.transform.localPosition = new Vector3(-165, position.y, position.z);
 
         scrollbar.scrollValue = 0;
     }
@@ -152,13 +152,13 @@ public class MainMenu : MonoBehaviour, FocusController.IFocusable, GUIManager.IG
                 obj.transform.parent = sectionList.transform;
                 obj.transform.localScale = new Vector3(1, 1, 1);
 
-                MainMenuSectionButton temp = obj.GetComponent<MainMenuSectionButton>();
-                temp.mainMenu = this;
+                MainMenuSectionButton button = obj.GetComponent<MainMenuSectionButton>();
+                button.mainMenu = this;
 
-                temp.SetText("Результаты поиска");
-                temp.section = new MainMenuParser.Section() { id = 999 };
+                button.SetText("Результаты поиска");
+                button.section = new MainMenuParser.Section() { id = 999 };
 
-                SearchMainMenuSectionButton = temp;
+                SearchMainMenuSectionButton = button;
                 SearchMainMenuSectionButton.transform.SetAsFirstSibling();
 
 

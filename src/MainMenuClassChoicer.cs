@@ -12,10 +12,10 @@ public class MainMenuClassChoicer : MonoBehaviour
             if (instance == null)
             {
                 GameObject obj = GameObject.Find(NAME);
-                MainMenuClassChoicer chic = obj.GetComponent<MainMenuClassChoicer>();
-                if (chic != null)
+                MainMenuClassChoicer choicer = obj.GetComponent<MainMenuClassChoicer>();
+                if (choicer != null)
                 {
-                    instance = chic;
+                    instance = choicer;
                 }
             }
             return instance;

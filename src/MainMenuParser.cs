@@ -60,8 +60,8 @@ public class MainMenuParser : MonoBehaviour {
 		}
 		if ( cond.workType != Conditions.WorkType.ALL ) {
 			// Any non-ALL type other than DEM means LAB, and kind is compared case-sensitively.
-			var level = cond.workType == Conditions.WorkType.DEM ? "dem" : "lab";
-			worksPrevFilter = worksPrevFilter.Where(x => x.kind == level);
+			var kind = cond.workType == Conditions.WorkType.DEM ? "dem" : "lab";
+			worksPrevFilter = worksPrevFilter.Where(x => x.kind == kind);
 		}
 		if (cond.work_level != 0 ) {
 			worksPrevFilter = worksPrevFilter.Where(x => x.level == cond.work_level);
