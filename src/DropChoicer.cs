@@ -141,19 +141,19 @@ public class DropChoicer : MonoBehaviour
         for (int i = 0; i < listCount; i++)
         {
             GameObject obj = buttonsList[i];
-            float offsetX;
+            float positionY;
 
             if (listCount % 2 == 0)
             {
-                offsetX = buttonHeight / 2 + (offsetY / 2f) + (buttonHeight + offsetY) * (i - jump);
+                positionY = buttonHeight / 2 + (offsetY / 2f) + (buttonHeight + offsetY) * (i - jump);
             }
             else
             {
-                offsetX = (buttonHeight + offsetY) * (i - jump);
+                positionY = (buttonHeight + offsetY) * (i - jump);
             }
 
             Vector3 localPos = obj.transform.localPosition;
-            obj.transform.localPosition = new Vector3(0, offsetX, 0);
+            obj.transform.localPosition = new Vector3(0, positionY, 0);
         }
 
 
@@ -161,8 +161,8 @@ public class DropChoicer : MonoBehaviour
         background.width = parentWidth;
         background.height = (int)(Vector3.Distance(buttonsList[0].transform.localPosition, buttonsList[listCount - 1].transform.localPosition) + buttonHeight + offsetY);
 
-        float offsetX_BG = -(background.height / 2 + offsetFromHeader + GetComponent<UISprite>().height / 2);
-        background.gameObject.transform.localPosition = new Vector3(0, offsetX_BG, 0);
+        float backgroundY = -(background.height / 2 + offsetFromHeader + GetComponent<UISprite>().height / 2);
+        background.gameObject.transform.localPosition = new Vector3(0, backgroundY, 0);
 
         textLabel.width = (int)(parentWidth - leftOffsetButton);
         textLabel.text = buttonsList[0].GetComponent<DropChoicerButton>().Value;

@@ -131,9 +131,9 @@ public class GUIManager : MonoBehaviour
 
     static void Init()
     {
-        GameObject sc = (GameObject)Instantiate(Resources.Load("SceneCamera"));
-        sc.name = "SceneCamera";
-        DontDestroyOnLoad(sc);
+        GameObject sceneCamera = (GameObject)Instantiate(Resources.Load("SceneCamera"));
+        sceneCamera.name = "SceneCamera";
+        DontDestroyOnLoad(sceneCamera);
 
         GameObject obj = (GameObject)Instantiate(Resources.Load("GUI"));
         obj.name = "GUI";

@@ -10,7 +10,7 @@ public class Graph : MonoBehaviour {
 	}
 
 	public Material material;
-	private GameObject g;
+	private GameObject graphicPos;
 
 	private Vector3 s;
 	private GUIStyle labelStyle;
@@ -25,13 +25,13 @@ public class Graph : MonoBehaviour {
 		linkStyle = new GUIStyle();
 		linkStyle.normal.textColor = Color.blue;
 
-		g = new GameObject("graphicPosGO");
+		graphicPos = new GameObject("graphicPosGO");
 
 		AddLine(lines, new Vector3(0, 0, 0), new Vector3(1, 1, 1), new Color(1.0f, 0.0f, 0.0f, 1.0f));
 	}
 
 	public void Clear() {
-		g.transform.rotation = Quaternion.identity;
+		graphicPos.transform.rotation = Quaternion.identity;
 		lines.Clear();
 	}
 	
@@ -40,12 +40,12 @@ public class Graph : MonoBehaviour {
         
 	}
 
-	private void AddLine(List<Line> linesList, Vector3 s, Vector3 e, Color color) {
-		Line l;
-		l.color = color;
-		l.startPoint = s;
-		l.endPoint = e;
-		linesList.Add (l);
+	private void AddLine(List<Line> linesList, Vector3 start, Vector3 end, Color color) {
+		Line line;
+		line.color = color;
+		line.startPoint = start;
+		line.endPoint = end;
+		linesList.Add (line);
 	}	
 	
 	// GL drawing happens after all rendering has finished
@@ -53,7 +53,7 @@ public class Graph : MonoBehaviour {
 		// Setup world space drawing
 		material.SetPass (0);
 		GL.PushMatrix ();
-        GL.MultMatrix(g.transform.localToWorldMatrix);
+        GL.MultMatrix(graphicPos.transform.localToWorldMatrix);
 	
 		GL.Begin (GL.LINES);
 		for (int i = 0; i < lines.Count; ++i ) {

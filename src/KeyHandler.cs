@@ -70,12 +70,12 @@ public class KeyHandler : MonoBehaviour
 
 	private void SetPluginSystemDepth(KeyCode keyCode)
 	{
-		var step = ARManager.DepthScale;
+		var depth = ARManager.DepthScale;
 		if (keyCode == KeyCode.PageDown)
-			step *= 1.05f;
+			depth *= 1.05f;
 		if (keyCode == KeyCode.PageUp)
-			step *= 0.95f;
-		ARManager.DepthScale = step;
+			depth *= 0.95f;
+		ARManager.DepthScale = depth;
 	}
 
 	private void Handle()

@@ -26,12 +26,12 @@ public class LoadStringsFromXML : HutongGames.PlayMaker.FsmStateAction
 		Debug.Log(strings.Length);
 		string[] keys = MonoSingleton<StringInitializator>.instance.GetStringsKeys();
 		
-		foreach (HutongGames.PlayMaker.FsmString var in strings)
+		foreach (HutongGames.PlayMaker.FsmString variable in strings)
 		{
 			// A linear search over the keys for each variable, matched by exact name.
-			if (keys.Contains(var.Name))
+			if (keys.Contains(variable.Name))
 			{
-				var.Value = MonoSingleton<StringInitializator>.instance.GetStringById(var.Name).Value;
+				variable.Value = MonoSingleton<StringInitializator>.instance.GetStringById(variable.Name).Value;
 			}
 		}
 	}

@@ -21,13 +21,13 @@ public class StringInitializator : MonoSingleton<StringInitializator> {
 	
 	Dictionary<string, LabInitializatorData.String> strings = new Dictionary<string, LabInitializatorData.String>();
 	
-	private TextAsset Parse(string ASSET_NAME) {
-		TextAsset asset = Resources.Load ("XML/" + LAB_FOLDER_NAME + "/" + LOCALE + "/" + ASSET_NAME) as TextAsset;
+	private TextAsset LoadAsset(string assetName) {
+		TextAsset asset = Resources.Load ("XML/" + LAB_FOLDER_NAME + "/" + LOCALE + "/" + assetName) as TextAsset;
 		return asset;
 	}
 	
 	private void ParseStrings() {
-		TextAsset asset = Parse (STRINGS);
+		TextAsset asset = LoadAsset (STRINGS);
 		currentXML = asset;
 		List<LabInitializatorData.String> strings = XmlParser.ReadFromText<LabInitializatorData.String> (asset.text);
 		this.strings = new Dictionary<string, LabInitializatorData.String> ();
