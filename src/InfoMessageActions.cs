@@ -130,15 +130,15 @@ public class InfoMessageActions : ParentActions
     {
         if (icon == InfoMessageActions.Icons.Info)
         {
-            GUIManager.Instance.InfoMessage.SetIcon("info_message_info_icon");
+            GUIManager.Instance.InfoMessage.SetIcon(InfoMessage.INFO_ICON);
         }
         if (icon == InfoMessageActions.Icons.Error)
         {
-            GUIManager.Instance.InfoMessage.SetIcon("info_message_error_icon");
+            GUIManager.Instance.InfoMessage.SetIcon(InfoMessage.ERROR_ICON);
         }
         if (icon == InfoMessageActions.Icons.Warning)
         {
-            GUIManager.Instance.InfoMessage.SetIcon("info_message_warning_icon");
+            GUIManager.Instance.InfoMessage.SetIcon(InfoMessage.WARNING_ICON);
         }
     }
 
