@@ -152,7 +152,6 @@ public class DropChoicer : MonoBehaviour
                 positionY = (buttonHeight + offsetY) * (i - jump);
             }
 
-            Vector3 localPos = obj.transform.localPosition;
             obj.transform.localPosition = new Vector3(0, positionY, 0);
         }
 

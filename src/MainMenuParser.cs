@@ -55,8 +55,7 @@ public class MainMenuParser : MonoBehaviour {
 		Section section;
 		// An id with no matching section skips the section filter instead of returning nothing.
 		if (sections.TryGetValue(cond.sections_id, out section)) {
-			var temp = section;
-			worksPrevFilter = worksPrevFilter.Where(x => temp.workIds.Contains( x.id ));
+			worksPrevFilter = worksPrevFilter.Where(x => section.workIds.Contains( x.id ));
 		}
 		if ( cond.workType != Conditions.WorkType.ALL ) {
 			// Any non-ALL type other than DEM means LAB, and kind is compared case-sensitively.

@@ -124,8 +124,7 @@ public class SettingsPanel : MonoBehaviour, GUIManager.IGUIComponent {
     }
     UIImageButton GetButtonFromObject(string _name) {
         GameObject _object = GameObject.Find (_name);
-        UIImageButton _button = _object.GetComponent<UIImageButton> ();
-        return _button;
+        return _object.GetComponent<UIImageButton> ();
     }
     void SetCurrentButton(UIImageButton button) {
         if(button != null) {

@@ -39,7 +39,7 @@ public class SettingsPanelTabButton : MonoBehaviour {
         }
 
         int remainingWritingSpace = tabWidth - labelsSummWidth;
-        float stretchValue = ((float)remainingWritingSpace / (float)labels.Length)   - 0.5f - table.padding.x;
+        float stretchValue = ((float)remainingWritingSpace / labels.Length)   - 0.5f - table.padding.x;
         foreach(UIStretch stretch in stretches) {
             stretch.borderPadding = new Vector2(-stretchValue, 0f );
         }

@@ -22,8 +22,7 @@ public class StringInitializator : MonoSingleton<StringInitializator> {
 	Dictionary<string, LabInitializatorData.String> strings = new Dictionary<string, LabInitializatorData.String>();
 	
 	private TextAsset LoadAsset(string assetName) {
-		TextAsset asset = Resources.Load ("XML/" + LAB_FOLDER_NAME + "/" + LOCALE + "/" + assetName) as TextAsset;
-		return asset;
+		return Resources.Load ("XML/" + LAB_FOLDER_NAME + "/" + LOCALE + "/" + assetName) as TextAsset;
 	}
 	
 	private void ParseStrings() {
