@@ -35,7 +35,7 @@ public class MarkerDetected : FsmStateAction
 	
 	public override void OnEnter()
 	{
-		DoIsActive();
+		DoIsDetected();
 		
 		if (!everyFrame)
 		{
@@ -45,10 +45,10 @@ public class MarkerDetected : FsmStateAction
 
 	public override void OnUpdate()
 	{
-		DoIsActive();
+		DoIsDetected();
 	}
 	
-	void DoIsActive()
+	void DoIsDetected()
 	{
 		bool isDetected =  ARManager.MarkersPositions[MarkerNum.Value].IsDetected;
 		storeResult.Value = isDetected;

@@ -37,10 +37,10 @@ public class MarkerObjectFirstShowAnimation : MonoBehaviour
         if (ObjectSwitcher == null)
         {
             
-            var temp = GetComponentsInChildren<ObjectSwitcher>(true);
-            if (temp != null && temp.Length>0)
+            var switchers = GetComponentsInChildren<ObjectSwitcher>(true);
+            if (switchers != null && switchers.Length>0)
             {
-                ObjectSwitcher = temp[0];
+                ObjectSwitcher = switchers[0];
                 
             }
         }

@@ -24,7 +24,7 @@ public class SetSamePlaneAndUp : MonoBehaviour
       return thisPos - originUp * d;
     };
 
-    Func<Vector3> getSamePlaneRot = () => {
+    Func<Vector3> getMarkerPos = () => {
       return markerPosition.Position;
     };
 
@@ -35,13 +35,13 @@ public class SetSamePlaneAndUp : MonoBehaviour
       return originRot * markerPosition.Rotation;
     };
 
-    Func<Quaternion> getSameUpRot = () => {
+    Func<Quaternion> getMarkerRot = () => {
       return markerPosition.Rotation;
     };
 
 		gameObject.GetComponent<MarkerObject> ().SetSourceOfPositions (new MarkerPosition (
-      SamePlane ? getSamePlanePos : getSamePlaneRot,
-      SameUp ? getSameUp : getSameUpRot,
+      SamePlane ? getSamePlanePos : getMarkerPos,
+      SameUp ? getSameUp : getMarkerRot,
       () => {return markerPosition.IsDetected;}
       ));
   }
