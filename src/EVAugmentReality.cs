@@ -61,8 +61,7 @@ public class EVAugmentReality : MonoSingleton<EVAugmentReality>
         }
         foreach (Texture2D marker in config.NaturalMarkers)
         {
-            Texture2D image = marker;
-            Pinned(image.GetPixels().Select(c => (Color32)c).ToArray(), ptr => EVARWrapperNative.AddNaturalMarker(image.width, image.height, ptr));
+            Pinned(marker.GetPixels().Select(c => (Color32)c).ToArray(), ptr => EVARWrapperNative.AddNaturalMarker(marker.width, marker.height, ptr));
         }
         EVARWrapperNative.SetMarkerType((int)markerDetector);
 

@@ -74,9 +74,7 @@ public class MarkerIndicator : MonoBehaviour, GUIManager.IGUIComponent
     void Start()
     {
         SetCurrentNames();
-        bool currentIsDetected = ARManager.MarkersPositions[markerNumber].IsDetected;
-
-        state = currentIsDetected;
+        state = ARManager.MarkersPositions[markerNumber].IsDetected;
         SetCurrentState(state);
 
     }
@@ -139,9 +137,7 @@ public class MarkerIndicator : MonoBehaviour, GUIManager.IGUIComponent
         }
 
         SetCurrentNames();
-        bool currentIsDetected = ARManager.MarkersPositions[markerNumber].IsDetected;
-
-        state = currentIsDetected;
+        state = ARManager.MarkersPositions[markerNumber].IsDetected;
         SetCurrentState(state);
     }
 

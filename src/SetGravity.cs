@@ -8,7 +8,6 @@ public class SetGravity : MonoBehaviour {
 	
 	// Update is called once per frame
 	void  Update () {
-		Vector3 gravity = gameObject.transform.up * -9.8f;
-		Physics.gravity = gravity;
+		Physics.gravity = gameObject.transform.up * -9.8f;
 	}
 }
