@@ -126,7 +126,7 @@ public class AnimationActions : ParentActions
 		animSource.animation[_animName].time = this.FrameToTime(_startFrame);
 		
 		/// creates delegate and plays animation cycle
-		Action a = () => {
+		Action onEnd = () => {
 			if (!finishAfterStart.Value)
 				Fsm.Event(finishEvent);
 			animSource.animation.Stop(_animName);
@@ -143,7 +143,7 @@ public class AnimationActions : ParentActions
 		if (result == true) 
 		{
 			
-			dum.StartCoroutine( CheckAnimationPlayingByFrame(animSource, _animName, a, _endFrame) );
+			dum.StartCoroutine( CheckAnimationPlayingByFrame(animSource, _animName, onEnd, _endFrame) );
 			if (finishAfterStart.Value)
 				Fsm.Event(finishEvent);		
 		}

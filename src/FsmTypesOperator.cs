@@ -83,10 +83,10 @@ public class FsmTypesOperator
   public static System.Type GetFsmTypeByCommonType(System.Type t)
   {
     var dict = GetFsmTypes();
-    System.Type answ;
-    if (dict.TryGetValue(t, out answ))
+    System.Type fsmType;
+    if (dict.TryGetValue(t, out fsmType))
     {
-      return answ;
+      return fsmType;
     }
     return null;
   }
