@@ -65,9 +65,9 @@ public class DemoController : FsmStateAction {
 				}
 				break;
 			case ActionList.GetStageInfo:
-				Demo.Stage temp = demo.CurrentStage;
-				headerTopText.Value = temp.headerName;
-				headerBottomText.Value = temp.stageName;
+				Demo.Stage stage = demo.CurrentStage;
+				headerTopText.Value = stage.headerName;
+				headerBottomText.Value = stage.stageName;
 				measureButtonText.Value = demo.GetMeasureText();
 				break;
 			default: break;

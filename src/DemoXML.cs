@@ -52,10 +52,10 @@ public class DemoXML : Demo {
             doc.LoadXml(GUIXMLStorage.Instance.itemListXML.text);
 
             string sceneName = Application.loadedLevelName;
-            string str = "MainMenu/Work[@scene='" + sceneName + "']";
-            Debug.Log(str);
+            string xpath = "MainMenu/Work[@scene='" + sceneName + "']";
+            Debug.Log(xpath);
 
-            XmlNode node = doc.SelectSingleNode(str);
+            XmlNode node = doc.SelectSingleNode(xpath);
 
             string description = string.Empty;
             if (node != null && node.Attributes["description"] != null) {
