@@ -47,7 +47,7 @@ public class ComponentButton : MonoBehaviour, FocusController.IFocusable, GUIMan
 			if (Visible != value) {
 				gameObject.SetActive (value);
 				if (onVisibleChange != null) {
-					onVisibleChange ((bool)value);
+					onVisibleChange (value);
 				}
 			}
 		}

@@ -102,8 +102,6 @@ public class GenerateCubs : MonoBehaviour
 				obj.GetComponent<MeshRenderer> ().material = cubeMaterial;
 				
 				
-				float radius = 20;
-				
 				obj.transform.localPosition = CreatePositionOnLine (i);
 				obj.transform.localRotation = Quaternion.Euler(0, 0, 0);
 
@@ -212,8 +210,6 @@ public class GenerateCubs : MonoBehaviour
         isAnimating = true;
         while (items != null && !AnimationIsCompliteness(_type))
         {
-			var temp = items.Keys.Count;
-			
 			List<GameObject> objects = items.Keys.ToList ();
 			foreach (GameObject go in objects)
             {

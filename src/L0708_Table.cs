@@ -143,7 +143,7 @@ public class L0708_Table : MonoBehaviour {
         {
             return true;
         }
-        return false;;
+        return false;
     }
     public bool IsCorrectTable()
     {

@@ -207,7 +207,6 @@ public class LeverDynamometr : MonoBehaviour
         Transform endTrans = lever.GetEndPoint();
         Vector3 start = transform.parent.InverseTransformPoint(startTrans.position);
         Vector3 end = transform.parent.InverseTransformPoint(endTrans.position);
-        bool isValid = start.z + 0.01f > transform.localPosition.z && end.z - 0.01f < transform.localPosition.z;
-        return isValid;
+        return start.z + 0.01f > transform.localPosition.z && end.z - 0.01f < transform.localPosition.z;
     }
 }

@@ -8,9 +8,7 @@ public class LightInteractObject : MonoBehaviour
 
     public virtual List<LightSource> GetRays(LightSource lightSource, RaycastHit hit)
     {
-        var resultLightSourceList = new List<LightSource>();
-        
-        return resultLightSourceList;
+        return new List<LightSource>();
     }
 
     public virtual void UpdateDirection(LightSource lightSource, List<LightSource> list, RaycastHit hit)

@@ -19,7 +19,6 @@ public class PaperLogic : MonoBehaviour
 
     public float CalculatingPowerRays(float powerRay)
     {
-        float res = powerRay - stoppingPower; // расчет поглощ мощности с учетом потери, и выход из функции
-        return res; 
+        return powerRay - stoppingPower; // расчет поглощ мощности с учетом потери, и выход из функции
     }
 }

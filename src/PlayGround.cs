@@ -290,26 +290,22 @@ public class PlayGround : MonoBehaviour
             {
                 if (TryGetPoint(k, jMinus, true, out ap))
                 {
-                    p = ap;
-                    return p;
+                    return ap;
                 }
                 if (TryGetPoint(k, jPlus, true, out ap))
                 {
-                    p = ap;
-                    return p;
+                    return ap;
                 }
             }
             for (int k = jMinus; k <= jPlus; k++)
             {
                 if (TryGetPoint(iMinus, k, true, out ap))
                 {
-                    p = ap;
-                    return p;
+                    return ap;
                 }
                 if (TryGetPoint(iPlus, k, true, out ap))
                 {
-                    p = ap;
-                    return p;
+                    return ap;
                 }
             }
             freeCount++;

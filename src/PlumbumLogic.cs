@@ -23,7 +23,6 @@ public class PlumbumLogic : MonoBehaviour
 
     public float CalculatingPowerRays(float powerRay)
     {
-        float res = powerRay - stoppingPower; // расчет итоговой мощности излучения
-        return res; // выход из функции
+        return powerRay - stoppingPower; // расчет итоговой мощности излучения, выход из функции
     }
 }

@@ -512,8 +512,7 @@ public class SecondClassLever : Lever
         /// </summary>
         public static bool Compare(Measurement A, Measurement B)
         {
-            bool result = A.shoulderLenght == B.shoulderLenght && A.weightCount == B.weightCount && A.dynamoPos == B.dynamoPos;
-            return result;
+            return A.shoulderLenght == B.shoulderLenght && A.weightCount == B.weightCount && A.dynamoPos == B.dynamoPos;
         }
     }
 }
