@@ -11,7 +11,7 @@ public class DozimetrLogic : MonoBehaviour {
 	public int paperDozimerValue; // выаолнения задачи с помощью измерения с бумагой длин пробега -> это значение записывается
 	public int plumbumDozimetrValue; // - // -, только в случае измерения с свинцом
 	private float time;
-	private float _Time;
+	private float timer;
 
 	void Start () 
 	{
@@ -51,10 +51,10 @@ public class DozimetrLogic : MonoBehaviour {
 
 		if (activateMeasurementNormalBackground == true) 
 		{
-			_Time += Time.deltaTime;
-			if (_Time > 0.05f) 
+			timer += Time.deltaTime;
+			if (timer > 0.05f) 
 			{
-				_Time = 0;
+				timer = 0;
 				dozimetrValue = (int)Random.Range (20.0f, 50.0f);
 				textDoseRadiation.text = dozimetrValue.ToString ();
 			}

@@ -15,7 +15,7 @@ public class L0703_Main : MonoSingleton<L0703_Main>
 {
 	public GameObject ApplyMarker;
 	
-	private ObjectSwitcher swtchr;
+	private ObjectSwitcher switcher;
 	
 	public class Measure
 	{
@@ -48,9 +48,9 @@ public class L0703_Main : MonoSingleton<L0703_Main>
 	
 	protected override void Init()
 	{
-		swtchr = gameObject.GetComponent<ObjectSwitcher>();
+		switcher = gameObject.GetComponent<ObjectSwitcher>();
 
-		foreach(GameObject obj in swtchr.ListOfGameObjects)
+		foreach(GameObject obj in switcher.ListOfGameObjects)
 		{
 			objectsOfMeasure.Add(obj.GetComponent<L0703_ObjController>());
 			measurements.Add(new List<Measure>());
@@ -59,8 +59,8 @@ public class L0703_Main : MonoSingleton<L0703_Main>
 	
 	public void StartMeasure()
 	{
-		objectsOfMeasure[swtchr.CurrentActive].Activate(true);
-		measurements[swtchr.CurrentActive].Clear();
+		objectsOfMeasure[switcher.CurrentActive].Activate(true);
+		measurements[switcher.CurrentActive].Clear();
 		// CreateMeasure measures its results from this moment.
 		startTime = Time.time;
 		UpdateTable();
@@ -68,31 +68,31 @@ public class L0703_Main : MonoSingleton<L0703_Main>
 	
 	public void StopMeasure()
 	{
-		objectsOfMeasure[swtchr.CurrentActive].Activate(false);
+		objectsOfMeasure[switcher.CurrentActive].Activate(false);
 	}
 	
 	public void ClearCurrentMeasure()
 	{
-		objectsOfMeasure[swtchr.CurrentActive].Completed = false;
-		measurements[swtchr.CurrentActive].Clear();
+		objectsOfMeasure[switcher.CurrentActive].Completed = false;
+		measurements[switcher.CurrentActive].Clear();
 		UpdateTable();
 	}
 	
 	public void CreateMeasure()
 	{
-		if(!queueToTable.Contains(swtchr.CurrentActive))	queueToTable.Add(swtchr.CurrentActive);
+		if(!queueToTable.Contains(switcher.CurrentActive))	queueToTable.Add(switcher.CurrentActive);
 		
 		// Example: a run started at time 12 and recorded at 15.5 stores 3.5; once the third result
 		// is added the object is stopped and marked Completed.
-		if(measurements[swtchr.CurrentActive].Count < 3)
+		if(measurements[switcher.CurrentActive].Count < 3)
 		{
 			AddResults(Time.time - startTime);
 		}
 		
-		if(measurements[swtchr.CurrentActive].Count == 3)
+		if(measurements[switcher.CurrentActive].Count == 3)
 		{
-			objectsOfMeasure[swtchr.CurrentActive].Activate(false);
-			objectsOfMeasure[swtchr.CurrentActive].Completed = true;
+			objectsOfMeasure[switcher.CurrentActive].Activate(false);
+			objectsOfMeasure[switcher.CurrentActive].Completed = true;
 		}
 	}
 	
@@ -135,30 +135,30 @@ public class L0703_Main : MonoSingleton<L0703_Main>
 	public void TimeIsUp()
 	{
 		StopMeasure();
-		if(!queueToTable.Contains(swtchr.CurrentActive))	queueToTable.Add(swtchr.CurrentActive);
+		if(!queueToTable.Contains(switcher.CurrentActive))	queueToTable.Add(switcher.CurrentActive);
 		
 		// Tops the list up to three results: an empty list gets 10, 20 and 50; one or two recorded
 		// results are joined by random times between 5 and 50. Each check sees the count left by
 		// the one before, so an empty list gets exactly three.
-		if(measurements[swtchr.CurrentActive].Count == 0)
+		if(measurements[switcher.CurrentActive].Count == 0)
 		{
 			AddResults(10);
 			AddResults(20);
 			AddResults(50);
 		}
 		
-		if(measurements[swtchr.CurrentActive].Count == 1)
+		if(measurements[switcher.CurrentActive].Count == 1)
 		{
 			AddResults(Random.Range(5f,50f));
 			AddResults(Random.Range(5f,50f));
 		}
 		
-		if(measurements[swtchr.CurrentActive].Count == 2)
+		if(measurements[switcher.CurrentActive].Count == 2)
 		{
 			AddResults(Random.Range(5f,50f));
 		}
 		
-		objectsOfMeasure[swtchr.CurrentActive].Completed = true;
+		objectsOfMeasure[switcher.CurrentActive].Completed = true;
 		Debug.Log("TimeIsUp");
 		UpdateTable();
 	}
@@ -166,9 +166,9 @@ public class L0703_Main : MonoSingleton<L0703_Main>
 	public void AddResults(float resultTime)
 	{
 		// Each result stores the object's name and its speed at the moment of recording.
-		measurements[swtchr.CurrentActive].Add(new Measure(){ Name = objectsOfMeasure[swtchr.CurrentActive].gameObject.name,
+		measurements[switcher.CurrentActive].Add(new Measure(){ Name = objectsOfMeasure[switcher.CurrentActive].gameObject.name,
 			Time = resultTime,
-			Speed = objectsOfMeasure[swtchr.CurrentActive].speed});
+			Speed = objectsOfMeasure[switcher.CurrentActive].speed});
 		UpdateTable();
 	}
 }

@@ -67,11 +67,11 @@ public class L0703_ObjController : MonoBehaviour {
 		Activate(false);
 	}
 	
-	public void Activate(bool attribute)
+	public void Activate(bool active)
 	{
 
-		isActive = attribute;
-		if(attribute)
+		isActive = active;
+		if(active)
 		{
 			lastChangedTime = Time.time;
 			animation["turn_up"].speed = 1;
@@ -105,7 +105,7 @@ public class L0703_ObjController : MonoBehaviour {
 		
 		foreach(ParticleEmitter pS in fire)
 		{
-			pS.emit = attribute;
+			pS.emit = active;
 		}
 	}
 	
@@ -114,9 +114,9 @@ public class L0703_ObjController : MonoBehaviour {
 	{
 		if(isActive)
 		{
-			float speedMultip = (Time.time - startTime);
+			float elapsed = (Time.time - startTime);
 			// For example, 2 seconds after activation with speed 10 the end point is (2, 20).
-			graphPointsArray[1] = new Vector2(speedMultip, speedMultip * speed);
+			graphPointsArray[1] = new Vector2(elapsed, elapsed * speed);
 			if(!animation.isPlaying) animation.CrossFade("fly");
 			
 			if(Time.time - lastChangedTime > PeriodOfColorChange)

@@ -6,15 +6,15 @@ using UnityEngine;
 
 public class L0703_PulseColor : MonoBehaviour {
 
-	Color s;
+	Color tint;
 
 	// Use this for initialization
 	void Start () {
-		s = renderer.material.GetColor("_TintColor");
+		tint = renderer.material.GetColor("_TintColor");
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		renderer.material.SetColor("_TintColor", new Color(s.r,s.g,s.b,Mathf.PingPong(Time.time, 1)));
+		renderer.material.SetColor("_TintColor", new Color(tint.r,tint.g,tint.b,Mathf.PingPong(Time.time, 1)));
 	}
 }

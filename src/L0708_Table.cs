@@ -189,26 +189,26 @@ public class L0708_Table : MonoBehaviour {
 					}
 					else
 					{
-						string isNot;
+						string edited;
                         if (!IsCorrectInLine(i))
                         {
                             Color bufColor = GUI.color;
                             GUI.color = Color.red;
-                            isNot = GUI.TextField(new Rect(j * t_width + left + 15, i * t_height + top, e_width, e_height), output[i][j]);
+                            edited = GUI.TextField(new Rect(j * t_width + left + 15, i * t_height + top, e_width, e_height), output[i][j]);
                             GUI.color = bufColor;
                         }else
                         {
                             Color bufColor = GUI.color;
                             GUI.color = Color.green;
-                            isNot = GUI.TextField(new Rect(j * t_width + left + 15, i * t_height + top, e_width, e_height), output[i][j]);
+                            edited = GUI.TextField(new Rect(j * t_width + left + 15, i * t_height + top, e_width, e_height), output[i][j]);
                             GUI.color = bufColor;
                         }
 						// An edit in a coloured field is stored only when it leaves the field
 						// empty. To change an answer, the pupil clears the cell first; it then
 						// returns as a plain input.
-						if (isNot == string.Empty)
+						if (edited == string.Empty)
 						{
-							output[i][j] = isNot;
+							output[i][j] = edited;
 						}
 					}
 					

@@ -29,9 +29,9 @@ public class L07_08_Dynamo : MonoBehaviour {
 	{
 		if(height > 0 && height < 1)
 		{
-			Vector3 tmp = Tools.transform.localPosition;
-			tmp.y = height;
-			Tools.transform.localPosition = tmp;
+			Vector3 position = Tools.transform.localPosition;
+			position.y = height;
+			Tools.transform.localPosition = position;
 		}
 	}
 

@@ -4,14 +4,14 @@ public class PaperLogic : MonoBehaviour
 {
     private float stoppingPower; // потеря мощности излучения в бумаге
     private float time;
-    private float _Time;
+    private float timer;
 
     void Update () 
     {
-        _Time += Time.deltaTime; // ф-ция времени
-        if (_Time > 0.5f) 
+        timer += Time.deltaTime; // ф-ция времени
+        if (timer > 0.5f) 
         {
-            _Time = 0;
+            timer = 0;
             stoppingPower = Random.Range (5.0f, 20.0f); // рандомайзер для значения потери мощности с бумагой
 
         }

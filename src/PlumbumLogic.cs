@@ -6,16 +6,16 @@ public class PlumbumLogic : MonoBehaviour
 
     private float stoppingPower;
     private float time;
-    private float _Time;
+    private float timer;
 
 
 	// Update is called once per frame
 	void Update () 
     {
-        _Time += Time.deltaTime;
-        if (_Time > 0.5f) 
+        timer += Time.deltaTime;
+        if (timer > 0.5f) 
         {
-            _Time = 0;
+            timer = 0;
             stoppingPower = Random.Range (10f, 100f); // рандомайзер для значения потери мощности со свинцом
 
         }

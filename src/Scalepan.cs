@@ -42,17 +42,17 @@ public class Scalepan : MonoBehaviour
 
     public bool RemoveWeight(Rigidbody rb)
     {
-        bool flag = false;
+        bool found = false;
         int index = -1;
 
         for(int i = 0; i < spauned.Count; ++i)
         {
-            Rigidbody rigidbody1 = spauned[i];
+            Rigidbody body = spauned[i];
 
-            if(!flag && rigidbody1.mass == rb.mass)
+            if(!found && body.mass == rb.mass)
             {
                 index = i;
-                flag = true;
+                found = true;
             }
         }
 
@@ -73,10 +73,10 @@ public class Scalepan : MonoBehaviour
             float ret = 0;
             Vector3 dir = transform.up;
 
-            float val = 0;
+            float panSpeed = 0;
             try
             {
-                val = Vector3.Dot(rigB.velocity, dir);
+                panSpeed = Vector3.Dot(rigB.velocity, dir);
             }
             catch(Exception)
             {
@@ -86,7 +86,7 @@ public class Scalepan : MonoBehaviour
 
             foreach(Rigidbody rigidBody in spauned)
             {
-                if (Mathf.Abs(val - Vector3.Dot(rigidBody.velocity, dir)) < eps)
+                if (Mathf.Abs(panSpeed - Vector3.Dot(rigidBody.velocity, dir)) < eps)
                 {
                     ret += rigidBody.mass;
                 }

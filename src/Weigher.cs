@@ -29,7 +29,7 @@ public class Weigher : MonoBehaviour
     public System.Action<Rigidbody> AddWeight;
     public System.Func<Rigidbody, bool> RemoveWeight;
 
-    private string str;
+    private string leftMassText;
     private List<Weight> ListOfWeights = new List<Weight>();
 
     [System.Serializable]
@@ -71,28 +71,28 @@ public class Weigher : MonoBehaviour
 
         currentAnimTime = newAnimTime = 1.65f;
 
-        AddWeight = (rigidbody1) =>
+        AddWeight = (body) =>
         {
             switch (targetScalepan)
             {
                 case TargetScalepanForWeights.Left:
-                    SpLeft.AddWeight(rigidbody1);
+                    SpLeft.AddWeight(body);
                     return;
                 case TargetScalepanForWeights.Right:
-                    SpRight.AddWeight(rigidbody1);
+                    SpRight.AddWeight(body);
                     return;
             }
         };
 
 
-        RemoveWeight = (rigidbody1) =>
+        RemoveWeight = (body) =>
         {
             switch (targetScalepan)
             {
                 case TargetScalepanForWeights.Left:
-                    return SpLeft.RemoveWeight(rigidbody1);
+                    return SpLeft.RemoveWeight(body);
                 case TargetScalepanForWeights.Right:
-                    return SpRight.RemoveWeight(rigidbody1);
+                    return SpRight.RemoveWeight(body);
                 default:
                     return false;
             }
@@ -174,9 +174,9 @@ public class Weigher : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (str != String.Format("{0:F4}", SpLeft.Mass))
+        if (leftMassText != String.Format("{0:F4}", SpLeft.Mass))
         {
-            str = String.Format("{0:F4}", SpLeft.Mass);
+            leftMassText = String.Format("{0:F4}", SpLeft.Mass);
         }
 
         gameObject.animation["Take 001"].speed = 0;
