@@ -58,8 +58,8 @@ public class ComponentMover : MonoBehaviour
                 }
                 else
                 {
-                    bool testResult = eComponent.DeleteComponentFromMatrix();
-                    Debug.Log("Was drag, it is on playground, it is NOT on plane; REMOVE RESULT IS : " + testResult);
+                    bool removed = eComponent.DeleteComponentFromMatrix();
+                    Debug.Log("Was drag, it is on playground, it is NOT on plane; REMOVE RESULT IS : " + removed);
                     MoveToStartPosition();
                 }
             }

@@ -36,14 +36,14 @@ public class ConnectionPaintner : MonoBehaviour
             for (int i = 0; i < path.Segments.Count; i++)
             {
                 var segment = path.Segments[i];
-                var tmpPoint = segment.A;
+                var current = segment.A;
 
                 GameObject obj = GameObject.CreatePrimitive(PrimitiveType.Cylinder);
                 obj.name = i.ToString();
                 obj.transform.parent = playground.ConnectionsPlace.transform;
 
                 obj.transform.localScale = new Vector3(0.15f, 0.15f, segment.Length());
-                obj.transform.localPosition = tmpPoint.Position;
+                obj.transform.localPosition = current.Position;
 
                 var next = segment.B;
                 var nextPlaygroundPos = playground.PlanePositionToGlobalPosition(next.Position);
@@ -53,7 +53,7 @@ public class ConnectionPaintner : MonoBehaviour
                 var euler = obj.transform.localRotation.eulerAngles;
                 obj.transform.localRotation = Quaternion.Euler(0, euler.y, 0);
 
-                obj.transform.localPosition = Vector3.Lerp(tmpPoint.Position, next.Position, 0.5f);
+                obj.transform.localPosition = Vector3.Lerp(current.Position, next.Position, 0.5f);
 
                 debugLines.Add(obj);
             }

@@ -214,14 +214,14 @@ public class PlayGround : MonoBehaviour
 
     public Vector3 NearestFreePositionForComponent(Vector3 globalPosition)
     {
-        var planePosition = NearestFreePointFromComponent(globalPosition);
-        return PlanePositionToGlobalPosition(planePosition.Position);
+        var point = NearestFreePointFromComponent(globalPosition);
+        return PlanePositionToGlobalPosition(point.Position);
     }
 
     public Point NearestFreePointFromComponent(Vector3 globalPosition)
     {
         var planePosition = GlobalPositionToPlanePosition(globalPosition);
-        var xDin = float.MaxValue;
+        var minDistance = float.MaxValue;
         var dj = 0;
         var di = 0;
         for (int i = 1; i < Points.Length - 1; i++)
@@ -232,11 +232,11 @@ public class PlayGround : MonoBehaviour
                 if (!ar[j].IsBusy)
                 {
                     var value = Vector3.Distance(planePosition, ar[j].Position);
-                    if (value < xDin)
+                    if (value < minDistance)
                     {
                         di = i;
                         dj = j;
-                        xDin = value;
+                        minDistance = value;
                     }  
                 }
             }
@@ -247,7 +247,7 @@ public class PlayGround : MonoBehaviour
     public Point NearestPoint(Vector3 globalPosition)
     {
         var planePosition = GlobalPositionToPlanePosition(globalPosition);
-        var xDin = float.MaxValue;
+        var minDistance = float.MaxValue;
         var dj = 0;
         var di = 0;
         for (int i = 1; i < Points.Length - 1; i++)
@@ -256,11 +256,11 @@ public class PlayGround : MonoBehaviour
             for (int j = 1; j < ar.Length - 1; j++)
             {
                 var value = Vector3.Distance(planePosition, ar[j].Position);
-                if (value < xDin)
+                if (value < minDistance)
                 {
                     di = i;
                     dj = j;
-                    xDin = value;
+                    minDistance = value;
                 }
             }
         }

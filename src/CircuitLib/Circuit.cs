@@ -252,8 +252,8 @@ namespace CircuitLib
                 {                    
                     Element outElm = elm.OutputConnections[0];
 
-                    int sOutputCount = outElm.InputConnections.Count;
-                    if(sOutputCount == 1)
+                    int inputCount = outElm.InputConnections.Count;
+                    if(inputCount == 1)
                     {
                     }
                 }
