@@ -66,13 +66,13 @@ public class InductionDeviceElectrons : MonoBehaviour
     {
         isMoveIn = false;
         MOVE_SPEED_FACTOR = -2.5f;
-        foreach (GameObject arwoIn in arrowsIn)
+        foreach (GameObject arrowIn in arrowsIn)
         {
-            arwoIn.SetActive(false);
+            arrowIn.SetActive(false);
         }
-        foreach (GameObject arwoOut in arrowsOut)
+        foreach (GameObject arrowOut in arrowsOut)
         {
-            arwoOut.SetActive(true);
+            arrowOut.SetActive(true);
         }
     }
 
@@ -80,24 +80,24 @@ public class InductionDeviceElectrons : MonoBehaviour
     {
         isMoveIn = true;
         MOVE_SPEED_FACTOR = 2.5f;
-        foreach (GameObject arwoIn in arrowsIn)
+        foreach (GameObject arrowIn in arrowsIn)
         {
-            arwoIn.SetActive(true);
+            arrowIn.SetActive(true);
         }
-        foreach (GameObject arwoOut in arrowsOut)
+        foreach (GameObject arrowOut in arrowsOut)
         {
-            arwoOut.SetActive(false);
+            arrowOut.SetActive(false);
         }
     }
 
     IEnumerator FadeAnimation()
     {
-        Color temp = allArrows[0].GetComponent<MeshRenderer>().material.color;
+        Color arrowColor = allArrows[0].GetComponent<MeshRenderer>().material.color;
         for (int i = colorLevel; i >= 0; i--)
         {
             foreach (GameObject arrow in allArrows)
             {
-                arrow.GetComponent<MeshRenderer>().material.color = new Color(temp.r, temp.g, temp.b, i / 10.0f);
+                arrow.GetComponent<MeshRenderer>().material.color = new Color(arrowColor.r, arrowColor.g, arrowColor.b, i / 10.0f);
             }
             colorLevel = i;
             yield return new WaitForSeconds(0.01f);
@@ -106,12 +106,12 @@ public class InductionDeviceElectrons : MonoBehaviour
 
     IEnumerator ExpandAnimation()
     {
-        Color temp = allArrows[0].GetComponent<MeshRenderer>().material.color;
+        Color arrowColor = allArrows[0].GetComponent<MeshRenderer>().material.color;
         for (int i = colorLevel; i <= 10; i++)
         {
             foreach (GameObject arrow in allArrows)
             {
-                arrow.GetComponent<MeshRenderer>().material.color = new Color(temp.r, temp.g, temp.b, i / 10.0f);
+                arrow.GetComponent<MeshRenderer>().material.color = new Color(arrowColor.r, arrowColor.g, arrowColor.b, i / 10.0f);
             }
             colorLevel = i;
             yield return new WaitForSeconds(0.01f);
@@ -136,10 +136,10 @@ public class InductionDeviceElectrons : MonoBehaviour
         }
         StopAllCoroutines();
         colorLevel = 0;
-        Color temp = allArrows[0].GetComponent<MeshRenderer>().material.color;
+        Color arrowColor = allArrows[0].GetComponent<MeshRenderer>().material.color;
         foreach (GameObject arrow in allArrows)
         {
-            arrow.GetComponent<MeshRenderer>().material.color = new Color(temp.r, temp.g, temp.b, 0.0f);
+            arrow.GetComponent<MeshRenderer>().material.color = new Color(arrowColor.r, arrowColor.g, arrowColor.b, 0.0f);
         }
     }
 }

@@ -147,13 +147,13 @@ public class InductionDeviceMagnet : MonoBehaviour
         distance = newDistance;
     }
 
-    private void CalculateAverageSpeed(float tempSpeed)
+    private void CalculateAverageSpeed(float deltaSpeed)
     {
         if (deltaStorage.Count >= averageLevel)
         {
             deltaStorage.RemoveAt(0);
         }
-        deltaStorage.Add(tempSpeed);
+        deltaStorage.Add(deltaSpeed);
         float all = 0.0f;
         foreach (var oneDelta in deltaStorage)
         {

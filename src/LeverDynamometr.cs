@@ -148,9 +148,9 @@ public class LeverDynamometr : MonoBehaviour
         {
             // The hit point is expressed in the parent's space, so its y and z compare directly
             // with localPosition.
-            Vector3 tmp = transform.parent.InverseTransformPoint(hit.point);
-            float y = tmp.y - 0.69f;//Climb dynamo
-            float z = tmp.z;    // Movee dynamo in interwals
+            Vector3 hitPoint = transform.parent.InverseTransformPoint(hit.point);
+            float y = hitPoint.y - 0.69f;//Climb dynamo
+            float z = hitPoint.z;    // Movee dynamo in interwals
 
             // Outside the angle limits, horizontal dragging is frozen. Vertical dragging is then
             // refused only upward past the maximum and downward past the minimum.

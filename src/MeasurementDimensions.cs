@@ -38,9 +38,9 @@ public class MeasurementDimensions : MonoBehaviour
     public ArrowSetPosition arrow2sideInv;
     public TextMesh textMesh;
 
-    private Vector3 pos;
-    private Quaternion rot;
-    private Transform par;
+    private Vector3 startPosition;
+    private Quaternion startRotation;
+    private Transform startParent;
 
     public int currentStage;
     /// <summary>
@@ -67,9 +67,9 @@ public class MeasurementDimensions : MonoBehaviour
         {
             throw new System.ArgumentException("check sizes of the arrays");
         }
-        pos = objectToMove.transform.localPosition;
-        rot = objectToMove.transform.localRotation;
-        par = objectToMove.transform.parent;
+        startPosition = objectToMove.transform.localPosition;
+        startRotation = objectToMove.transform.localRotation;
+        startParent = objectToMove.transform.parent;
     }
 
     public bool IsComplete()
@@ -88,9 +88,9 @@ public class MeasurementDimensions : MonoBehaviour
 
     public void ReturnObject()
     {
-        objectToMove.transform.parent = par;
-        objectToMove.transform.localPosition = pos;
-        objectToMove.transform.localRotation = rot;
+        objectToMove.transform.parent = startParent;
+        objectToMove.transform.localPosition = startPosition;
+        objectToMove.transform.localRotation = startRotation;
     }
 
     bool updatePosition;
@@ -202,10 +202,10 @@ public class MeasurementDimensions : MonoBehaviour
 
             Vector3 offset1 = normal * offsetOfDimLines;
 
-            float tmpDist = Vector3.Distance(fp.position, sp[currentStage].position);
+            float distance = Vector3.Distance(fp.position, sp[currentStage].position);
 
             ArrowSetPosition instance3 = UnityEngine.Object.Instantiate(
-                tmpDist < minDist ? arrow2sideInv : arrow2side
+                distance < minDist ? arrow2sideInv : arrow2side
                 ) as ArrowSetPosition;
 
             instance3.transform.parent = this.transform;

@@ -98,16 +98,16 @@ public class SecondClassLever : Lever
     /// </summary>
     public void ArrowMove(Vector3 globalPos)
     {
-        float dist = float.MaxValue;
+        float minDist = float.MaxValue;
         int index = 0;
         for (int i = 0; i < clutchs.Length; i++)
         {
             Transform point = clutchs[i];
-            float tmp = Vector3.Distance(point.position, globalPos);
+            float distance = Vector3.Distance(point.position, globalPos);
 
-            if (tmp < dist)
+            if (distance < minDist)
             {
-                dist = tmp;
+                minDist = distance;
                 index = i;
             }
         }
@@ -198,17 +198,17 @@ public class SecondClassLever : Lever
         // subtracted from 180. Opposite vectors give 0, and a 170 degree angle gives 10.
         Vector3 vec1 = dynamometerPoint.position - angleOrienteer1.position;
         Vector3 vec2 = dynamometerPoint.forward;
-        float tmpAngle2 = 180 - Vector3.Angle(vec1, vec2);
+        float angle = 180 - Vector3.Angle(vec1, vec2);
 
         Vector3 pos1 = this.transform.InverseTransformPoint(dynamometerPoint.position);
         Vector3 pos2 = this.transform.InverseTransformPoint(angleOrienteer1.position);
         // The sign is negative when the dynamometer is below the orienteer in lever space.
         if (pos1.y < pos2.y)
         {
-            tmpAngle2 = -tmpAngle2;
+            angle = -angle;
         }
-        currentAngle = tmpAngle2;
-        arm.localRotation = Quaternion.Euler(0, 0, 0 + tmpAngle2);
+        currentAngle = angle;
+        arm.localRotation = Quaternion.Euler(0, 0, 0 + angle);
 
         // While the scale is not being moved, it is snapped onto the nearest clutch, so it rests
         // only at clutch positions.
@@ -222,8 +222,8 @@ public class SecondClassLever : Lever
             // Counter-rotates the chain by the arm angle and keeps it 0.04 below its clutch in arm
             // space. onChainMoved fires only when that position changes.
             chain.transform.localRotation = Quaternion.Euler(0, 0, -currentAngle);
-            Vector3 tmp = arm.InverseTransformPoint(ChainPosition().position);
-            Vector3 newPos = new Vector3(tmp.x, tmp.y - 0.04f, tmp.z);
+            Vector3 clutchPoint = arm.InverseTransformPoint(ChainPosition().position);
+            Vector3 newPos = new Vector3(clutchPoint.x, clutchPoint.y - 0.04f, clutchPoint.z);
             if (chain.transform.localPosition != newPos)
             {
                 chain.transform.localPosition = newPos;
@@ -237,16 +237,16 @@ public class SecondClassLever : Lever
     /// </summary>
     private Transform GetNearestClutchToDynamo()
     {
-        float dist = float.MaxValue;
+        float minDist = float.MaxValue;
         int index = 0;
         for (int i = 0; i < clutchs.Length; i++)
         {
             Transform point = clutchs[i];
-            float tmp = Vector3.Distance(point.position, dynamometerPoint.position);
+            float distance = Vector3.Distance(point.position, dynamometerPoint.position);
 
-            if (tmp < dist)
+            if (distance < minDist)
             {
-                dist = tmp;
+                minDist = distance;
                 index = i;
             }
         }
