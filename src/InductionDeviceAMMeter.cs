@@ -23,8 +23,8 @@ public class InductionDeviceAMMeter : MonoBehaviour
     {
         if (react)
         {
-            var delta = magnet.Speed * X_Factor < 0.5f ? magnet.Speed * X_Factor : 0.5f;
-            var yrot = MAX_Y_ROTATION * (delta / 0.5f);
+            var delta = magnet.Speed * X_Factor < InductionDeviceMagnet.MAX_SPEED ? magnet.Speed * X_Factor : InductionDeviceMagnet.MAX_SPEED;
+            var yrot = MAX_Y_ROTATION * (delta / InductionDeviceMagnet.MAX_SPEED);
 
             if (magnet.CurrentMove == InductionDeviceMagnet.Move.MOVE_IN)
             {

@@ -57,8 +57,8 @@ public class InductionDeviceElectrons : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var delta = magnet.Speed < 0.5f ? magnet.Speed : 0.5f;
-        var speed = (delta / 0.5f) * MOVE_SPEED_FACTOR * X_Factor;
+        var delta = magnet.Speed < InductionDeviceMagnet.MAX_SPEED ? magnet.Speed : InductionDeviceMagnet.MAX_SPEED;
+        var speed = (delta / InductionDeviceMagnet.MAX_SPEED) * MOVE_SPEED_FACTOR * X_Factor;
         animation["Take 001"].speed = speed;
     }
 

@@ -14,7 +14,7 @@ public class InductionDeviceLamp : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var delta = magnet.Speed < 0.5f ? magnet.Speed : 0.5f;
+        var delta = magnet.Speed < InductionDeviceMagnet.MAX_SPEED ? magnet.Speed : InductionDeviceMagnet.MAX_SPEED;
         var c = shines[0].GetComponent<MeshRenderer>().material.GetColor("_TintColor");
         Color color = new Color(c.r, c.g, c.b, 3.5f * delta);
         foreach (GameObject shine in shines)

@@ -56,10 +56,10 @@ public class InductionDeviceMagneticField : MonoBehaviour
 	{
 		// Clamps the speed to 0.5 and scales linearly to 0..5; e.g. magnet speed 0.25 gives 5 ×
 		// 0.25 / 0.5 = 2.5, and any speed of 0.5 or more gives 5.
-		float streakCurentSpeed = (magnet.Speed < 0.5f) ? magnet.Speed : 0.5f;
+		float streakCurentSpeed = (magnet.Speed < InductionDeviceMagnet.MAX_SPEED) ? magnet.Speed : InductionDeviceMagnet.MAX_SPEED;
 		
 		// 5f - max
-		float streakSpeed = 5f*(streakCurentSpeed / 0.5f);
+		float streakSpeed = 5f*(streakCurentSpeed / InductionDeviceMagnet.MAX_SPEED);
 		
 		foreach(InductionDeviceMagneticFieldPart part in parts)
 		{
