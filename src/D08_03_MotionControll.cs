@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class D08_03_MotionControll : MonoBehaviour {
 
-	Demo_rndmDir_movement[] shits;
+	Demo_rndmDir_movement[] movements;
 
 	void Start ()
 	{
-		shits = GetComponentsInChildren<Demo_rndmDir_movement>();
-		foreach (Demo_rndmDir_movement move in shits)
+		movements = GetComponentsInChildren<Demo_rndmDir_movement>();
+		foreach (Demo_rndmDir_movement move in movements)
 			move.enabled = false;
 	}
 	
@@ -16,7 +16,7 @@ public class D08_03_MotionControll : MonoBehaviour {
 	
 	public void Run ()
 	{
-	foreach (Demo_rndmDir_movement move in shits)
+	foreach (Demo_rndmDir_movement move in movements)
 			move.enabled = true;	
 	}
 

@@ -6,7 +6,7 @@ public class Demo_08_04 : MonoBehaviour {
 
 void Start () 
     {
-	foo(false);
+	SetMovementsEnabled(false);
     }
 	
 	void Update () 
@@ -14,11 +14,11 @@ void Start ()
 		
 	}
 	
-	void foo (bool state)
+	void SetMovementsEnabled (bool state)
 	{
-		foreach (Demo_rndmDir_movement k in p.GetComponentsInChildren <Demo_rndmDir_movement > () )
+		foreach (Demo_rndmDir_movement movement in p.GetComponentsInChildren <Demo_rndmDir_movement > () )
 		{
-			k. enabled = state;
+			movement. enabled = state;
 		}
 	}
 }

@@ -28,10 +28,10 @@ public class Demo_08_07_logic : Demo {
 	/// </summary>
 	void EnableIce()
 	{
-		foreach (GameObject k  in ice)
+		foreach (GameObject piece  in ice)
 		{
-			k.renderer.material = IceMtl;
-			k.renderer.enabled = true;
+			piece.renderer.material = IceMtl;
+			piece.renderer.enabled = true;
 		}
 		
 		SwitchParticle( true , ice_partic);
@@ -44,9 +44,9 @@ public class Demo_08_07_logic : Demo {
 	{
 		SwitchParticle( false , ice_partic);
 		
-		foreach (GameObject k in ice)
+		foreach (GameObject piece in ice)
 		{
-			k.renderer.enabled = false;
+			piece.renderer.enabled = false;
 		}
 	}
 	
@@ -56,10 +56,10 @@ public class Demo_08_07_logic : Demo {
 	void EnableFire()
 	{
 		DisableIce ();
-		foreach (GameObject k  in ice)
+		foreach (GameObject piece  in ice)
 		{
-			k.renderer.material = FireMtl;
-			k.renderer.enabled = true;
+			piece.renderer.material = FireMtl;
+			piece.renderer.enabled = true;
 		}
 		
 		SwitchParticle( true , fire_partic);
@@ -77,10 +77,10 @@ public class Demo_08_07_logic : Demo {
 	/// Switchs the particle.
 	/// </summary>
 	/// <param name="state">If set to <c>true</c> state.</param>
-	/// <param name="k">K.</param>
-	void SwitchParticle(bool state, ParticleSystem[] k)
+	/// <param name="particles">The particle systems.</param>
+	void SwitchParticle(bool state, ParticleSystem[] particles)
 	{
-		foreach (ParticleSystem p in k )
+		foreach (ParticleSystem p in particles )
 		{
 			p.enableEmission = state;
 		}

@@ -12,7 +12,7 @@ public class Demo_08_13 : MonoBehaviour {
     bool back;
     float start;
     Vector3 target;
-    bool gb;
+    bool goingBack;
     Vector3 locPos;
     float speed = 0.8f;
     public float upCoeff = 2F;
@@ -47,7 +47,7 @@ public class Demo_08_13 : MonoBehaviour {
 		Destroy ( gameObject);
 		}
 		
-		if ( Vector3.Dot(transform.position - transform.parent.position, transform.parent.up) <= upCoeff && !gb)
+		if ( Vector3.Dot(transform.position - transform.parent.position, transform.parent.up) <= upCoeff && !goingBack)
 		{
         	transform.position = Vector3.MoveTowards(transform.position, target, step);
 		}
@@ -55,7 +55,7 @@ public class Demo_08_13 : MonoBehaviour {
 		{
 			if ( back)
 			{
-			gb = true;
+			goingBack = true;
 			
 			startPos = transform.position -  transform.parent.up ;
 			if (Vector3.Distance(locPos, transform.localPosition) >= upCoeff/3)

@@ -30,10 +30,10 @@ public class Demo_objWithCoef : MonoBehaviour {
 	/// Distances to object.
 	/// </summary>
 	/// <returns>The to object.</returns>
-	/// <param name="s">The other object.</param>
-	public float DistanceToObject ( GameObject s )
+	/// <param name="other">The other object.</param>
+	public float DistanceToObject ( GameObject other )
 	{
 		
-		return Vector3.Distance ( transform.position, s.transform.position);
+		return Vector3.Distance ( transform.position, other.transform.position);
 	}
 }

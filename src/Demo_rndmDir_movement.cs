@@ -32,10 +32,10 @@ public class Demo_rndmDir_movement : MonoBehaviour {
 	
 	void Move ()
 	{
-        float angel = UnityEngine.Random.Range(0, (float)(2 * Math.PI));//случайный угол
-        float x = Mathf.Pow(Mathf.Cos(angel), 2);//переводим в декартову систему
-        float y = Mathf.Sin(angel);
-        float z = Mathf.Cos(angel) * Mathf.Sin(angel);
+        float angle = UnityEngine.Random.Range(0, (float)(2 * Math.PI));//случайный угол
+        float x = Mathf.Pow(Mathf.Cos(angle), 2);//переводим в декартову систему
+        float y = Mathf.Sin(angle);
+        float z = Mathf.Cos(angle) * Mathf.Sin(angle);
 		gameObject.rigidbody.AddRelativeForce(new Vector3 (x,y,z)*temperature,ForceMode.Force);
 	}
 	

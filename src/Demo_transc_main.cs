@@ -5,14 +5,14 @@ using UnityEngine;
 /// </summary>
 public class Demo_transc_main : Demo {
 	
-	ObjectSwitcher s;
+	ObjectSwitcher switcher;
 	
 	/// <summary>
 	/// Start this instance.
 	/// </summary>
 	void Start ()
 	{
-		s = gameObject.GetComponent<ObjectSwitcher>();
+		switcher = gameObject.GetComponent<ObjectSwitcher>();
 	}
 	
 	/// <summary>
@@ -20,7 +20,7 @@ public class Demo_transc_main : Demo {
 	/// </summary>
 	public void startScene ()
 	{
-		s.GetActiveGameObject().SendMessage("Exec", SendMessageOptions.DontRequireReceiver);
+		switcher.GetActiveGameObject().SendMessage("Exec", SendMessageOptions.DontRequireReceiver);
 	}
 	
 	/// <summary>
@@ -28,8 +28,8 @@ public class Demo_transc_main : Demo {
 	/// </summary>
 	public void nextStage ()
 	{
-		s.ActivateNext();
-		s.GetActiveGameObject().SendMessage("Exec", SendMessageOptions.DontRequireReceiver);
+		switcher.ActivateNext();
+		switcher.GetActiveGameObject().SendMessage("Exec", SendMessageOptions.DontRequireReceiver);
 	}
 
 }

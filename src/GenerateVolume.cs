@@ -11,7 +11,7 @@ public class GenerateVolume : MonoBehaviour
 	
 	public float heightFly = 2f;
 	
-	GameObject[,,] s;
+	GameObject[,,] spheres;
 	
     public int temp = 16;
     public int width = 10;
@@ -27,15 +27,15 @@ public class GenerateVolume : MonoBehaviour
 	void Start () 
     {
         activateTime = Time.time + rate;
-		s = new GameObject[width, height, depht];
+		spheres = new GameObject[width, height, depht];
 		
 		for (int x = 0; x < width; x++)
 		for (int y = 0; y < height; y++)
 		for (int z = 0; z < depht; z++)
 		{
-			s [x, y, z] = Instantiate ( obj ) as GameObject;
-			s[x, y, z].transform.parent = transform;		
-			s [x, y, z].transform.localPosition = new Vector3 ( x + offset.x, y, z + offset.y);
+			spheres [x, y, z] = Instantiate ( obj ) as GameObject;
+			spheres[x, y, z].transform.parent = transform;		
+			spheres [x, y, z].transform.localPosition = new Vector3 ( x + offset.x, y, z + offset.y);
 			
 		}
 		
@@ -66,14 +66,14 @@ public class GenerateVolume : MonoBehaviour
         for (int y = 0; y < height; y++)
         for (int z = 0; z < depht; z++)
 		{
-            if ( s[x, y, z].GetComponent<Demo_08_13>() == null)
+            if ( spheres[x, y, z].GetComponent<Demo_08_13>() == null)
             {
                 if (Random.Range(0, temp) == 1)
                 {
-                    s[x, y, z].AddComponent<Demo_08_13>();
-					((Demo_08_13)s[x, y, z].transform.GetComponent<Demo_08_13>()).p = this;
-                    s[x, y, z].GetComponent<Demo_08_13>().setPos(x, y, z);
-                    s[x,y,z].GetComponent<Demo_08_13>().upCoeff = heightFly;
+                    spheres[x, y, z].AddComponent<Demo_08_13>();
+					spheres[x, y, z].transform.GetComponent<Demo_08_13>().p = this;
+                    spheres[x, y, z].GetComponent<Demo_08_13>().setPos(x, y, z);
+                    spheres[x,y,z].GetComponent<Demo_08_13>().upCoeff = heightFly;
                 }
             }
             
@@ -84,8 +84,8 @@ public class GenerateVolume : MonoBehaviour
 	
 	public void InstantiateSphere(int x, int y, int z)
 	{
-	 s [x, y, z] = Instantiate ( obj ) as GameObject;
-	 s[x, y, z].transform.parent = transform;		
-	 s [x, y, z].transform.localPosition = new Vector3 ( x + offset.x, y, z + offset.y);
+	 spheres [x, y, z] = Instantiate ( obj ) as GameObject;
+	 spheres[x, y, z].transform.parent = transform;		
+	 spheres [x, y, z].transform.localPosition = new Vector3 ( x + offset.x, y, z + offset.y);
 	}
 }

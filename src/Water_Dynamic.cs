@@ -12,9 +12,9 @@ public class Water_Dynamic : MonoBehaviour
 	public Transform water;
 	public float waterSpeed = 0.1f;
 
-	public void setWater (Transform s)
+	public void setWater (Transform newWater)
 	{
-		water = s;
+		water = newWater;
 }
 	
 	/// <summary>

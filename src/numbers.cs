@@ -10,13 +10,13 @@ public class numbers : MonoBehaviour
 
 		public TextMesh number;
 
-	private Vector3 spos;
+	private Vector3 startPosition;
 	public float speed = 1.0f;
 	
 	// Use this for initialization
 	void Start () 
 	{
-		spos = transform.position;
+		startPosition = transform.position;
 	}
 	
 	// Update is called once per frame
@@ -28,7 +28,7 @@ public class numbers : MonoBehaviour
 	void Respawn(int num)
 	{
 		number.text = num.ToString();
-		transform.position = spos;
+		transform.position = startPosition;
 	}
 	
 	public int GetNumber()
