@@ -15,12 +15,12 @@ public class D09_03_Logic : MonoBehaviour {
     public bool activateNullPosition;
     public bool activateStageTwoParameters;
 
-    private Vector3 SheetOwnTransform;
-    private Vector3 SheetTwoTransform;
-    private Vector3 BallOwnTransform;
-    private Vector3 BallTwoTransform;
-    private Vector3 WeightOwnTransform;
-    private Vector3 WeightTwoTransform;
+    private Vector3 SheetOwnPosition;
+    private Vector3 SheetTwoPosition;
+    private Vector3 BallOwnPosition;
+    private Vector3 BallTwoPosition;
+    private Vector3 WeightOwnPosition;
+    private Vector3 WeightTwoPosition;
 
     private Rigidbody SheetOwnRigidbody;
     private Rigidbody SheetTwoRigidbody;
@@ -33,12 +33,12 @@ public class D09_03_Logic : MonoBehaviour {
 	void Start ()
 	{
 
-	    SheetOwnTransform = SheetOwn.transform.localPosition;
-	    SheetTwoTransform = SheetTwo.transform.localPosition;
-	    BallOwnTransform = BallOwn.transform.localPosition;
-	    BallTwoTransform = BallTwo.transform.localPosition;
-	    WeightOwnTransform = WeightOwn.transform.localPosition;
-	    WeightTwoTransform = WeightTwo.transform.localPosition;
+	    SheetOwnPosition = SheetOwn.transform.localPosition;
+	    SheetTwoPosition = SheetTwo.transform.localPosition;
+	    BallOwnPosition = BallOwn.transform.localPosition;
+	    BallTwoPosition = BallTwo.transform.localPosition;
+	    WeightOwnPosition = WeightOwn.transform.localPosition;
+	    WeightTwoPosition = WeightTwo.transform.localPosition;
 
 	    SheetOwnRigidbody = SheetOwn.GetComponent<Rigidbody>();
 	    SheetTwoRigidbody = SheetTwo.GetComponent<Rigidbody>();
@@ -80,12 +80,12 @@ public class D09_03_Logic : MonoBehaviour {
 
     void ActivateNullPositionMethod()
     {
-        SheetOwn.transform.localPosition = SheetOwnTransform;
-        SheetTwo.transform.localPosition = SheetTwoTransform;
-        BallOwn.transform.localPosition = BallOwnTransform;
-        BallTwo.transform.localPosition = BallTwoTransform;
-        WeightOwn.transform.localPosition = WeightOwnTransform;
-        WeightTwo.transform.localPosition = WeightTwoTransform;
+        SheetOwn.transform.localPosition = SheetOwnPosition;
+        SheetTwo.transform.localPosition = SheetTwoPosition;
+        BallOwn.transform.localPosition = BallOwnPosition;
+        BallTwo.transform.localPosition = BallTwoPosition;
+        WeightOwn.transform.localPosition = WeightOwnPosition;
+        WeightTwo.transform.localPosition = WeightTwoPosition;
 
         SheetOwnRigidbody.isKinematic = true;
         SheetTwoRigidbody.isKinematic = true;

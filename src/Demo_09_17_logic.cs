@@ -16,8 +16,8 @@ public class Demo_09_17_logic : Demo
 
     private void Start()
     {
-        foreach (string a in materialInBoxID)
-            materialInBox.Add(MonoSingleton<StringInitializator>.instance.GetStringById(a).Value);
+        foreach (string id in materialInBoxID)
+            materialInBox.Add(MonoSingleton<StringInitializator>.instance.GetStringById(id).Value);
         output.text = materialInBox[actIndx];
         baseColor = lightMaterial.GetColor("_TintColor");
         lightInMtl.SetColor("_TintColor", Color.black);
