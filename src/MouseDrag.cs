@@ -8,7 +8,7 @@ public class MouseDrag : MonoBehaviour
 {
 
 
-    private Vector3 tmp;
+    private Vector3 dragPosition;
     void Start()
     {
 
@@ -22,8 +22,8 @@ public class MouseDrag : MonoBehaviour
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             if (Physics.Raycast(ray, out hit))
             {
-                tmp = new Vector3((transform.parent != null ? transform.parent.InverseTransformPoint(hit.point) : hit.point).x, this.transform.localPosition.y, this.transform.localPosition.z);
-                this.transform.localPosition = tmp;
+                dragPosition = new Vector3((transform.parent != null ? transform.parent.InverseTransformPoint(hit.point) : hit.point).x, this.transform.localPosition.y, this.transform.localPosition.z);
+                this.transform.localPosition = dragPosition;
                 Debug.Log(hit.collider.name);
             }
         }
@@ -31,6 +31,6 @@ public class MouseDrag : MonoBehaviour
 
     void OnDrawGizmos()
     {
-        Gizmos.DrawLine(transform.position, tmp);
+        Gizmos.DrawLine(transform.position, dragPosition);
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class MouseDragScript : MonoBehaviour {
 	private bool activate;
-	private int i;
+	private int overFrames;
 	
 	void Start () 
 	{
@@ -21,8 +21,8 @@ public class MouseDragScript : MonoBehaviour {
 	{
 		// OnMouseOver fires every frame while the pointer is over the collider, so the counter
 		// allows only the first frame to restart playback. OnMouseExit resets it.
-		i+= 1;
-		if(i < 2)
+		overFrames+= 1;
+		if(overFrames < 2)
 		{
 			gameObject.animation["Take 001"].speed = 1;		
 			gameObject.animation.Play("Take 001");
@@ -31,7 +31,7 @@ public class MouseDragScript : MonoBehaviour {
 	
 	void OnMouseExit ()
 	{
-		i = 0;
+		overFrames = 0;
 		gameObject.animation["Take 001"].speed = -1;
 		gameObject.animation.Play("Take 001");
 	}

@@ -8,8 +8,8 @@ public class VertextColor : MonoBehaviour
 	public float min;
 	
 	private Mesh mesh;
-    private Vector3[] v;
-	private Color[] c;
+    private Vector3[] vertices;
+	private Color[] colors;
 	
 	public Transform target;
 	
@@ -17,30 +17,30 @@ public class VertextColor : MonoBehaviour
 	void Start () 
 	{
 		mesh = GetComponent<MeshFilter> ().mesh;
-        v = mesh.vertices;
-        c = new Color[v.Length];
+        vertices = mesh.vertices;
+        colors = new Color[vertices.Length];
 		
 		
 		//init
-		for ( int i = 0; i < c.Length; i++)
+		for ( int i = 0; i < colors.Length; i++)
 		{
-			c[i] = new Color ( 1,1,1 );
+			colors[i] = new Color ( 1,1,1 );
 		}
 		
-		mesh.colors = c;
+		mesh.colors = colors;
 	
 	}
 	
 	// Update is called once per frame
 	void Update () 
 	{
-		for ( int i = 0; i < c.Length; i++)
+		for ( int i = 0; i < colors.Length; i++)
 		{
-				float ltemp =  (Vector3.Distance(target.localPosition,v[i] ) - min ) / (max - min);
-				c[i] = new Color (ltemp, 0,0 );
+				float red =  (Vector3.Distance(target.localPosition,vertices[i] ) - min ) / (max - min);
+				colors[i] = new Color (red, 0,0 );
 		
 		}
-		mesh.colors = c;
+		mesh.colors = colors;
 	}
 			
 }
