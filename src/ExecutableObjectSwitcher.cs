@@ -31,8 +31,7 @@ public class ExecutableObjectSwitcher : ObjectSwitcher {
         
         for (int i = 0; i < components.Length; i++) {
             if (components[i] is IExecutableObject) {
-                IExecutableObject ieo = (components[i] as IExecutableObject);
-                ieo.Execute();                
+                (components[i] as IExecutableObject).Execute();
             }
         }
     }    
