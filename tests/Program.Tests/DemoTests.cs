@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J35 to J37: the demonstrations, started by the calls their scenes make (SendMessage from the demo
+// The demonstrations, started by the calls their scenes make (SendMessage from the demo
 // framework or an FSM, animation events, flags an FSM sets).
 public class DemoTests : SceneTest
 {

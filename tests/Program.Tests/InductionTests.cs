@@ -1,4 +1,4 @@
-// J33 Induction: the InductionDevice with its magnet, coils, ammeter, lamp and field; the coil
+// Induction: the InductionDevice with its magnet, coils, ammeter, lamp and field; the coil
 // engine, the electric motor and the gimlet rule.
 using System.Linq;
 using UnityEngine;

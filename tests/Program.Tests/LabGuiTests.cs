@@ -1,4 +1,4 @@
-// J6 to J9: the GUI services a lab drives (dialog, messages, header, text boxes, timer, lab
+// The GUI services a lab drives (dialog, messages, header, text boxes, timer, lab
 // buttons, zoom zone, help) through its PlayMaker actions, and the hotkeys, run in a lab's scene
 // loaded from the program's start.
 using System;
@@ -41,7 +41,7 @@ public class LabGuiTests : SceneTest
         Player.Frame();
     }
 
-    // J6
+    // Hotkeys
     [Fact]
     public void HotkeysReachTheStereoModeTheSettingsTheZoomZoneTheDepthTheMeasureButtonAndThePause()
     {
@@ -172,7 +172,7 @@ public class LabGuiTests : SceneTest
         Assert.NotNull(GameObject.Find("GUI/RootPanel/Menu/ButtonsList"));
     }
 
-    // J7
+    // Dialogs and messages
     [Theory]
     [InlineData("Да", "Yes")]
     [InlineData("Нет", "No")]
@@ -365,7 +365,7 @@ public class LabGuiTests : SceneTest
         Assert.False(gui.Tooltip.gameObject.activeSelf);
     }
 
-    // J8
+    // Lab buttons
     [Theory]
     [InlineData("GUI/RootPanel/StartButton", "L0703")]
     [InlineData("GUI/RootPanel/UpButton", "MainScene")]
@@ -451,7 +451,7 @@ public class LabGuiTests : SceneTest
         Assert.Null(gui.ZoomZone.zoomCamera);
     }
 
-    // J9
+    // Help dialog
     [Fact]
     public void TheHelpButtonTogglesTheHelpWithTheCommonHintsThenTheLabsOwn()
     {

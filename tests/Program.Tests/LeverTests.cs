@@ -1,4 +1,4 @@
-// Levers (J29, J30): the second-class lever of L0711 with its dynamometer and chain of weights, the
+// Levers: the second-class lever of L0711 with its dynamometer and chain of weights, the
 // first-class lever of L0712 with its two rulers; the lab's objects made as the scenes hold them,
 // the pupil's clicks, drags and keys going through the GUI's KeyHandler.
 using System.Linq;

@@ -1,4 +1,4 @@
-// The start, the GUI shell and the main menu (J1 to J4), run as the start runs them: the scene list
+// The start, the GUI shell and the main menu, run as the start runs them: the scene list
 // from ReadSceneNames is what the build holds, MainScene holds InitGUIPrefab and a state machine that
 // shows the main menu, a work's scene loads empty. Works are told by their labels, which a debug
 // build starts with the scene's name.

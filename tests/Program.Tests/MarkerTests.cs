@@ -1,4 +1,4 @@
-// Tests of the AR markers (J13, J14): the program started, a work's scene made with its marker
+// Tests of the AR markers: the program started, a work's scene made with its marker
 // objects as it loads, and the tracker told where a marker is seen (VuforiaCamera, or the native
 // tracker's ARWrapperCamera for the other AR system). The AR camera looks along +Z from the origin.
 using System;
@@ -43,7 +43,7 @@ public class MarkerTests : SceneTest
         Assert.True(Quaternion.Angle(expected, actual) < 0.01f, "expected " + expected.eulerAngles + ", got " + actual.eulerAngles);
     }
 
-    // J13
+    // Marker tracking
 
     [Fact]
     public void AMarkerTheTrackerFindsMovesItsObjectAndShowsOnTheIndicators()
@@ -220,7 +220,7 @@ public class MarkerTests : SceneTest
         }
     }
 
-    // J14
+    // Marker detection zone
 
     PlayMakerFSM logic;
 

@@ -1,4 +1,4 @@
-// L0705 volume and sizes (J19): the body lowered into the measuring cylinder, and the dimension lines.
+// L0705 volume and sizes: the body lowered into the measuring cylinder, and the dimension lines.
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;

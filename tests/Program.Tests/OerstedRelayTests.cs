@@ -1,4 +1,4 @@
-// J34 Oersted and relay: the switch, battery and compass of the Oersted machine; the relay with its
+// Oersted and relay: the switch, battery and compass of the Oersted machine; the relay with its
 // cleats, button and lamp.
 using UnityEngine;
 using Xunit;

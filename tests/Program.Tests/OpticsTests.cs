@@ -1,4 +1,4 @@
-// J32 Optics: a LightSource's ray meets the colliders of a mirror, a lens and a prism's faces.
+// Optics: a LightSource's ray meets the colliders of a mirror, a lens and a prism's faces.
 using System.Linq;
 using UnityEngine;
 using Xunit;

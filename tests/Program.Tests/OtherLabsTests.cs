@@ -1,4 +1,4 @@
-// Jobs J20 to J28: the labs L0706, L0708, L07_07, L07_08, L0710, L0714, L0912, L09_17 and L09_20,
+// The labs L0706, L0708, L07_07, L07_08, L0710, L0714, L0912, L09_17 and L09_20,
 // their objects made as the labs have them, run by frames, keys, clicks and PlayMaker states.
 // Where a lab's scene sets a flag or calls a method (PlayMaker's Set Property, Call Method, Send
 // Message), the test does it.
@@ -54,7 +54,7 @@ public class OtherLabsTests : SceneTest
         Player.Frame();
     }
 
-    // J20
+    // L0706
     [Fact]
     public void L0706_PipeStopsAtItsEventTheFsmWaitsAndTheCursorIsReadAfterTheArrowKeys()
     {
@@ -133,7 +133,7 @@ public class OtherLabsTests : SceneTest
         return lab;
     }
 
-    // J21
+    // L0708
     [Fact]
     public void L0708_MeasurementTakesTheActiveBodyIntoTheAquariumWhereTheKeysWeighItAndBringsItBack()
     {
@@ -178,7 +178,7 @@ public class OtherLabsTests : SceneTest
         Assert.True(table.IsCorrectTable());
     }
 
-    // J21: Archimedes' force of a body of volume 100 and height 0.02 in water (density 1).
+    // Archimedes' force of a body of volume 100 and height 0.02 in water (density 1).
     [Theory]
     [InlineData(1.5f, 0f, false)]
     [InlineData(0.995f, 245.25f, true)]
@@ -196,7 +196,7 @@ public class OtherLabsTests : SceneTest
         Assert.Equal(arrows, lab.floater.GravityForce.gameObject.activeSelf);
     }
 
-    // J21: the pupil opens the table, types the sign into the first row and the row is checked.
+    // The pupil opens the table, types the sign into the first row and the row is checked.
     [Theory]
     [InlineData(4.9f, 9.81f, "<", true)]
     [InlineData(4.9f, 9.81f, ">", false)]
@@ -235,7 +235,7 @@ public class OtherLabsTests : SceneTest
         Assert.True(table.isVisible);
     }
 
-    // J22
+    // L07_07
     [Fact]
     public void L07_07_FlagsSwitchBarsWeightsAndBoardAndTheDynamometersPullAndRollBack()
     {
@@ -281,7 +281,7 @@ public class OtherLabsTests : SceneTest
         Assert.InRange(engine.CaseDynamometrVertical.transform.localPosition.x, 0.238f, 0.248f);
     }
 
-    // J23
+    // L07_08
     [Fact]
     public void L07_08_BuildEndsOnceTheCubesStandInTheBodyDislocateBringsThemBackAndTheDynamoMovesTheTools()
     {
@@ -340,7 +340,7 @@ public class OtherLabsTests : SceneTest
         Assert.Equal(0.6f, dynamo.Tools.transform.localPosition.y, 1);
     }
 
-    // J24: the sledge (200 kg) pulled with 600 N up a road of 10 m rising 2 m.
+    // L0710: the sledge (200 kg) pulled with 600 N up a road of 10 m rising 2 m.
     [Fact]
     public void L0710_RopeFollowsTheChosenBodyAndTheFsmGetsTheWorksAndEfficiency()
     {
@@ -395,7 +395,7 @@ public class OtherLabsTests : SceneTest
         Assert.Equal(6f, a1.Value);
     }
 
-    // J25: arrows of 3 and 4 at a right angle (and a back arrow of 2, a forward one of 1).
+    // L0714: arrows of 3 and 4 at a right angle (and a back arrow of 2, a forward one of 1).
     [Theory]
     [InlineData(1, "5")]
     [InlineData(2, "0.6")]
@@ -446,7 +446,7 @@ public class OtherLabsTests : SceneTest
         Assert.EndsWith(" Н", texts[4].text);
     }
 
-    // J26: the line between two points and their distance, rounded to thousandths.
+    // L0912: the line between two points and their distance, rounded to thousandths.
     [Theory]
     [InlineData(1f, "2.346")]
     [InlineData(100f, "234.567")]
@@ -516,7 +516,7 @@ public class OtherLabsTests : SceneTest
         return lab;
     }
 
-    // J27: the alpha ray (100) straight, through the paper (losing 5 to 20) and through the lead
+    // L09_17: the alpha ray (100) straight, through the paper (losing 5 to 20) and through the lead
     // (losing 10 to 100), the shields switched by the arrow keys; the FSM reads the dosimeter.
     [Theory]
     [InlineData(0, 100, 100)]
@@ -553,7 +553,7 @@ public class OtherLabsTests : SceneTest
         Assert.True(lab.engine.planePaper.activeSelf);
     }
 
-    // J28
+    // L09_20
     [Fact]
     public void L09_20_EachStepShowsTheNextSpectrumOnTheSpectroscopeAndTheBoardAndWrapsToArgon()
     {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J41: the scene helpers, by theme.
+// The scene helpers, by theme.
 public class SceneHelperTests : SceneTest
 {
     static Transform At(string name, Vector3 position)

@@ -1,4 +1,4 @@
-// The settings window (J5): its tabs build their drop choicers, check buttons and sliders from the
+// The settings window: its tabs build their drop choicers, check buttons and sliders from the
 // six settings, Apply saves them to Settings/<name>.json, Cancel brings back what was saved, and a
 // new start loads it. A new start here is a new process: the settings singletons and the camera
 // list that the program keeps in statics start anew.

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J38: stereo 3D; J39: Leap Motion.
+// Stereo 3D and Leap Motion.
 public class StereoLeapTests : SceneTest
 {
     /// The SceneCamera as its prefab has it: a camera with a Stereo3D.

@@ -51,7 +51,7 @@ public class StringTableTests : SceneTest
     [Fact]
     public void SavedStringsAreWhatReloadReadsAndAnUnknownIdGivesNull()
     {
-        string root = Path.Combine(Path.GetTempPath(), "b7strings" + Guid.NewGuid().ToString("N"));
+        string root = Path.Combine(Path.GetTempPath(), "ProgramStrings-" + Guid.NewGuid().ToString("N"));
         string folder = Path.Combine(root, "XML/Localization/RUSSIAN");
         Directory.CreateDirectory(folder);
         File.WriteAllText(Path.Combine(folder, "STRINGS.xml"), "<Strings><String><Id>A</Id><Value>1</Value></String></Strings>");

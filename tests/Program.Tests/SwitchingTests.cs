@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J40: object switching, clicks, the slider, dragging and the pinch.
+// Object switching, clicks, the slider, dragging and the pinch.
 public class SwitchingTests : SceneTest
 {
     /// A switcher's object holding its stages, left inactive so that the caller adds components first.

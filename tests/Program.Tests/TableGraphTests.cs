@@ -1,4 +1,4 @@
-// The lab table (J10), the graph (J11) and the L0703 speed race (J17): the table loaded by the GUI's
+// The lab table, the graph and the L0703 speed race: the table loaded by the GUI's
 // TableLoader in the lab's scene and filled by typing, the wheel and clicks; GraphicLineController
 // and L0703_Actions in PlayMaker states, with the lab's bodies made as its scene holds them.
 using System;

@@ -1,4 +1,4 @@
-// L0705 weighing (J18): the beam balance with its set of weights, and the balance of the spawn points.
+// L0705 weighing: the beam balance with its set of weights, and the balance of the spawn points.
 using System.Linq;
 using HutongGames.PlayMaker;
 using UnityEngine;
