@@ -131,13 +131,13 @@ public class CircuitTests : SceneTest, IDisposable
         Player.Frame();
 
         string result = log.Last().Value;
-        int b = int.Parse(Regex.Match(result, @"^SERIAL (\d+)-").Groups[1].Value);
-        Func<int, int, string> line = (from, to) => "LINE " + (b + from) + "-" + (b + to);
+        int firstId = int.Parse(Regex.Match(result, @"^SERIAL (\d+)-").Groups[1].Value);
+        Func<int, int, string> line = (from, to) => "LINE " + (firstId + from) + "-" + (firstId + to);
         Func<int, int, int, string> serial = (from, via, to) =>
-            "SERIAL " + (b + from) + "-" + (b + to) + " (" + line(from, via) + ", " + line(via, to) + ")";
-        string expected = "SERIAL " + b + "-" + b + " (" + line(0, 1)
-            + ", PARALLEL " + (b + 1) + "-" + (b + 4) + " [" + serial(1, 2, 4) + " | " + serial(1, 3, 4) + "]"
-            + ", PARALLEL " + (b + 4) + "-" + (b + 7) + " [" + serial(4, 6, 7) + " | " + serial(4, 5, 7) + "]"
+            "SERIAL " + (firstId + from) + "-" + (firstId + to) + " (" + line(from, via) + ", " + line(via, to) + ")";
+        string expected = "SERIAL " + firstId + "-" + firstId + " (" + line(0, 1)
+            + ", PARALLEL " + (firstId + 1) + "-" + (firstId + 4) + " [" + serial(1, 2, 4) + " | " + serial(1, 3, 4) + "]"
+            + ", PARALLEL " + (firstId + 4) + "-" + (firstId + 7) + " [" + serial(4, 6, 7) + " | " + serial(4, 5, 7) + "]"
             + ", " + line(7, 0) + ")";
         Assert.Equal(expected, result);
         Assert.Equal(10, log.TakeWhile(l => !l.Value.StartsWith("---")).Count());

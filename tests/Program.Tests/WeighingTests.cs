@@ -80,9 +80,9 @@ public class WeighingTests : SceneTest
         return weigher;
     }
 
-    static float ClipTime(Component go)
+    static float ClipTime(Component owner)
     {
-        return go.animation["Take 001"].time;
+        return owner.animation["Take 001"].time;
     }
 
     [Fact]
