@@ -1,4 +1,4 @@
-// L0705 weighing (J18): the beam balance with its set of weights, and the balance of the spawn points.
+// L0705 weighing: the beam balance with its set of weights, and the balance of the spawn points.
 using System.Linq;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -80,9 +80,9 @@ public class WeighingTests : SceneTest
         return weigher;
     }
 
-    static float ClipTime(Component go)
+    static float ClipTime(Component owner)
     {
-        return go.animation["Take 001"].time;
+        return owner.animation["Take 001"].time;
     }
 
     [Fact]
